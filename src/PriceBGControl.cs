@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PriceBGControl : MonoBehaviour
+{
+	void Start ()
+	{
+		GetComponent<UIButton>().scriptWithMethodToInvoke = transform.parent.parent.GetComponent<RouletteControl>();
+	}
+}
