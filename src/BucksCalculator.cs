@@ -15,7 +15,7 @@ public class BucksCalculator : MonoBehaviour {
 	
 	private void SmartUpdate() {
 		if(gameObject.active) {
-			if(GameManager.instance.gameState == GameManager.GameState.MainMenu ||
+			if(GameManager.instance.gameState == GameManager.GameState.Menu ||
 			GameManager.instance.gameState == GameManager.GameState.Garage ||
 			GameManager.instance.gameState == GameManager.GameState.GameOver) {
 				// Re-arming here makes the reset below happen only once per run.

@@ -185,7 +185,7 @@ public class GameManager : MonoBehaviour {
 	#region state feedback
 #region SUBSCRIPTION
 	private void OnAcceptQuitDialog (string message) {
-		if (message.StartsWith(AlertDialogFacade.Button.RIGHT.ToString())) {
+		if (message.StartsWith(AlertDialogFacade.Button.YES.ToString())) {
 			Application.Quit();
 		}
 	}
@@ -499,9 +499,9 @@ public class GameManager : MonoBehaviour {
 				if (levelManager==null) {
 					levelManager = GameObject.Find("LevelSpawner").GetComponent<LevelManager>();
 				} 
-				var s = levelManager.levelList[(levelManager.currentLevelSequence-1)<0?
+				var s = levelManager.levelList[(levelManager.currentLevelListOrderIndex-1)<0?
 				                               0:
-				                               (levelManager.currentLevelSequence-1)].name;
+				                               (levelManager.currentLevelListOrderIndex-1)].name;
 				AnalyticsVars.Instance.levelOfDeathList.Add(s);
 				SwitchGameState(GameState.GameOver);
 				GoogleAnalytics.Instance.StoppedPlayingGame();

@@ -71,9 +71,9 @@ public class InAppAlertDialog : MonoBehaviour {
 			
 			if(GameManager.instance.gameState == GameManager.GameState.Subscription)
 			{
-				// This reads the third token of the raw message, "NO" included, so it is the
+				// This reads the second token of the raw message, "NO" included, so it is the
 				// productType field of "NO_productType_product_type".
-				int pType = int.Parse(message.Split(new char[]{'_'})[2]);
+				int pType = int.Parse(message.Split(new char[]{'_'})[1]);
 				if(pType == (int)InAppHelper.ProductType.Subscription)
 					GameManager.instance.subscriptionManager.CloseSubscription();
 			}

@@ -40,7 +40,7 @@ public class MetaSystem : MonoBehaviour {
 		List<int> theList = new List<int>();
         char[] delimeter = new char[] { ' ' };
 		
-		string[] text = LitJson.JsonMapper.GetVal(jsonstring, pCategoryName).Split(delimeter);
+		string[] text = LitJson.JsonMapper.ToObject(jsonstring)[pCategoryName].ToString().Split(delimeter);
         foreach (string s in text)
         {
             theList.Add(int.Parse(s));

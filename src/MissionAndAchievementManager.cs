@@ -42,9 +42,9 @@ public class MissionAndAchievementManager {
 	
 	public void Update()
 	{	
-		// The car is cached on first use, so GameManager.instance.playerCar must be set before
-		// Update runs.
-		if (car == null)
+		// The car is cached, and taken again when another car is chosen, so
+		// GameManager.instance.playerCar must be set before Update runs.
+		if (car != GameManager.instance.playerCar)
 		{
 			car = GameManager.instance.playerCar;	
 		}

@@ -1,0 +1,9 @@
+// Stand-in for EZ GUI's IUIListObject: an item of a UIScrollList.
+using UnityEngine;
+
+public interface IUIListObject
+{
+	int Index { get; set; }
+	GameObject gameObject { get; }
+	Transform transform { get; }
+}

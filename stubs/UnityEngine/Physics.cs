@@ -1,0 +1,143 @@
+// Stand-in for Unity's Physics: a plain fixed step (gravity down to a flat ground at y = 0, wheels, velocity) and
+// raycasts against colliders' bounds and the ground. There is no collision detection; the host reports contacts.
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+	[System.Flags]
+	public enum RigidbodyConstraints {
+		None = 0,
+		FreezePositionX = 2,
+		FreezePositionY = 4,
+		FreezePositionZ = 8,
+		FreezeRotationX = 16,
+		FreezeRotationY = 32,
+		FreezeRotationZ = 64
+	}
+
+	public static class Physics {
+		// a body this close to the ground stands on it
+		internal const float GroundTolerance = 0.01f;
+		// sliding friction of a body without wheels, and the tyres' sideways grip (times g)
+		const float GroundFriction = 0.5f;
+		const float Grip = 1f;
+
+		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+
+		// Stand-in only (the host's player loop calls it after each FixedUpdate round): one fixed step for every
+		// active, non-kinematic Rigidbody in the scene.
+		public static void Simulate(float dt) {
+			List<Rigidbody> bodies = new List<Rigidbody>();
+			foreach (GameObject go in Host.objects.ToArray())
+				if (go.live) foreach (Component c in go.components) if (!c.destroyed && c is Rigidbody && !((Rigidbody)c).isKinematic) bodies.Add((Rigidbody)c);
+			foreach (Rigidbody body in bodies) Step(body, dt);
+		}
+
+		static void Step(Rigidbody body, float dt) {
+			Transform t = body.transform;
+			Vector3 v = body.useGravity ? body.velocity + gravity * dt : body.velocity;
+			Vector3 w = body.angularVelocity;
+			bool onGround = t.position.y <= GroundTolerance;
+
+			WheelCollider[] wheels = body.GetComponentsInChildren<WheelCollider>(false);
+			if (wheels.Length > 0 && onGround) {
+				// on its wheels: the motor pushes along the body's forward, brakes slow it, steering turns it, no side slip
+				Vector3 fwd = t.forward;
+				fwd.y = 0f;
+				fwd = fwd.normalized;
+				float push = 0f, brake = 0f, steer = 0f, minZ = 0f, maxZ = 0f;
+				int steering = 0;
+				bool first = true;
+				foreach (WheelCollider wheel in wheels) {
+					if (!wheel.enabled || wheel.radius <= 0f) continue;
+					push += wheel.motorTorque / wheel.radius;
+					brake += wheel.brakeTorque / wheel.radius;
+					if (wheel.steerAngle != 0f) { steer += wheel.steerAngle; steering++; }
+					float z = t.InverseTransformPoint(wheel.transform.position).z;
+					if (first || z < minZ) minZ = z;
+					if (first || z > maxZ) maxZ = z;
+					first = false;
+				}
+				float mass = body.mass > 0f ? body.mass : 1f;
+				float speed = Vector3.Dot(v, fwd) + push / mass * dt;
+				float slow = brake / mass * dt;
+				speed = Mathf.Abs(speed) <= slow ? 0f : speed - Mathf.Sign(speed) * slow;
+				if (steering > 0 && (body.constraints & RigidbodyConstraints.FreezeRotationY) == 0) {
+					// turn rate from the steering geometry, held within the tyres' grip
+					float wheelBase = maxZ - minZ > 0.5f ? maxZ - minZ : 2.5f;
+					float rate = speed * Mathf.Tan(steer / steering * Mathf.Deg2Rad) / wheelBase;
+					float most = Mathf.Abs(speed) > 0.01f ? Grip * -gravity.y / Mathf.Abs(speed) : Mathf.Abs(rate);
+					Quaternion turn = Quaternion.AngleAxis(Mathf.Clamp(rate, -most, most) * Mathf.Rad2Deg * dt, Vector3.up);
+					t.rotation = turn * t.rotation;
+					fwd = turn * fwd;
+				}
+				v = fwd * speed + new Vector3(0f, v.y, 0f);
+			} else if (onGround) {
+				Vector3 flat = new Vector3(v.x, 0f, v.z);
+				float slow = GroundFriction * -gravity.y * dt;
+				flat = flat.magnitude <= slow ? Vector3.zero : flat - flat.normalized * slow;
+				v = new Vector3(flat.x, v.y, flat.z);
+			}
+
+			RigidbodyConstraints k = body.constraints;
+			if ((k & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+			if ((k & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+			if ((k & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+			if ((k & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
+			if ((k & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
+			if ((k & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
+
+			Vector3 p = t.position + v * dt;
+			if (p.y < 0f) {
+				p.y = 0f;
+				if (v.y < 0f) v.y = 0f;
+			}
+			t.position = p;
+			if (w.sqrMagnitude > 0f) t.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * t.rotation;
+			body.velocity = v;
+			body.angularVelocity = w;
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) {
+			RaycastHit hit;
+			return Raycast(origin, direction, out hit, distance, layerMask);
+		}
+
+		// The nearest of: the active, enabled colliders' world boxes on the mask's layers (a ray that starts inside a box
+		// does not hit it) and the ground plane y = 0 (from above, on layer 0).
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) {
+			hitInfo = new RaycastHit();
+			Ray ray = new Ray(origin, direction);
+			bool found = false;
+			float best = distance;
+			if ((layerMask & 1) != 0 && ray.direction.y < 0f && origin.y >= 0f) {
+				float d = origin.y / -ray.direction.y;
+				if (d <= best) {
+					found = true;
+					best = d;
+					hitInfo.point = ray.GetPoint(d);
+					hitInfo.normal = Vector3.up;
+					hitInfo.distance = d;
+				}
+			}
+			foreach (GameObject go in Host.objects.ToArray()) {
+				if (!go.live || (layerMask & (1 << go.layer)) == 0) continue;
+				foreach (Component c in go.components) {
+					Collider col = c as Collider;
+					if (col == null || c.destroyed || !col.enabled) continue;
+					float d;
+					Vector3 normal;
+					if (!col.bounds.IntersectRay(ray, out d, out normal) || d > best) continue;
+					found = true;
+					best = d;
+					hitInfo.point = ray.GetPoint(d);
+					hitInfo.normal = normal;
+					hitInfo.distance = d;
+					hitInfo.hitCollider = col;
+				}
+			}
+			return found;
+		}
+	}
+}
