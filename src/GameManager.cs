@@ -373,8 +373,8 @@ public class GameManager : MonoBehaviour {
 				if (playerCar.transform.rotation.eulerAngles.z <= 220) {
 					GoogleAnalytics.Instance.LoopsidedCar+=1;
 					carScript.cameraScript.shakeAmplitude=2;
-					GameOver();
 					Life.Instance.ChangeCurrentLives(Life.Instance.currentLives,0);
+					GameOver();
 				}
 			}
 		}//positive check, loopsided car condition confirmed
@@ -383,6 +383,7 @@ public class GameManager : MonoBehaviour {
 	private IEnumerator CheckForStuckCar ( int step, int steps) {
 		checkingForGameOver=true;
 		yield return new WaitForSeconds(0.02f);
+		if (!allowCheckStuckCar) yield break; //a replay or second chance reset the checks meanwhile
 		if ( playerCar.rigidbody.velocity.z > stuckCarThresholdVelocity) {
 //control condition to see if car is moving forward again
 			carGotStuck=false; //ininterruped steps? cancell flag

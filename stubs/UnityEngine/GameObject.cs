@@ -42,9 +42,20 @@ namespace UnityEngine {
 			}
 		}
 
+		// The whole subtree is switched first; then its objects get their messages.
 		public void SetActiveRecursively(bool state) {
-			active = state;
-			foreach (Transform child in transform.children.ToArray()) child.gameObject.SetActiveRecursively(state);
+			List<GameObject> changed = new List<GameObject>();
+			Switch(this, state, changed);
+			if (state) Host.Activated(changed);
+		}
+
+		static void Switch(GameObject go, bool state, List<GameObject> changed) {
+			if (go.isActive != state) {
+				if (!state) Host.Deactivating(go);
+				go.isActive = state;
+				changed.Add(go);
+			}
+			foreach (Transform child in go.transform.children.ToArray()) Switch(child.gameObject, state, changed);
 		}
 
 		public bool CompareTag(string tag) { return this.tag == tag; }

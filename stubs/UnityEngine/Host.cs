@@ -222,6 +222,16 @@ namespace UnityEngine {
 			Wake(go);
 		}
 
+		internal static void Activated(List<GameObject> gos) {
+			if (building > 0) return;
+			List<Component> enabled = new List<Component>();
+			foreach (GameObject go in gos)
+				foreach (Component c in go.components)
+					if (c.awoken && c is Behaviour && ((Behaviour)c).enabled) enabled.Add(c);
+			foreach (Component c in enabled) if (c.go.live && !c.destroyed) Send(c, "OnEnable", null, false);
+			foreach (GameObject go in gos) Wake(go);
+		}
+
 		internal static void Deactivating(GameObject go) {
 			if (!go.live) return;
 			foreach (Component c in go.components.ToArray())

@@ -1,0 +1,358 @@
+// The host's part: starts the game as Unity would (scene 0), then reads host events from standard
+// input, one a line, and after each prints what a player would see.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+	const float FrameTime = 1f / 30f;
+
+	const string Help = @"commands:
+  run N              N frames of 1/30 s
+  tap NAME           tap the button or toggle NAME (a name, or a path ""Parent/Child""; a car of the roulette is its number)
+  scroll I           the car roulette snaps to item I
+  touch N            N fingers on the screen (Input.touchCount)
+  tilt X Y Z         the device's acceleration (steers)
+  key Escape         the back key
+  hold B / release B hold or let go of an input button (Fire1 = nitro, Jump = brake)
+  contact A B        trigger contact between A and B (leave A B: they part)
+  hit A B [SPEED]    collision of A and B (the car loses SPEED, default all of it); stay A B, exit A B
+  ramp [VY]          the car runs up a ramp and is thrown up at VY (default 12)
+  answer 1|2|3       answer the open dialog with its first, second or third button
+  pause / resume     the application is paused / resumed
+  show               print the screen again
+  tool ...           the level tools' menu (tool help)
+  quit
+names: car = the player car's body, shave = its close-call trigger; a road object by its name (the nearest to the car)";
+
+	public static void Main(string[] args)
+	{
+		string persistent = Path.Combine(Directory.GetCurrentDirectory(), ".persistent");
+		Directory.CreateDirectory(persistent);
+		Scene.Setup(persistent);
+		Host.LoadScene(0);
+		Console.WriteLine("Type help for the commands.");
+		string line;
+		while (!Host.QuitRequested && (line = Console.ReadLine()) != null) {
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#"))
+				continue;
+			Console.WriteLine("> " + line);
+			string said;
+			try {
+				said = Command(line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+			} catch (Exception e) {
+				said = "error: " + e.Message;
+			}
+			if (said == null)
+				break;
+			if (said.Length > 0)
+				Console.WriteLine(said);
+			if (Host.QuitRequested)
+				break;
+			Show();
+		}
+		if (!Host.QuitRequested)
+			Application.Quit();
+		Console.WriteLine("bye");
+	}
+
+	// Does one host event; returns what to say (null: quit).
+	static string Command(string[] w)
+	{
+		string rest = string.Join(" ", w.Skip(1));
+		switch (w[0]) {
+		case "help":
+			return Help;
+		case "run":
+			Host.Frames(w.Length > 1 ? int.Parse(w[1]) : 1, FrameTime);
+			return "";
+		case "tap":
+			return Tap(rest);
+		case "scroll":
+			GameManager.instance.rouletteControl.list.ScrollToItem(int.Parse(w[1]), 0f);
+			return "";
+		case "touch":
+			Input.touchCount = int.Parse(w[1]);
+			return "";
+		case "tilt":
+			Input.acceleration = new Vector3(float.Parse(w[1]), float.Parse(w[2]), float.Parse(w[3]));
+			return "";
+		case "key":
+			Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+			Host.Frame(FrameTime);
+			return "";
+		case "hold":
+		case "release":
+			Host.SetButton(w[1], w[0] == "hold");
+			return "";
+		case "contact":
+		case "leave":
+			return Contact(w[0], w[1], w[2]);
+		case "hit":
+		case "stay":
+		case "exit":
+			return Hit(w[0], w[1], w[2], w.Length > 3 ? float.Parse(w[3]) : -1f);
+		case "ramp":
+			GameObject car = GameManager.instance.playerCar;
+			car.rigidbody.velocity += Vector3.up * (w.Length > 1 ? float.Parse(w[1]) : 12f);
+			car.transform.position += Vector3.up * 0.5f;
+			return "";
+		case "answer":
+			if (AlertDialogFacade.OpenDialog == null)
+				return "no dialog is open";
+			AlertDialogFacade.Answer(int.Parse(w[1]) - 1);
+			Host.Frame(FrameTime);
+			return "";
+		case "pause":
+		case "resume":
+			Host.ApplicationPause(w[0] == "pause");
+			return "";
+		case "show":
+			return "";
+		case "tool":
+			return Road.Tool(w.Skip(1).ToArray());
+		case "quit":
+			Application.Quit();
+			return null;
+		}
+		return "unknown command (help lists them)";
+	}
+
+	// ---- finding what the player names ----
+
+	// Every object the host can name: the scenes' roots, the pool and the player cars.
+	static IEnumerable<GameObject> Named(string name)
+	{
+		List<GameObject> trees = new List<GameObject>(Build.roots);
+		GameObject pool = GameObject.Find("ObjectPool");
+		if (pool != null)
+			trees.Add(pool);
+		if (GameManager.instance != null && GameManager.instance.playerCars != null)
+			trees.AddRange(GameManager.instance.playerCars);
+		string[] path = name.Split('/');
+		foreach (GameObject tree in trees) {
+			if (tree == null)
+				continue;
+			foreach (Transform t in tree.GetComponentsInChildren<Transform>()) {
+				if (!t.gameObject.active || !Matches(t, path))
+					continue;
+				yield return t.gameObject;
+			}
+		}
+	}
+
+	static bool Matches(Transform t, string[] path)
+	{
+		for (int i = path.Length - 1; i >= 0; i--, t = t.parent)
+			if (t == null || t.name != path[i])
+				return false;
+		return true;
+	}
+
+	static GameObject Find(string name)
+	{
+		GameManager game = GameManager.instance;
+		if (name == "car" || name == "shave") {
+			if (game == null || !game.playerCarWasSet)
+				throw new Exception("no player car yet");
+			return name == "car" ? game.playerCar : game.playerCar.transform.Find("CloseCallTrigger").gameObject;
+		}
+		GameObject found = null;
+		float best = float.MaxValue;
+		float carZ = game != null && game.playerCarWasSet ? game.playerCarTransform.position.z : 0f;
+		foreach (GameObject go in Named(name)) {
+			float distance = Mathf.Abs(go.transform.position.z - carZ);
+			if (distance < best) {
+				best = distance;
+				found = go;
+			}
+		}
+		if (found == null)
+			throw new Exception("nothing visible is named " + name);
+		return found;
+	}
+
+	static string Tap(string name)
+	{
+		GameObject go = null;
+		foreach (GameObject candidate in Named(name))
+			if (candidate.GetComponent<UIButton>() != null || candidate.GetComponent<UIStateToggleBtn>() != null) {
+				go = candidate;
+				break;
+			}
+		if (go == null) {
+			// a roulette car, a shop item: its own button
+			UIButton inner = Find(name).GetComponentInChildren<UIButton>();
+			if (inner == null)
+				return "nothing to tap named " + name;
+			go = inner.gameObject;
+		}
+		UIStateToggleBtn toggle = go.GetComponent<UIStateToggleBtn>();
+		if (toggle != null) {
+			toggle.Tap();
+			return "";
+		}
+		UIButton button = go.GetComponent<UIButton>();
+		if (!button.controlIsEnabled)
+			return name + " is disabled";
+		if (button.methodToInvoke == "OpenPanel") {
+			// EZ GUI's panel-change button: bring the panel in, then tell the script
+			GameManager.instance.garageMenu.GetComponent<GarageMenu>().panelManager.BringIn(go.name + " Panel");
+		}
+		button.Tap();
+		return "";
+	}
+
+	// The car's colliders for a trigger: its body (the pick-ups check the collider's parent is "Player Car") and its root.
+	static string Contact(string how, string a, string b)
+	{
+		GameObject first = Find(a), second = Find(b);
+		foreach (GameObject x in Colliders(first))
+			foreach (GameObject y in Colliders(second)) {
+				if (how == "contact")
+					Host.TriggerEnter(x, y);
+				else
+					Host.TriggerExit(x, y);
+			}
+		return "";
+	}
+
+	static List<GameObject> Colliders(GameObject go)
+	{
+		List<GameObject> list = new List<GameObject>();
+		if (GameManager.instance != null && go == GameManager.instance.playerCar) {
+			list.Add(go);
+			list.Add(go.transform.Find("CarBody").gameObject);
+			return list;
+		}
+		if (go.collider != null)
+			list.Add(go);
+		else {
+			Collider inner = go.GetComponentInChildren<Collider>();
+			list.Add(inner != null ? inner.gameObject : go);
+		}
+		return list;
+	}
+
+	// A collision: the car is slowed by the impact (the physics' part), both sides get the message.
+	static string Hit(string how, string a, string b, float speed)
+	{
+		GameObject first = Find(a), second = Find(b);
+		GameObject car = GameManager.instance.playerCarWasSet ? GameManager.instance.playerCar : null;
+		if (how == "hit" && car != null && (first == car || second == car)) {
+			Vector3 v = car.rigidbody.velocity;
+			float loss = speed < 0f ? v.z : Mathf.Min(speed, v.z);
+			car.rigidbody.velocity = new Vector3(v.x, v.y, v.z - loss);
+			speed = loss;
+		}
+		Vector3 relative = new Vector3(0f, 0f, speed < 0f ? 0f : speed);
+		first = Colliders(first)[0];
+		second = Colliders(second)[0];
+		if (how == "hit")
+			Host.CollisionEnter(first, second, relative);
+		else if (how == "stay")
+			Host.CollisionStay(first, second, relative);
+		else
+			Host.CollisionExit(first, second, relative);
+		return "";
+	}
+
+	// ---- what the player sees ----
+
+	static readonly string[] Menus = { "Main Menu", "Garage Menu", "Game Over Menu", "Credits", "Subscription" };
+
+	static void Show()
+	{
+		GameManager game = GameManager.instance;
+		if (game == null) {
+			Console.WriteLine("  [loading] t=" + Time.time.ToString("0.0") + "s");
+			return;
+		}
+		PlayerProfile profile = PlayerProfile.Instance;
+		string status = "  [" + game.gameState + "] t=" + Time.time.ToString("0.0") + "s bucks=" + (profile != null ? profile.Bucks : 0);
+		if (game.playerCarWasSet) {
+			Rigidbody body = game.playerCar.rigidbody;
+			status += " lives=" + Life.Instance.currentLives + "/" + Life.Instance.maxLives
+				+ " nitro=" + Nitro.instance.currentNitro.ToString("0") + "/" + Nitro.instance.maxNitro.ToString("0")
+				+ " speed=" + body.velocity.magnitude.ToString("0.0") + " x=" + game.playerCarTransform.position.x.ToString("0.0") + " z=" + game.playerCarTransform.position.z.ToString("0")
+				+ " y=" + game.playerCarTransform.position.y.ToString("0.0");
+			if (Time.timeScale < 1f)
+				status += " timeScale=" + Time.timeScale;
+		}
+		Console.WriteLine(status);
+		GameObject pool = GameObject.Find("ObjectPool");
+		if (game.playerCarWasSet && pool != null) {
+			// the road the player sees: what the pool has handed out, and how far it reaches
+			int count = 0;
+			float farthest = 0f;
+			string near = "";
+			foreach (Transform t in pool.transform) {
+				if (!t.gameObject.active)
+					continue;
+				count++;
+				float z = t.position.z;
+				farthest = Mathf.Max(farthest, z);
+				float ahead = z - game.playerCarTransform.position.z;
+				if (ahead > -5f && ahead < 40f && t.name != "road_grass" && t.name != "Guard_rail")
+					near += " " + t.name + "@" + t.position.x.ToString("0.#") + "," + ahead.ToString("0");
+			}
+			Console.WriteLine("  road: " + count + " objects out to z=" + farthest.ToString("0") + (near.Length > 0 ? "; ahead:" + near : ""));
+		}
+		List<string> open = new List<string>();
+		foreach (string menu in Menus) {
+			GameObject root = Build.roots.Find(r => r != null && r.name == menu);
+			if (root != null && root.active)
+				open.Add(menu);
+		}
+		bool hudShown = game.gameState == GameManager.GameState.Playing || game.gameState == GameManager.GameState.Paused;
+		if (hudShown)
+			open.Add("Game HUD");
+		Console.WriteLine("  open: " + (open.Count > 0 ? string.Join(", ", open) : "-"));
+		foreach (string menu in open) {
+			GameObject root = Build.roots.Find(r => r != null && r.name == menu);
+			if (menu == "Game HUD") {
+				Transform tab = root.transform.Find("Pause Tab");
+				Texts("Game HUD", root, tab, false);
+				if (game.gameState == GameManager.GameState.Paused)
+					Texts("Pause", tab.gameObject, null, false);
+			} else
+				Texts(menu, root, null, menu == "Game Over Menu");
+		}
+		AlertDialogFacade.Dialog dialog = AlertDialogFacade.OpenDialog;
+		if (dialog != null) {
+			string buttons = "";
+			for (int i = 0; i < dialog.buttons.Length; i++)
+				if (!string.IsNullOrEmpty(dialog.buttons[i]))
+					buttons += " [" + (i + 1) + " " + dialog.buttons[i] + "]";
+			Console.WriteLine("  dialog: " + dialog.title + " - " + dialog.message + buttons);
+		}
+	}
+
+	// The labels with text under a menu (skipping the subtree "except"): "name: text"; ticks: the missions' complete marks.
+	static void Texts(string title, GameObject root, Transform except, bool ticks)
+	{
+		List<string> texts = new List<string>();
+		foreach (SpriteText text in root.GetComponentsInChildren<SpriteText>()) {
+			if (string.IsNullOrEmpty(text.Text) || (except != null && Under(text.transform, except)))
+				continue;
+			string label = text.name == "Text" ? text.transform.parent.name
+				: text.name == "Price" || text.name == "Description" ? text.transform.parent.name + " " + text.name.ToLower() : text.name;
+			Transform tick = text.transform.parent.Find("Complete");
+			texts.Add(label + ": " + text.Text + (ticks && text.name == "Text" && tick != null && tick.gameObject.active ? " (complete)" : ""));
+		}
+		if (texts.Count > 0)
+			Console.WriteLine("  " + title + " | " + string.Join(" | ", texts));
+	}
+
+	static bool Under(Transform t, Transform ancestor)
+	{
+		for (; t != null; t = t.parent)
+			if (t == ancestor)
+				return true;
+		return false;
+	}
+}

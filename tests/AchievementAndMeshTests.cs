@@ -1,0 +1,75 @@
+// Job 22 (achievements) and job 23 (combine meshes): both are started by a caller's call.
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class AchievementAndMeshTests : GameTest
+{
+	static List<AchievementType> Types(AchievementManager manager, string list)
+	{
+		return Get<List<Achievement>>(manager, list).ConvertAll(a => a.achievementType);
+	}
+
+	[Fact]
+	public void Job22_CheckAchievements_UnlocksEveryMetTierOfAChain_AndQueuesTheNext()
+	{
+		PlayerPrefs.SetFloat("TotalTraveledDistance", 30000f);
+		AchievementManager manager = new AchievementManager();
+		manager.Start();
+		manager.TotalOvertakes = 300;
+
+		manager.CheckAchievements();
+		manager.CheckAchievements();
+
+		Assert.Equal(new[] { AchievementType.Distance25000, AchievementType.Overtake100, AchievementType.Overtake250 },
+			Types(manager, "achieved"));
+		Assert.Equal(new[] { AchievementType.BulletTime50, AchievementType.CloseShave100, AchievementType.Distance50000, AchievementType.Overtake500 },
+			Types(manager, "achievements"));
+	}
+
+	[Fact]
+	public void WriteManagerToDisk_KeepsTheDistanceForTheNextManager()
+	{
+		AchievementManager manager = new AchievementManager();
+		manager.TotalTraveledDistance = 1234f;
+		manager.WriteManagerToDisk();
+
+		Assert.Equal(1234f, new AchievementManager().TotalTraveledDistance);
+	}
+
+	static LevelMeshCombiner.MeshInstance Quad(Matrix4x4 transform)
+	{
+		LevelMeshCombiner.MeshInstance quad = new LevelMeshCombiner.MeshInstance();
+		quad.vertexCount = 4;
+		quad.vertices = new[] { Vector3.zero, Vector3.right, new Vector3(1, 0, 1), Vector3.forward };
+		quad.normals = new[] { Vector3.up, Vector3.up, Vector3.up, Vector3.up };
+		quad.tangents = new[] { new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1) };
+		quad.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
+		quad.uv1 = quad.uv;
+		quad.colors = new[] { Color.red, Color.red, Color.red, Color.red };
+		quad.triangles = new[] { 0, 2, 1, 0, 3, 2 };
+		quad.transform = transform;
+		return quad;
+	}
+
+	[Fact]
+	public void Job23_CombineMeshes_PlacesEachInstanceByItsTransform_AndShiftsItsTriangles()
+	{
+		GameObject go = new GameObject("Level Mesh");
+		go.AddComponent<MeshFilter>();
+		LevelMeshCombiner.MeshInstance[] quads = {
+			Quad(Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one)),
+			Quad(Matrix4x4.TRS(new Vector3(0, 0, 50), Quaternion.identity, new Vector3(2, 1, 1)))
+		};
+
+		new MeshData(8, 12).CombineMeshes(go, quads);
+
+		Mesh mesh = go.GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(new Vector3(2, 0, 51), mesh.vertices[6]);
+		Assert.Equal(new[] { 4, 6, 5, 4, 7, 6 }, mesh.triangles[6..12]);
+		Assert.Equal(Vector3.up, mesh.normals[5]);          // scaled, then made unit length again
+		Assert.Equal(-1f, mesh.tangents[7].w);
+		Assert.Equal(new Vector2(1, 1), mesh.uv[6]);
+		Assert.Equal(Color.red, mesh.colors[7]);
+	}
+}

@@ -1,0 +1,130 @@
+// Jobs 7-9: game over, play again / restart / back to menu, pause and resume; with the rules they
+// rest on (second chance, miles to bucks, high score, lives).
+using UnityEngine;
+using Xunit;
+
+public class GameOverTests : GameTest
+{
+	public GameOverTests()
+	{
+		StartGame();
+		Play();
+	}
+
+	static void DriveTo(float z)
+	{
+		for (int i = 0; i < 2000 && Game.playerCarTransform.position.z < z; i++)
+			Host.Frame(Dt);
+	}
+
+	[Fact]
+	public void Job7_GameOver_ShowsTheBoard_PaysTheMiles_AndKeepsTheHighScore()
+	{
+		DriveTo(260f);
+		Die();
+		Assert.Equal(GameManager.GameState.GameOver, Game.gameState);
+		WaitForGameOverMenu();
+
+		Assert.True(Game.gameOverMenu.active);
+		Scoreboard board = Game.gameOverMenu.GetComponentInChildren<Scoreboard>();
+		Assert.Equal(5, Profile.Bucks);                      // 5 miles (50 units each) x 1 buck a mile
+		Assert.Equal("5", board.moneyEarnedText.Text);
+		Assert.Equal("$5", board.garageMoneyText.Text);
+		Assert.True(Profile.Highscore > 0);
+		Assert.Equal(Profile.Highscore.ToString(), board.highScoreText.Text);
+		Assert.True(Under(Game.gameOverMenu, "Play Again").GetComponent<UIButton>().controlIsEnabled);
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
+	public void SecondChance_KeepsTheRunGoing_FromTheStartOfTheLevel()
+	{
+		Profile.secondChances = 1;
+		DriveTo(120f);
+		Die();
+
+		Assert.Equal(GameManager.GameState.Playing, Game.gameState);
+		Assert.Equal(0, Profile.secondChances);
+		Assert.True(Game.playerCarTransform.position.z < 10f);
+		Host.Frames(60, Dt);
+		Die();
+		Assert.Equal(GameManager.GameState.GameOver, Game.gameState);
+		Assert.Equal("", Errors);
+	}
+
+	[Theory]
+	[InlineData("no lives")]
+	[InlineData("out of bounds")]
+	public void CheckForGameOverConditions_EndTheRun(string how)
+	{
+		Host.Frames(30, Dt);
+		if (how == "no lives")
+			Life.Instance.ChangeCurrentLives(-3);
+		else
+			Game.playerCarTransform.position = new Vector3(25f, 0f, Game.playerCarTransform.position.z);
+		Host.Frames(10, Dt);
+
+		Assert.NotEqual(GameManager.GameState.Playing, Game.gameState);
+		WaitForGameOverMenu();
+		Assert.True(Game.gameOverMenu.active);
+	}
+
+	[Fact]
+	public void Job8_PlayAgain_Restart_AndBackToMenu()
+	{
+		DriveTo(100f);
+		Die();
+		WaitForGameOverMenu();
+		Tap("Play Again");
+		Host.Frames(30, Dt);
+		Assert.Equal(GameManager.GameState.Playing, Game.gameState);
+		Assert.False(Game.gameOverMenu.active);
+		Assert.Equal(3, Life.Instance.currentLives);
+		DriveTo(60f);
+
+		Tap("Pause Button");
+		Host.Frames(5, Dt);
+		Tap("Restart");
+		Host.Frames(30, Dt);
+		Assert.Equal(GameManager.GameState.Playing, Game.gameState);
+		Assert.True(Game.playerCarTransform.position.z < 30f);
+
+		Tap("Pause Button");
+		Host.Frames(5, Dt);
+		Tap("Quit Run");
+		Host.Frames(60, Dt);
+		Assert.Equal(GameManager.GameState.Menu, Game.gameState);
+		Assert.True(Game.mainMenu.active);
+		Assert.False(Game.playerCars[0].active);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
+	public void Job9_PauseFreezesTheRun_ResumeGoesOn_AndAppPauseOpensThePauseTab()
+	{
+		Host.Frames(30, Dt);
+		Tap("Pause Button");
+		Host.Frames(30, Dt);
+		Assert.Equal(GameManager.GameState.Paused, Game.gameState);
+		Assert.Equal(0f, Time.timeScale);
+		float z = Game.playerCarTransform.position.z;
+		Host.Frames(30, Dt);
+		Assert.Equal(z, Game.playerCarTransform.position.z);
+
+		Tap("Resume");
+		Host.Frames(30, Dt);
+		Assert.Equal(GameManager.GameState.Playing, Game.gameState);
+		Assert.True(Game.playerCarTransform.position.z > z);
+
+		Host.ApplicationPause(true);
+		Host.Frames(5, Dt);
+		Assert.Equal(GameManager.GameState.Paused, Game.gameState);
+		Host.ApplicationPause(false);
+		Host.Frames(60, Dt);
+		Tap("Resume");
+		Host.Frames(30, Dt);
+		Assert.Equal(GameManager.GameState.Playing, Game.gameState);
+		Assert.Equal("", Errors);
+	}
+}

@@ -1,0 +1,68 @@
+// Jobs 24-26: the level tools' menu commands, run the way the example runs them (Road.Tool), in the
+// test's temp copy of Assets.
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class LevelToolJobTests : GameTest
+{
+	const string Levels = "Assets/Resources/SerializedLevels";
+
+	public LevelToolJobTests()
+	{
+		Directory.Delete(Levels, true);
+		Scene.Setup(persistent);
+	}
+
+	[Fact]
+	public void Job24_SaveLevels_ThenSpawnOneAndPlaceObjects()
+	{
+		Assert.Equal("saved 4 levels under " + Application.dataPath + "/Resources/SerializedLevels/", Road.Tool(new[] { "save-levels" }));
+		Assert.True(File.Exists(Levels + "/Tier 1/Traffic.bytes"));
+		LevelManager.Level traffic = SerializationManager.DeserializeToLevel("SerializedLevels/Tier 1/Traffic", false);
+		Assert.Equal(100f, traffic.endZ);
+		Assert.Equal(3, traffic.pieces.FindAll(p => p is NPCCarMemento).Count);
+
+		Road.Tool(new[] { "spawn", "Tier", "0/Open", "Road" });
+		GameObject pool = GameObject.Find("ObjectPool");
+		int bucks = 0;
+		foreach (Transform t in pool.transform)
+			if (t.gameObject.active && t.name == "bucks" && t.position.x == 1.6f)
+				bucks++;
+		Assert.Equal(3, bucks);
+
+		Assert.StartsWith("placed 3", Road.Tool(new[] { "place", "3", "1.6", "40" }));
+		Assert.Contains(GameObject.Find("ObjectPool2").GetComponentsInChildren<Transform>(), t => t.name == "cone_small" && t.position == new Vector3(1.6f, 0f, 40f));
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
+	public void Job25_UpdateStructure_CountsTheSavedTiers_AndTheGameLoadsThem()
+	{
+		Road.Tool(new[] { "save-levels" });
+		File.Delete("Assets/Resources/LevelStructure/levelStructure.bytes");
+		Assert.Equal("level structure: 2 tiers, levels per tier: 2 2", Road.Tool(new[] { "update-structure" }));
+
+		StartGame();
+		LevelManager levels = GameObject.Find("LevelSpawner").GetComponent<LevelManager>();
+		Assert.Equal(2, levels.levelSequencerInstance.numTiers);
+		Assert.Equal(2, levels.loadedLevelsList[1].Count);
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
+	public void Job26_UpdatePool_SizesThePoolFromTheLevels_AndLevelIdsDiffer()
+	{
+		Road.Tool(new[] { "save-levels" });
+
+		Assert.Equal("pool sizes (amountToBuffer): 4, 6, 2, 2, 2, 2, 4, 2, 2, 2, 2, 2, 4", Road.Tool(new[] { "update-pool" }));
+		string[] lines = Road.Tool(new[] { "level-ids" }).Split('\n');
+		HashSet<string> ids = new HashSet<string>();
+		for (int i = 1; i < lines.Length; i++)
+			ids.Add(lines[i].Substring(lines[i].LastIndexOf(' ') + 1));
+		Assert.Equal(4, lines.Length - 1);
+		Assert.Equal(4, ids.Count);
+		Assert.Equal("", Errors);
+	}
+}

@@ -1,0 +1,157 @@
+// Job 10's rules: MissionManager reading "RH Missions", Mission goals and completion, the active list
+// topped up from the inactive queue, and missions.xml kept across launches.
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class MissionTests : GameTest
+{
+	static MissionManager Parsed()
+	{
+		MissionManager missions = new MissionManager();
+		missions.Start();
+		return missions;
+	}
+
+	static Mission Make(Mission.MissionType type, bool singleRun, float distance = 0, int overtakes = 0, string name = "m")
+	{
+		Mission.MissionConstructorParameter p = new Mission.MissionConstructorParameter(1, type, name, singleRun);
+		p.TraveledDistance = distance;
+		p.Overtakes = overtakes;
+		return new Mission(p);
+	}
+
+	[Fact]
+	public void ParseMissionsCSV_FirstThreeRowsActive_RestQueuedInFileOrder_WithGoalsOfTheirType()
+	{
+		MissionManager missions = Parsed();
+
+		Assert.Equal(new[] { 1, 2, 3 }, missions.activeMissions.ConvertAll(m => m.GetIndex()));
+		Assert.Equal(21, missions.inactive.Count);
+		Assert.Equal(4, missions.inactive[0].GetIndex());
+		Mission bucks = missions.activeMissions[0];
+		Assert.Equal("Collect 10 bucks in a single run.", bucks.GetName());
+		Assert.Equal(10, bucks.gBucksCollected);
+		Assert.True(bucks.inASingleRun);
+		Assert.Equal(1f, missions.activeMissions[1].gTraveledDistance);
+		Assert.False(missions.activeMissions[1].inASingleRun);
+		Assert.True(missions.activeMissions[2].gHasUsedNitro);
+
+		// parsing again adds no mission already listed
+		missions.parseMissionsCSV();
+		Assert.Equal(3, missions.activeMissions.Count);
+		Assert.Equal(21, missions.inactive.Count);
+	}
+
+	[Theory]
+	[InlineData(49f, false, MissionStatus.Active)]      // one mile is 50 units
+	[InlineData(50f, false, MissionStatus.Completed)]
+	[InlineData(0f, true, MissionStatus.Completed)]     // bought skip: forced
+	public void CheckComplete_DistanceGoalCountsMilesOf50Units_OrForced(float driven, bool force, MissionStatus expected)
+	{
+		Mission m = Make(Mission.MissionType.DriveNMiles, false, distance: 1);
+		m.UpdateDistance(driven);
+
+		Assert.Equal(expected, m.CheckComplete(force));
+		m.EndRun();
+		Assert.Equal(expected, m.CheckComplete(false)); // once completed it stays so
+	}
+
+	[Fact]
+	public void CheckComplete_NullMissionNeverCompletes_EvenForced()
+	{
+		Mission m = Make(Mission.MissionType.Null, false, overtakes: 1);
+		m.UpdateOvertakes();
+
+		Assert.Equal(MissionStatus.Active, m.CheckComplete(true));
+	}
+
+	[Fact]
+	public void EndRun_ResetsCountersOnlyOfSingleRunMissions()
+	{
+		Mission single = Make(Mission.MissionType.Overtake, true, overtakes: 2);
+		Mission total = Make(Mission.MissionType.Overtake, false, overtakes: 2);
+		foreach (Mission m in new[] { single, total }) {
+			m.UpdateOvertakes();
+			m.EndRun();
+			m.UpdateOvertakes();
+		}
+
+		Assert.Equal(MissionStatus.Active, single.CheckComplete(false));
+		Assert.Equal(MissionStatus.Completed, total.CheckComplete(false));
+	}
+
+	[Fact]
+	public void Mission_WithoutName_NamesItselfFromItsGoals()
+	{
+		Mission m = Make(Mission.MissionType.Overtake, true, distance: 3, overtakes: 5, name: "");
+
+		Assert.Equal("Drive 3 miles, overtake 5 cars in a single run.", m.GetName());
+	}
+
+	[Fact]
+	public void Completed_LeaveTheActiveList_WhichIsToppedUpFromTheQueue()
+	{
+		MissionManager missions = Parsed();
+		missions.UpdateDistance(50f);                 // mission 2: drive 1 mile
+		missions.UpdateMissionsCompleted(true, 2);    // mission 3 skipped (bought)
+		missions.UpdateMissionsCompleted();
+
+		Assert.Equal(new[] { 2, 3 }, missions.completed.ConvertAll(m => m.GetIndex()));
+		missions.ClearCompleteAndUpdateActiveMissions();
+		Assert.Equal(new[] { 1, 4, 5 }, missions.activeMissions.ConvertAll(m => m.GetIndex()));
+		Assert.Equal(19, missions.inactive.Count);
+		Assert.Contains("Drive 1 mile.", missions.GetDisplayableMissionNames());
+	}
+
+	[Fact]
+	public void GetCurrentMissions_PadsToThreeWithNullMissions()
+	{
+		MissionManager missions = Parsed();
+		missions.inactive.Clear();
+		missions.UpdateMissionsCompleted(true, 0);
+		missions.ClearCompleteAndUpdateActiveMissions();
+
+		List<Mission> current = missions.GetCurrentMissions();
+		Assert.Equal(3, current.Count);
+		Assert.Equal(Mission.MissionType.Null, current[2].MType);
+		Assert.Equal(2, missions.activeMissions.Count);
+	}
+
+	[Fact]
+	public void MissionsXml_KeepsProgressAcrossLaunches()
+	{
+		MissionAndAchievementManager first = MissionAndAchievementManager.Instance;
+		first.UpdateMissionsCompleted(true, 0);
+		first.ClearCompleteAndUpdateActiveMissions();
+		Assert.True(File.Exists(Path.Combine(persistent, "missions.xml")));
+
+		// a new launch reads missions.xml
+		typeof(MissionAndAchievementManager).GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		List<Mission> current = MissionAndAchievementManager.Instance.GetCurrentMissions();
+		Assert.Equal(new[] { 2, 3, 4 }, current.ConvertAll(m => m.GetIndex()));
+	}
+
+	[Fact]
+	public void Job10_ARunCompletesMissions_TheGameOverBoardReplacesThem()
+	{
+		StartGame();
+		Play();
+		Input.touchCount = 1;
+		Host.Frames(10, Dt);
+		Input.touchCount = 0;
+		for (int i = 0; i < 600 && Game.playerCarTransform.position.z < 80f; i++)
+			Host.Frame(Dt);
+		Die();
+		WaitForGameOverMenu();
+		Host.Frames(150, Dt);
+
+		Assert.Equal(new[] { 1, 4, 5 }, MissionAndAchievementManager.Instance.GetCurrentMissions().ConvertAll(m => m.GetIndex()));
+		GameObject hud = Game.gameOverMenu.GetComponent<GameOverMenu>().missionHud.gameObject;
+		Assert.Equal("Overtake 5 cars in a single run.", Under(Under(hud, "Mission 2"), "Text").GetComponent<SpriteText>().Text);
+		Assert.Equal("Get 3 nitros.", Under(Under(hud, "Mission 3"), "Text").GetComponent<SpriteText>().Text);
+		Assert.Contains("Overtake 5 cars", File.ReadAllText(Path.Combine(persistent, "missions.xml")));
+		Assert.Equal("", Errors);
+	}
+}

@@ -1,0 +1,126 @@
+// Jobs 3-6: a run, its controls, pick-ups and hazards, and jumps; driven as the host does it.
+using UnityEngine;
+using Xunit;
+
+public class RunTests : GameTest
+{
+	public RunTests()
+	{
+		StartGame();
+	}
+
+	static Vector3 CarPosition { get { return Game.playerCarTransform.position; } }
+	static float Speed { get { return Game.playerCar.rigidbody.velocity.z; } }
+
+	[Fact]
+	public void Job3_TapPlay_CarDrivesOnARoadLaidAhead_WithCameraAndScore()
+	{
+		Play();
+		Host.Frames(300, Dt);
+
+		Assert.Equal("Player Car", Game.playerCar.name);
+		Assert.True(CarPosition.z > 150f, "the car did not drive: z = " + CarPosition.z);
+		LevelManager levels = GameObject.Find("LevelSpawner").GetComponent<LevelManager>();
+		Assert.True(levels.currentAnchorPoint.z > CarPosition.z + 100f, "no road ahead");
+		Assert.Same(Game.playerCarTransform, GameObject.Find("Car Camera").GetComponent<SimpleFollow>().target);
+		Assert.True(GameObject.Find("Car Camera").transform.position.z < CarPosition.z);
+		Assert.NotEqual("0", Game.gameHud.GetComponent<Game_HUD>().scoreText.Text);
+		Assert.Equal("3", Under(Game.gameHud, "Lives").GetComponent<SpriteText>().Text);
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
+	public void Job4_TouchBurnsNitroForSpeed_TiltSteers_JumpButtonBrakes()
+	{
+		Play();
+		float cruise = Speed, nitro = Nitro.instance.currentNitro;
+		Input.touchCount = 1;
+		Host.Frames(20, Dt);
+		Assert.True(Get<bool>(Game.carScript, "turbo"));
+		Assert.True(Nitro.instance.currentNitro < nitro);
+		Assert.True(Speed > cruise + 5f, "nitro gave no speed");
+		Input.touchCount = 0;
+		Host.Frames(60, Dt);
+
+		float x = CarPosition.x;
+		Input.acceleration = new Vector3(0f, 0.5f, 0f);
+		Host.Frames(20, Dt);
+		Assert.True(Mathf.Abs(CarPosition.x - x) > 0.5f, "tilt did not steer");
+		Input.acceleration = Vector3.zero;
+
+		float before = Speed;
+		Host.SetButton("Jump", true);
+		Host.Frames(20, Dt);
+		Assert.True(Speed < before - 3f, "Jump did not brake");
+		Host.SetButton("Jump", false);
+		Assert.Equal("", Errors);
+	}
+
+	// A pooled road object of that prefab, placed at the car.
+	static GameObject RoadObject(string prefab)
+	{
+		GameObject go = EditorObjectPool.GetObjectForType(prefab, false, false);
+		go.transform.position = CarPosition + new Vector3(0f, 0f, 2f);
+		Host.Frame(Dt);
+		return go;
+	}
+
+	// The car's colliders (its root and its body) touch the object's trigger, as the example's "contact".
+	static void Contact(GameObject go)
+	{
+		GameObject other = go.collider != null ? go : go.GetComponentInChildren<Collider>().gameObject;
+		Host.TriggerEnter(Game.playerCar, other);
+		Host.TriggerEnter(Game.playerCar.transform.Find("CarBody").gameObject, other);
+		Host.Frame(Dt);
+	}
+
+	// The car runs into the object: the contact is reported, then the impact takes the car's speed.
+	static void Hit(GameObject go)
+	{
+		Rigidbody body = Game.playerCar.rigidbody;
+		Host.CollisionEnter(Game.playerCar, go, new Vector3(0f, 0f, body.velocity.z));
+		body.velocity = new Vector3(body.velocity.x, body.velocity.y, 0f);
+		Host.Frame(Dt);
+	}
+
+	[Fact]
+	public void Job5_PickUpsPay_AndHazardsCostLivesUntilGameOver()
+	{
+		Play();
+		Host.Frames(30, Dt);
+		Contact(RoadObject("bucks"));
+		Assert.Equal(1, Profile.Bucks);
+		Nitro.instance.currentNitro = 10f;
+		Contact(RoadObject("nitro"));
+		Assert.True(Nitro.instance.currentNitro > 30f);
+		Contact(RoadObject("sign"));
+		Assert.Equal(3, Life.Instance.currentLives);
+
+		Hit(RoadObject("Bridge_side"));
+		Host.Frames(10, Dt);
+		Assert.Equal(2, Life.Instance.currentLives);
+		Assert.Equal("2", Under(Game.gameHud, "Lives").GetComponent<SpriteText>().Text);
+		Contact(RoadObject("KillBox"));
+		Assert.Equal(GameManager.GameState.GameOver, Game.gameState);
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
+	public void Job6_Jump_SlowsTimeInTheAir_AndANiceLandingPays()
+	{
+		Play();
+		Host.Frames(30, Dt);
+		Game.playerCar.rigidbody.velocity += Vector3.up * 8f;
+		Game.playerCarTransform.position += Vector3.up * 0.5f;
+		Host.Frames(5, Dt);
+		Assert.True(Get<bool>(BulletTime.Instance, "bulletTime"));
+		Assert.Equal(0.5f, Time.timeScale);
+
+		for (int i = 0; i < 200 && CarPosition.y > 0.01f; i++)
+			Host.Frame(Dt);
+		Host.Frames(10, Dt);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(Profile.Bucks > 0, "no landing bonus");
+		Assert.Equal("", Errors);
+	}
+}

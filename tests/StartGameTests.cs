@@ -1,0 +1,26 @@
+// Job 1: start the game (scene 0 loads).
+using UnityEngine;
+using Xunit;
+
+public class StartGameTests : GameTest
+{
+	[Fact]
+	public void Job1_SceneZero_LoadsTheGame_LaysTheFirstLevels_AndShowsTheMainMenu()
+	{
+		StartGame();
+
+		Assert.Equal(GameManager.GameState.Menu, Game.gameState);
+		Assert.Null(GameObject.Find("Main Camera"));
+		LevelManager levels = GameObject.Find("LevelSpawner").GetComponent<LevelManager>();
+		Assert.Equal(levels.levelSequencerInstance.numTiers, levels.loadedLevelsList.Count);
+		Assert.All(levels.loadedLevelsList, tier => Assert.NotEmpty(tier));
+		Assert.Equal(2, levels.currentLevelListOrderIndex);
+		Assert.True(levels.currentAnchorPoint.z > 100f);
+		Assert.True(ChildCount(GameObject.Find("ObjectPool")) > 0);
+		Assert.NotNull(ProductList.Instance.productsDictionary);
+		Assert.True(Game.SFXEnabled && Game.MusicEnabled);
+		Assert.Equal(1, PlayerPrefs.GetInt("SFXEnabled"));
+		Assert.Equal(3, MissionAndAchievementManager.Instance.GetCurrentMissions().Count);
+		Assert.Equal("", Errors);
+	}
+}
