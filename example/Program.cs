@@ -238,15 +238,16 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 		return list;
 	}
 
-	// A collision: the car is slowed by the impact (the physics' part), both sides get the message.
+	// A collision: both sides get the message, then the car is slowed by the impact (the physics' part).
 	static string Hit(string how, string a, string b, float speed)
 	{
 		GameObject first = Find(a), second = Find(b);
 		GameObject car = GameManager.instance.playerCarWasSet ? GameManager.instance.playerCar : null;
-		if (how == "hit" && car != null && (first == car || second == car)) {
-			Vector3 v = car.rigidbody.velocity;
-			float loss = speed < 0f ? v.z : Mathf.Min(speed, v.z);
-			car.rigidbody.velocity = new Vector3(v.x, v.y, v.z - loss);
+		bool slowsCar = how == "hit" && car != null && (first == car || second == car);
+		float loss = 0f;
+		if (slowsCar) {
+			float vz = car.rigidbody.velocity.z;
+			loss = speed < 0f ? vz : Mathf.Min(speed, vz);
 			speed = loss;
 		}
 		Vector3 relative = new Vector3(0f, 0f, speed < 0f ? 0f : speed);
@@ -258,6 +259,8 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 			Host.CollisionStay(first, second, relative);
 		else
 			Host.CollisionExit(first, second, relative);
+		if (slowsCar)
+			car.rigidbody.velocity -= new Vector3(0f, 0f, loss);
 		return "";
 	}
 
