@@ -16,6 +16,7 @@ public static class Program
   scroll I           the car roulette snaps to item I
   touch N            N fingers on the screen (Input.touchCount)
   tilt X Y Z         the device's acceleration (steers)
+  orient O           the device's orientation (Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight)
   key Escape         the back key
   hold B / release B hold or let go of an input button (Fire1 = nitro, Jump = brake)
   contact A B        trigger contact between A and B (leave A B: they part)
@@ -77,6 +78,9 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 			return "";
 		case "touch":
 			Input.touchCount = int.Parse(w[1]);
+			return "";
+		case "orient":
+			Input.deviceOrientation = (DeviceOrientation)Enum.Parse(typeof(DeviceOrientation), w[1]);
 			return "";
 		case "tilt":
 			Input.acceleration = new Vector3(float.Parse(w[1]), float.Parse(w[2]), float.Parse(w[3]));
@@ -153,7 +157,9 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 		return true;
 	}
 
-	static GameObject Find(string name)
+	// The nearest object so named, those ahead of the car first (a pick-up just taken rides along with the
+	// car); for a contact, only one that has a collider.
+	static GameObject Find(string name, bool solid = false)
 	{
 		GameManager game = GameManager.instance;
 		if (name == "car" || name == "shave") {
@@ -165,7 +171,10 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 		float best = float.MaxValue;
 		float carZ = game != null && game.playerCarWasSet ? game.playerCarTransform.position.z : 0f;
 		foreach (GameObject go in Named(name)) {
-			float distance = Mathf.Abs(go.transform.position.z - carZ);
+			if (solid && go.GetComponentInChildren<Collider>() == null)
+				continue;
+			float dz = go.transform.position.z - carZ;
+			float distance = dz > 0.01f ? dz : 100000f - dz;
 			if (distance < best) {
 				best = distance;
 				found = go;
@@ -210,7 +219,7 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 	// The car's colliders for a trigger: its body (the pick-ups check the collider's parent is "Player Car") and its root.
 	static string Contact(string how, string a, string b)
 	{
-		GameObject first = Find(a), second = Find(b);
+		GameObject first = Find(a, true), second = Find(b, true);
 		foreach (GameObject x in Colliders(first))
 			foreach (GameObject y in Colliders(second)) {
 				if (how == "contact")
@@ -241,7 +250,7 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 	// A collision: both sides get the message, then the car is slowed by the impact (the physics' part).
 	static string Hit(string how, string a, string b, float speed)
 	{
-		GameObject first = Find(a), second = Find(b);
+		GameObject first = Find(a, true), second = Find(b, true);
 		GameObject car = GameManager.instance.playerCarWasSet ? GameManager.instance.playerCar : null;
 		bool slowsCar = how == "hit" && car != null && (first == car || second == car);
 		float loss = 0f;

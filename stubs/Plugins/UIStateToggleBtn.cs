@@ -29,13 +29,6 @@ public class UIStateToggleBtn : MonoBehaviour
 		curStateIndex = s % states.Length;
 	}
 
-	public void SetToggleState(string stateName)
-	{
-		int s = System.Array.IndexOf(states, stateName);
-		if (s >= 0)
-			curStateIndex = s;
-	}
-
 	// Stand-in only: the host's tap on this toggle.
 	public void Tap()
 	{

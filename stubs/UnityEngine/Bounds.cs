@@ -28,14 +28,12 @@ namespace UnityEngine {
 			return b;
 		}
 
-		// ray/box slab test: distance along the ray to the entry point and the face normal there; a ray that starts
-		// inside the box does not hit it (as in Unity)
-		internal bool IntersectRay(Ray ray, out float distance, out Vector3 normal) {
+		// ray/box slab test: distance along the ray to the entry point; a ray that starts inside the box does not hit
+		// it (as in Unity)
+		internal bool IntersectRay(Ray ray, out float distance) {
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-			int axis = 0;
 			Vector3 lo = min, hi = max;
 			distance = 0f;
-			normal = Vector3.zero;
 			for (int i = 0; i < 3; i++) {
 				float o = ray.origin[i], d = ray.direction[i];
 				if (Mathf.Abs(d) < 1e-8f) {
@@ -44,13 +42,12 @@ namespace UnityEngine {
 				}
 				float t1 = (lo[i] - o) / d, t2 = (hi[i] - o) / d;
 				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-				if (t1 > tmin) { tmin = t1; axis = i; }
+				if (t1 > tmin) tmin = t1;
 				if (t2 < tmax) tmax = t2;
 				if (tmin > tmax) return false;
 			}
 			if (tmin < 0f) return false;
 			distance = tmin;
-			normal[axis] = ray.direction[axis] > 0f ? -1f : 1f;
 			return true;
 		}
 	}

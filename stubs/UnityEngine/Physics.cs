@@ -99,45 +99,20 @@ namespace UnityEngine {
 			body.angularVelocity = w;
 		}
 
+		// Whether the ray meets, within distance, an active, enabled collider's world box on the mask's layers (a ray that
+		// starts inside a box does not hit it) or the ground plane y = 0 (from above, on layer 0).
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) {
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, distance, layerMask);
-		}
-
-		// The nearest of: the active, enabled colliders' world boxes on the mask's layers (a ray that starts inside a box
-		// does not hit it) and the ground plane y = 0 (from above, on layer 0).
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) {
-			hitInfo = new RaycastHit();
 			Ray ray = new Ray(origin, direction);
-			bool found = false;
-			float best = distance;
-			if ((layerMask & 1) != 0 && ray.direction.y < 0f && origin.y >= 0f) {
-				float d = origin.y / -ray.direction.y;
-				if (d <= best) {
-					found = true;
-					best = d;
-					hitInfo.point = ray.GetPoint(d);
-					hitInfo.normal = Vector3.up;
-					hitInfo.distance = d;
-				}
-			}
+			if ((layerMask & 1) != 0 && ray.direction.y < 0f && origin.y >= 0f && origin.y / -ray.direction.y <= distance) return true;
 			foreach (GameObject go in Host.objects.ToArray()) {
 				if (!go.live || (layerMask & (1 << go.layer)) == 0) continue;
 				foreach (Component c in go.components) {
 					Collider col = c as Collider;
-					if (col == null || c.destroyed || !col.enabled) continue;
 					float d;
-					Vector3 normal;
-					if (!col.bounds.IntersectRay(ray, out d, out normal) || d > best) continue;
-					found = true;
-					best = d;
-					hitInfo.point = ray.GetPoint(d);
-					hitInfo.normal = normal;
-					hitInfo.distance = d;
-					hitInfo.hitCollider = col;
+					if (col != null && !c.destroyed && col.enabled && col.bounds.IntersectRay(ray, out d) && d <= distance) return true;
 				}
 			}
-			return found;
+			return false;
 		}
 	}
 }

@@ -9,11 +9,9 @@ namespace UnityEngine {
 		readonly Task<byte[]> request;
 
 		public WWW(string url) {
-			this.url = url;
 			request = client.GetByteArrayAsync(url);
 		}
 
-		public string url { get; private set; }
 		public bool isDone { get { return request.IsCompleted; } }
 		public string error { get { return request.IsCompleted && !request.IsCompletedSuccessfully ? request.Exception?.GetBaseException().Message ?? "canceled" : null; } }
 		public byte[] bytes { get { return request.IsCompletedSuccessfully ? request.Result : new byte[0]; } }
