@@ -16,24 +16,20 @@ public static class Scene
 		for (int i = 0; i < Cars; i++)
 			Host.RegisterPrefab("Prefabs/Playable Cars/Player Car " + i, PlayerCar(i));
 		Host.RegisterPrefab("LevelSpawner", LevelSpawner(Host.CreatePrefab("LevelSpawner"), null));
-		Host.RegisterScene(0, Loading);
+		Host.RegisterScene(0, Loader);
 		Host.RegisterScene(1, Level);
 		Host.RegisterScene(2, Game);
-		Host.RegisterScene(3, Loader);
 	}
 
-	// ---- scene 0: the first scene, which loads the loader; scene 3: the splash that loads scenes 1 and 2 ----
+	// ---- scene 0: the splash, whose LevelsLoader loads scenes 1 and 2 ----
 
-	static void Loading()
-	{
-		Build.Root("Loading").AddComponent<LoadingScene>();
-	}
-
+	// LoadingScene waits on the first splash; LevelsLoader swaps that splash out once scene 1 is in,
+	// which ends the wait, so its LoadLevel(1) would only come if loading took longer than that.
 	static void Loader()
 	{
 		GameObject loader = Build.Root("Levels Loader");
 		loader.AddComponent<LevelsLoader>();
-		Build.Sprite(loader, "1");
+		Build.Sprite(loader, "1").gameObject.AddComponent<LoadingScene>();
 		Build.Sprite(loader, "2").gameObject.active = false;
 		GameObject cam = Build.Root("Main Camera");
 		Build.Cam(cam, true);

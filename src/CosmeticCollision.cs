@@ -33,9 +33,9 @@ public class CosmeticCollision : MonoBehaviour {
 			// The sqrMagnitude of the player's velocity is used as a squared speed for the volume.
 			StartCollisionWithObject(collidedObject, thisCollider.transform.parent.rigidbody.velocity.sqrMagnitude);
 			
-			// The prop is counted only while the obstacle is not yet hit; counting marks it hit.
+			// The prop is counted only while the obstacle is not yet hit, but nothing here sets
+			// wasHit.
 			if(obstacle && !obstacle.wasHit) {
-				obstacle.wasHit = true;
 				if(GetGameObject().CompareTag("SIGN")) {
 					MissionAndAchievementManager.Instance.UpdateSignsDestroyed();
 				} else if(GetGameObject().CompareTag("CONE")) {

@@ -383,7 +383,6 @@ public class GameManager : MonoBehaviour {
 	private IEnumerator CheckForStuckCar ( int step, int steps) {
 		checkingForGameOver=true;
 		yield return new WaitForSeconds(0.02f);
-		if (!allowCheckStuckCar) yield break; //a replay or second chance reset the checks meanwhile
 		if ( playerCar.rigidbody.velocity.z > stuckCarThresholdVelocity) {
 //control condition to see if car is moving forward again
 			carGotStuck=false; //ininterruped steps? cancell flag

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Pathfinding;
 /// <summary>
 /// Turns purchased upgrade levels into gameplay values. Level 0 keeps the base value. Level n reads
 /// levelsProducts[n-1], which either scales the base (relative) or replaces it outright. A stored

@@ -9,10 +9,10 @@ public class LoadingScene : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Waits half a second before loading scene 3 (the LevelsLoader scene), replacing the current scene.
+	/// Waits half a second before loading scene 1, replacing the current scene.
 	/// </summary>
 	IEnumerator LoadGame () {
 		yield return new WaitForSeconds(0.5f);
-		Application.LoadLevel(3);
+		Application.LoadLevel(1);
 	}
 }

@@ -54,7 +54,7 @@ public class MenuSpriteControl : MonoBehaviour
 				break;
 			case 4:
 				currentSprite = 0;
-				PressedBack0();
+				PressedBack2();
 				break;
 			case 5:
 				currentSprite = 0;
@@ -62,7 +62,7 @@ public class MenuSpriteControl : MonoBehaviour
 				break;
 			case 6:
 				currentSprite = 0;
-				PressedBack2();
+				PressedBack0();
 				break;
 			}
 		}

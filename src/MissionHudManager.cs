@@ -200,8 +200,8 @@ public class MissionHudManager : MonoBehaviour {
 
 	/// <summary>
 	/// Handles slot whichMission, then the next; past the last slot it ends. A completed slot shows
-	/// its tick and plays the sound, swaps in a waiting mission, plays "MissionNAnimate" and, halfway
-	/// through, hides the tick and shows the slot's mission.
+	/// its tick and plays the sound, swaps in a waiting mission, plays "MissionNAnimate" and hides
+	/// the tick halfway through.
 	/// </summary>
 	private IEnumerator UpdateMission (int whichMission)
 	{
@@ -244,7 +244,6 @@ public class MissionHudManager : MonoBehaviour {
 				yield return new WaitForSeconds (animation.clip.length/2f);
 	
 				missionCompleteSprite [whichMission].active = false;
-				SetMissionParams (whichMission);
 			} else {
 				missionCompleteSprite [whichMission].active = false;		
 			}

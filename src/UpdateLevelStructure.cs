@@ -6,12 +6,11 @@ public class UpdateLevelStructure : MonoBehaviour {
 
 
 	/// <summary>
-	/// Each top-level folder under SerializedLevels counts as one tier. The folders are named
-	/// "Tier N" and are returned in tier order.
+	/// Each top-level folder under SerializedLevels counts as one tier. Folder order is whatever
+	/// the file system returns, so it may not match the tier numbers.
 	/// </summary>
 	public static string[] GetTiers(GameObject go){
 		string[] tiers = Directory.GetDirectories (Directory.GetCurrentDirectory()+"/Assets/Resources/SerializedLevels","*",SearchOption.TopDirectoryOnly);
-		for (int i = 0; i < tiers.Length; i++) tiers[i] = Path.Combine(Path.GetDirectoryName(tiers[i]), "Tier " + i);
 		go.GetComponent<LevelSequencer>().numTiers = tiers.Length;
 
 		return tiers;

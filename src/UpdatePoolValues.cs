@@ -8,8 +8,7 @@ public class UpdatePoolValues : MonoBehaviour {
 
 	public static string[] GetTiers( ){
 		string[] tiers = Directory.GetDirectories (Directory.GetCurrentDirectory()+"/Assets/Resources/SerializedLevels","*",SearchOption.TopDirectoryOnly);
-		// in tier order, so that tiers[i] is the folder "Tier "+i read below
-		for (int i = 0; i < tiers.Length; i++) tiers[i] = Path.Combine(Path.GetDirectoryName(tiers[i]), "Tier " + i);
+
 		return tiers;
 	}
 
@@ -34,7 +33,7 @@ public class UpdatePoolValues : MonoBehaviour {
 				// without ".bytes". A name that contains a dot would be cut short.
 				string[] paths = tierLevels[l].Split (new Char[] { '/', '.', '\\' });
 				// The folder is rebuilt as "Tier "+i, which assumes the tier folders are named
-				// this way.
+				// this way and listed in numeric order.
 				string path = "SerializedLevels/Tier "+i+"/"+paths [paths.Length - 2];
 				SerializableLevel levelodi= SerializationManager.Deserialize (path);
 				foreach (TransformMemento t in levelodi.objects) {

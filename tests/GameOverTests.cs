@@ -36,19 +36,48 @@ public class GameOverTests : GameTest
 		Assert.Equal("", Errors);
 	}
 
-	[Fact]
-	public void SecondChance_KeepsTheRunGoing_FromTheStartOfTheLevel()
+	[Theory]
+	[InlineData("kill box")]
+	[InlineData("upside down")]
+	public void SecondChance_KeepsTheRunGoing_FromTheStartOfTheLevel(string how)
 	{
 		Profile.secondChances = 1;
 		DriveTo(120f);
-		Die();
+		if (how == "kill box")
+			Die();
+		else if (how == "upside down") {
+			// a jump on which the car rolls half over, and lands on its roof
+			Game.playerCar.rigidbody.velocity += Vector3.up * 8f;
+			Game.playerCarTransform.position += Vector3.up * 2.5f;
+			Host.Frame(Dt);
+			typeof(JControlledCar).GetField("barrelRoll", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Game.carScript, 180f);
+		}
+		for (int i = 0; i < 300 && Profile.secondChances > 0; i++)
+			Host.Frame(Dt);
 
 		Assert.Equal(GameManager.GameState.Playing, Game.gameState);
 		Assert.Equal(0, Profile.secondChances);
 		Assert.True(Game.playerCarTransform.position.z < 10f);
 		Host.Frames(60, Dt);
+		Assert.Equal(GameManager.GameState.Playing, Game.gameState);
+		Assert.Equal(3, Life.Instance.currentLives);
 		Die();
 		Assert.Equal(GameManager.GameState.GameOver, Game.gameState);
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
+	public void ALongRun_PastMoreSequencesThanASequenceHasLevels_EndsInGameOver()
+	{
+		LevelManager levels = GameObject.Find("LevelSpawner").GetComponent<LevelManager>();
+		Input.touchCount = 1;               // past four sequences of three levels (~1100 units)
+		for (int i = 0; i < 3000 && levels.currentLevelSequence < 4 && Game.gameState == GameManager.GameState.Playing; i++)
+			Host.Frame(Dt);
+		Input.touchCount = 0;
+		Assert.Equal(4, levels.currentLevelSequence);
+		Die();
+		Assert.Equal(GameManager.GameState.GameOver, Game.gameState);
+		Assert.Contains(levels.levelList, l => l.name == AnalyticsVars.Instance.levelOfDeathList[^1]);   // the level of death, for analytics
 		Assert.Equal("", Errors);
 	}
 

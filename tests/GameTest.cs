@@ -180,6 +180,33 @@ public abstract class GameTest : IDisposable
 		Host.Frame(Dt);
 	}
 
+	// A pooled road object of that prefab, placed at the car.
+	protected static GameObject RoadObject(string prefab)
+	{
+		GameObject go = EditorObjectPool.GetObjectForType(prefab, false, false);
+		go.transform.position = Game.playerCarTransform.position + new Vector3(0f, 0f, 2f);
+		Host.Frame(Dt);
+		return go;
+	}
+
+	// The car's colliders (its root and its body) touch the object's trigger, as the example's "contact".
+	protected static void Contact(GameObject go)
+	{
+		GameObject other = go.collider != null ? go : go.GetComponentInChildren<Collider>().gameObject;
+		Host.TriggerEnter(Game.playerCar, other);
+		Host.TriggerEnter(Game.playerCar.transform.Find("CarBody").gameObject, other);
+		Host.Frame(Dt);
+	}
+
+	// The car runs into the object: the contact is reported, then the impact takes the car's speed.
+	protected static void Hit(GameObject go)
+	{
+		Rigidbody body = Game.playerCar.rigidbody;
+		Host.CollisionEnter(Game.playerCar, go, new Vector3(0f, 0f, body.velocity.z));
+		body.velocity = new Vector3(body.velocity.x, body.velocity.y, 0f);
+		Host.Frame(Dt);
+	}
+
 	// Past the subscription offer (shown after the first two game overs), until the game-over menu's
 	// count-down has ended and its buttons work again.
 	protected static void WaitForGameOverMenu()

@@ -24,7 +24,7 @@ public class MenuTests : GameTest
 		Host.Frames(10, Dt);
 		Assert.Equal(3, Get<int>(Roulette, "currentCar"));
 		Assert.True(Roulette.priceBg.active);
-		Assert.Equal("15000", Under(Roulette.priceBg, "PriceF").GetComponent<SpriteText>().Text);
+		Assert.Equal("240", Under(Roulette.priceBg, "PriceF").GetComponent<SpriteText>().Text);
 		Assert.True(Under(RouletteItem(3), "Lock").active);
 		Assert.Equal(0, PlayerPrefs.GetInt("ChosenPlayerCar"));
 

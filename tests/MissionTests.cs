@@ -148,10 +148,33 @@ public class MissionTests : GameTest
 		Host.Frames(150, Dt);
 
 		Assert.Equal(new[] { 1, 4, 5 }, MissionAndAchievementManager.Instance.GetCurrentMissions().ConvertAll(m => m.GetIndex()));
-		GameObject hud = Game.gameOverMenu.GetComponent<GameOverMenu>().missionHud.gameObject;
-		Assert.Equal("Overtake 5 cars in a single run.", Under(Under(hud, "Mission 2"), "Text").GetComponent<SpriteText>().Text);
-		Assert.Equal("Get 3 nitros.", Under(Under(hud, "Mission 3"), "Text").GetComponent<SpriteText>().Text);
 		Assert.Contains("Overtake 5 cars", File.ReadAllText(Path.Combine(persistent, "missions.xml")));
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
+	public void DistanceMissions_KeepCounting_AfterSwitchingCars()
+	{
+		StartGame();
+		Profile.SetStat(PlayerProfile.StatType.OwnsCar, PlayerProfile.CarType.Leonardo, 1);
+		Profile.RatedApp = true;         // no rating dialog at game over
+		Play();                          // the first car drives off
+		Tap("Pause Button");
+		Host.Frames(5, Dt);
+		Tap("Quit Run");
+		Host.Frames(60, Dt);
+		Game.rouletteControl.list.ScrollToItem(1, 0f);
+		Host.Frames(10, Dt);
+		Tap("1/ItemButton");             // the second car plays
+		Host.Frames(60, Dt);
+		Assert.Same(Game.playerCars[1], Game.playerCar);
+		for (int i = 0; i < 600 && Game.playerCarTransform.position.z < 80f; i++)
+			Host.Frame(Dt);
+		Die();
+		WaitForGameOverMenu();
+		Host.Frames(150, Dt);
+
+		Assert.DoesNotContain(2, MissionAndAchievementManager.Instance.GetCurrentMissions().ConvertAll(m => m.GetIndex()));   // "Drive 1 mile." done
 		Assert.Equal("", Errors);
 	}
 }

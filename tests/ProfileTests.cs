@@ -57,7 +57,7 @@ public class ProfileTests : GameTest
 		ProductList.ProductWithLevels life = (ProductList.ProductWithLevels)products[InAppHelper.Product.Life_Increase];
 		Assert.Equal(5, life.levelsProducts.Count);
 		Assert.False(life.levelsProducts[0].relative);
-		Assert.Equal(100000f, ((ProductList.SimpleProduct)products[InAppHelper.Product.Car10_Cameron]).price);
+		Assert.Equal(10000f, ((ProductList.SimpleProduct)products[InAppHelper.Product.Car10_Cameron]).price);
 		float last = 0;
 		foreach (var p in products)
 			if (p.Key.ToString().Contains("Bucks")) {

@@ -56,33 +56,6 @@ public class RunTests : GameTest
 		Assert.Equal("", Errors);
 	}
 
-	// A pooled road object of that prefab, placed at the car.
-	static GameObject RoadObject(string prefab)
-	{
-		GameObject go = EditorObjectPool.GetObjectForType(prefab, false, false);
-		go.transform.position = CarPosition + new Vector3(0f, 0f, 2f);
-		Host.Frame(Dt);
-		return go;
-	}
-
-	// The car's colliders (its root and its body) touch the object's trigger, as the example's "contact".
-	static void Contact(GameObject go)
-	{
-		GameObject other = go.collider != null ? go : go.GetComponentInChildren<Collider>().gameObject;
-		Host.TriggerEnter(Game.playerCar, other);
-		Host.TriggerEnter(Game.playerCar.transform.Find("CarBody").gameObject, other);
-		Host.Frame(Dt);
-	}
-
-	// The car runs into the object: the contact is reported, then the impact takes the car's speed.
-	static void Hit(GameObject go)
-	{
-		Rigidbody body = Game.playerCar.rigidbody;
-		Host.CollisionEnter(Game.playerCar, go, new Vector3(0f, 0f, body.velocity.z));
-		body.velocity = new Vector3(body.velocity.x, body.velocity.y, 0f);
-		Host.Frame(Dt);
-	}
-
 	[Fact]
 	public void Job5_PickUpsPay_AndHazardsCostLivesUntilGameOver()
 	{

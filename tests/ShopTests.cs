@@ -31,7 +31,7 @@ public class ShopTests : GameTest
 		Tap("Next");
 		Host.Frames(5, Dt);
 		Assert.Equal("Leonardo Sedan", Text(Game.garageMenu, "Car Name"));
-		Assert.Equal("5000", Text(Game.garageMenu, "Cost"));
+		Assert.Equal("60", Text(Game.garageMenu, "Cost"));
 		Tap("Previous");
 		Host.Frames(5, Dt);
 		Assert.Equal("Marcatto Coupe", Text(Game.garageMenu, "Car Name"));
@@ -39,7 +39,7 @@ public class ShopTests : GameTest
 		Tap("Upgrades");
 		Host.Frames(5, Dt);
 		Assert.Equal("Upgrades", Text(Game.garageMenu, "Title"));
-		Assert.Equal("1000", Text(Under(Game.garageMenu, "Life"), "Price"));
+		Assert.Equal("40", Text(Under(Game.garageMenu, "Life"), "Price"));
 		Tap("Back Button");
 		Host.Frames(5, Dt);
 		Assert.Equal("Garage", Text(Game.garageMenu, "Title"));
@@ -54,7 +54,7 @@ public class ShopTests : GameTest
 	[Fact]
 	public void Job12_BuyACarAndAnUpgradeWithBucks_TheNextRunHasThem()
 	{
-		Profile.Bucks = 6000;
+		Profile.Bucks = 100;
 		OpenGarage();
 		Tap("Next");
 		Host.Frames(5, Dt);
@@ -62,7 +62,7 @@ public class ShopTests : GameTest
 		Assert.Equal("Do you want to buy Leonardo?", AlertDialogFacade.OpenDialog.message);
 		Answer(0);
 		Assert.Equal(1, Profile.GetStat(PlayerProfile.StatType.OwnsCar, PlayerProfile.CarType.Leonardo));
-		Assert.Equal(1000, Profile.Bucks);
+		Assert.Equal(40, Profile.Bucks);
 		Assert.Equal("Leonardo purchased!", AlertDialogFacade.OpenDialog.title);
 		Answer(0);
 
@@ -89,16 +89,16 @@ public class ShopTests : GameTest
 	[Fact]
 	public void NotEnoughBucks_OffersTheFirstPackCoveringThePrice_WhichTheStoreLeavesUnpaid()
 	{
-		Profile.Bucks = 9000;
-		Game.rouletteControl.list.ScrollToItem(2, 0f);    // 10000
+		Profile.Bucks = 4000;
+		Game.rouletteControl.list.ScrollToItem(8, 0f);    // 5000
 		Host.Frames(5, Dt);
 		Tap("Price BG");
-		Assert.Equal("Buy 15000 Bucks now!", AlertDialogFacade.OpenDialog.message);
+		Assert.Equal("Buy 8000 Bucks now!", AlertDialogFacade.OpenDialog.message);
 		Answer(0);
 
-		Assert.Equal(9000, Profile.Bucks);
-		Assert.Equal(0, Profile.GetStat(PlayerProfile.StatType.OwnsCar, PlayerProfile.CarType.RatRod));
-		string pack = InAppHelper.Instance.productIdList[InAppHelper.Product._15000_Bucks_3];
+		Assert.Equal(4000, Profile.Bucks);
+		Assert.Equal(0, Profile.GetStat(PlayerProfile.StatType.OwnsCar, PlayerProfile.CarType.LittleAnnie));
+		string pack = InAppHelper.Instance.productIdList[InAppHelper.Product._8000_Bucks_2];
 		Assert.Contains("Purchased Canceled / " + pack + " /  / 0", GoogleAnalyticsFacade.events);
 		Assert.Equal("", Errors);
 	}

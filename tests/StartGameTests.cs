@@ -23,4 +23,17 @@ public class StartGameTests : GameTest
 		Assert.Equal(3, MissionAndAchievementManager.Instance.GetCurrentMissions().Count);
 		Assert.Equal("", Errors);
 	}
+
+	[Fact]
+	public void SavedCar_IsBroughtToTheCentreOfTheCarSprites()
+	{
+		PlayerPrefs.SetInt("OwnsCar_Lully", 1);
+		PlayerPrefs.SetInt("ChosenPlayerCar", 4);    // three back from 0 on the seven-sprite ring
+		PlayerPrefs.Save();
+		StartGame();
+
+		MenuSpriteControl sprites = Under(Game.mainMenu, "Car Sprites").GetComponent<MenuSpriteControl>();
+		Assert.Equal(0f, sprites.sprites[4].transform.localPosition.x, 3);
+		Assert.Equal(sprites.centralSpriteScale, sprites.sprites[4].transform.localScale.x, 3);
+	}
 }
