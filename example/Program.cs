@@ -11,7 +11,7 @@ public static class Program
 	const float FrameTime = 1f / 30f;
 
 	const string Help = @"commands:
-  run N              N frames of 1/30 s
+  run N | run Ns     N frames of 1/30 s, or N seconds
   tap NAME           tap the button or toggle NAME (a name, or a path ""Parent/Child""; a car of the roulette is its number)
   scroll I           the car roulette snaps to item I
   touch N            N fingers on the screen (Input.touchCount)
@@ -69,7 +69,8 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 		case "help":
 			return Help;
 		case "run":
-			Host.Frames(w.Length > 1 ? int.Parse(w[1]) : 1, FrameTime);
+			// N frames, or N seconds as "Ns"
+			Host.Frames(w.Length < 2 ? 1 : w[1].EndsWith("s") ? (int)(float.Parse(w[1].TrimEnd('s')) / FrameTime) : int.Parse(w[1]), FrameTime);
 			return "";
 		case "tap":
 			return Tap(rest);

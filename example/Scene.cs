@@ -95,6 +95,7 @@ public static class Scene
 		GameObject gas = Build.Root("Gasoline");
 		gas.AddComponent<Gasoline>();
 		Build.Sound(gas, "Gas Alarm", 0.5f);
+		Build.Root("Gasoline Meter");
 
 		Build.Root("GoogleAnalytics").AddComponent<GoogleAnalytics>();
 		GameObject meta = Build.Root("Meta Systems");
