@@ -96,11 +96,13 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 			return "";
 		case "contact":
 		case "leave":
-			return Contact(w[0], w[1], w[2]);
+			Contact(Find(w[1], true), Find(w[2], true), w[0] == "contact");
+			return "";
 		case "hit":
 		case "stay":
 		case "exit":
-			return Hit(w[0], w[1], w[2], w.Length > 3 ? float.Parse(w[3]) : -1f);
+			Hit(w[0], Find(w[1], true), Find(w[2], true), w.Length > 3 ? float.Parse(w[3]) : -1f);
+			return "";
 		case "ramp":
 			GameObject car = GameManager.instance.playerCar;
 			car.rigidbody.velocity += Vector3.up * (w.Length > 1 ? float.Parse(w[1]) : 12f);
@@ -186,7 +188,7 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 		return found;
 	}
 
-	static string Tap(string name)
+	public static string Tap(string name)
 	{
 		GameObject go = null;
 		foreach (GameObject candidate in Named(name))
@@ -209,26 +211,21 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 		UIButton button = go.GetComponent<UIButton>();
 		if (!button.controlIsEnabled)
 			return name + " is disabled";
-		if (button.methodToInvoke == "OpenPanel") {
-			// EZ GUI's panel-change button: bring the panel in, then tell the script
-			GameManager.instance.garageMenu.GetComponent<GarageMenu>().panelManager.BringIn(go.name + " Panel");
-		}
 		button.Tap();
 		return "";
 	}
 
-	// The car's colliders for a trigger: its body (the pick-ups check the collider's parent is "Player Car") and its root.
-	static string Contact(string how, string a, string b)
+	// A trigger contact begins or ends; the car's colliders are its body (the pick-ups check the collider's
+	// parent is "Player Car") and its root.
+	public static void Contact(GameObject first, GameObject second, bool enter)
 	{
-		GameObject first = Find(a, true), second = Find(b, true);
 		foreach (GameObject x in Colliders(first))
 			foreach (GameObject y in Colliders(second)) {
-				if (how == "contact")
+				if (enter)
 					Host.TriggerEnter(x, y);
 				else
 					Host.TriggerExit(x, y);
 			}
-		return "";
 	}
 
 	static List<GameObject> Colliders(GameObject go)
@@ -248,10 +245,10 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 		return list;
 	}
 
-	// A collision: both sides get the message, then the car is slowed by the impact (the physics' part).
-	static string Hit(string how, string a, string b, float speed)
+	// A collision ("hit", "stay" or "exit"): both sides get the message, then on a hit the car is slowed by
+	// the impact (the physics' part): by speed, or all of it when speed is negative.
+	public static void Hit(string how, GameObject first, GameObject second, float speed)
 	{
-		GameObject first = Find(a, true), second = Find(b, true);
 		GameObject car = GameManager.instance.playerCarWasSet ? GameManager.instance.playerCar : null;
 		bool slowsCar = how == "hit" && car != null && (first == car || second == car);
 		float loss = 0f;
@@ -271,7 +268,6 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 			Host.CollisionExit(first, second, relative);
 		if (slowsCar)
 			car.rigidbody.velocity -= new Vector3(0f, 0f, loss);
-		return "";
 	}
 
 	// ---- what the player sees ----

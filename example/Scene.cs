@@ -68,7 +68,6 @@ public static class Scene
 		pool.objectPrefabs = Road.Prefabs();
 		pool.amountToBuffer = (int[])Road.PoolSizes.Clone();
 		LevelManager levels = spawner.AddComponent<LevelManager>();
-		levels.levelSequencerInstance = sequencer;
 		levels.extraLevelMeshesParent = extraLevelMeshesParent;
 		return spawner;
 	}
@@ -411,11 +410,15 @@ public static class Scene
 			garage.carStatSlider[i] = Build.Child(stats, statNames[i] + " Slider").AddComponent<UISlider>();
 		garage.previousCarButton = Build.Button(main, "Previous", garage, "PreviousCar");
 		garage.nextCarButton = Build.Button(main, "Next", garage, "NextCar");
-		// the tab bar: the host brings "<name> Panel" in, then the button opens it (EZ GUI's panel-change button)
+		// the tab bar: each button brings "<name> Panel" in, then opens it
 		GameObject tabs = Build.Child(menu, "Tabs");
-		Build.Button(tabs, "Upgrades", garage, "OpenPanel");
-		Build.Button(tabs, "Utilities", garage, "OpenPanel");
-		Build.Button(tabs, "Bucks", garage, "OpenPanel");
+		foreach (string tab in new string[] { "Upgrades", "Utilities", "Bucks" }) {
+			UIBtnChangePanel button = Build.Child(tabs, tab).AddComponent<UIBtnChangePanel>();
+			button.panelManager = panels;
+			button.panel = tab + " Panel";
+			button.scriptWithMethodToInvoke = garage;
+			button.methodToInvoke = "OpenPanel";
+		}
 		Build.Button(main, "Restore Purchases", garage, "PressedRestore");
 		Build.Button(main, "Achievements", garage, "PressedAchievements");
 

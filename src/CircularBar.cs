@@ -6,10 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CircularBar : MonoBehaviour {
 	
-	public float barValue;
-	
 	public void SetBarValue (float value) {
-		barValue = value;
 		transform.localRotation = Quaternion.Euler(0, 0, -value);
 	}
 }

@@ -94,12 +94,18 @@ public abstract class GameTest : IDisposable
 			Host.Frame(Dt);
 		Assert.True(Ready(), "the game did not reach the main menu");
 		// the popup schedules come from the network, which fails here (in real time): wait for them
-		for (int i = 0; i < 600 && (SubscriptionMetaSystem.Instance.GameIncrement == null
-			|| RatingDialogMetaSystem.Instance.GameIncrement == null || RevMobMetaSystem.Instance.GameIncrement == null); i++) {
+		WaitForTheNetwork(() => SubscriptionMetaSystem.Instance.GameIncrement != null
+			&& RatingDialogMetaSystem.Instance.GameIncrement != null && RevMobMetaSystem.Instance.GameIncrement != null);
+		Host.Frames(30, Dt);
+	}
+
+	// Runs frames, in real time, until what waits on a (failing) web request is done, for at most 6 s.
+	protected static void WaitForTheNetwork(Func<bool> done)
+	{
+		for (int i = 0; i < 600 && !done(); i++) {
 			System.Threading.Thread.Sleep(10);
 			Host.Frame(Dt);
 		}
-		Host.Frames(30, Dt);
 	}
 
 	static bool Ready()
@@ -114,36 +120,8 @@ public abstract class GameTest : IDisposable
 	// Taps the active button or toggle named so (a path "Parent/Child" works too), as the example's "tap".
 	protected static void Tap(string name)
 	{
-		string[] path = name.Split('/');
-		foreach (GameObject root in Build.roots) {
-			if (root == null)
-				continue;
-			foreach (Transform t in root.GetComponentsInChildren<Transform>()) {
-				if (!t.gameObject.active || !Matches(t, path))
-					continue;
-				UIStateToggleBtn toggle = t.GetComponent<UIStateToggleBtn>();
-				UIButton button = t.GetComponent<UIButton>();
-				if (toggle != null) {
-					toggle.Tap();
-					return;
-				}
-				if (button != null) {
-					if (button.methodToInvoke == "OpenPanel")
-						Game.garageMenu.GetComponent<GarageMenu>().panelManager.BringIn(t.name + " Panel");
-					button.Tap();
-					return;
-				}
-			}
-		}
-		throw new Exception("nothing active to tap named " + name);
-	}
-
-	static bool Matches(Transform t, string[] path)
-	{
-		for (int i = path.Length - 1; i >= 0; i--, t = t.parent)
-			if (t == null || t.name != path[i])
-				return false;
-		return true;
+		string said = Program.Tap(name);
+		Assert.True(said == "" || said.EndsWith(" is disabled"), said);
 	}
 
 	protected static GameObject Under(GameObject root, string name)
@@ -192,18 +170,14 @@ public abstract class GameTest : IDisposable
 	// The car's colliders (its root and its body) touch the object's trigger, as the example's "contact".
 	protected static void Contact(GameObject go)
 	{
-		GameObject other = go.collider != null ? go : go.GetComponentInChildren<Collider>().gameObject;
-		Host.TriggerEnter(Game.playerCar, other);
-		Host.TriggerEnter(Game.playerCar.transform.Find("CarBody").gameObject, other);
+		Program.Contact(Game.playerCar, go, true);
 		Host.Frame(Dt);
 	}
 
 	// The car runs into the object: the contact is reported, then the impact takes the car's speed.
 	protected static void Hit(GameObject go)
 	{
-		Rigidbody body = Game.playerCar.rigidbody;
-		Host.CollisionEnter(Game.playerCar, go, new Vector3(0f, 0f, body.velocity.z));
-		body.velocity = new Vector3(body.velocity.x, body.velocity.y, 0f);
+		Program.Hit("hit", Game.playerCar, go, -1f);
 		Host.Frame(Dt);
 	}
 

@@ -35,19 +35,11 @@ public class LevelToolTests : GameTest
 	static GameObject Layout(string name, float startZ, float endZ, params (string prefab, Vector3 at)[] pieces)
 	{
 		GameObject level = Host.CreatePrefab(name);
-		Child(level, "LIMIT_MARKER_START", new Vector3(0, 0, startZ));
-		Child(level, "LIMIT_MARKER_END", new Vector3(0, 0, endZ));
+		Build.Child(level, "LIMIT_MARKER_START", new Vector3(0, 0, startZ));
+		Build.Child(level, "LIMIT_MARKER_END", new Vector3(0, 0, endZ));
 		foreach (var piece in pieces)
-			Child(level, piece.prefab, piece.at);
+			Build.Child(level, piece.prefab, piece.at);
 		return level;
-	}
-
-	static GameObject Child(GameObject parent, string name, Vector3 at)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = at;
-		return go;
 	}
 
 	static void Save(GameObject level, int tier)
@@ -70,7 +62,7 @@ public class LevelToolTests : GameTest
 		GameObject level = Layout("Test Level", 10, 110, ("p1", new Vector3(1.6f, 0, 30)));
 		level.transform.Find("p1").localScale = new Vector3(2, 1, 1);
 		level.transform.Find("p1").rotation = Quaternion.Euler(0, 90, 0);
-		GameObject car = Child(level, "p2", new Vector3(-1.6f, 0, 60));
+		GameObject car = Build.Child(level, "p2", new Vector3(-1.6f, 0, 60));
 		car.tag = "NPCCAR";
 		NpcProperties npc = car.AddComponent<NpcProperties>();
 		npc.goToLane = 2;

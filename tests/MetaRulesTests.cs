@@ -1,7 +1,6 @@
 // The popup schedules (MetaSystem) when their files cannot be read (no network here: the offline
 // fallback runs), and the banner rules of AdSystemListener after its remote switch failed.
 using System.Collections.Generic;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -12,10 +11,7 @@ public class MetaRulesTests : GameTest
 	{
 		GameObject meta = new GameObject("Meta Systems");
 		MetaSystem[] all = { meta.AddComponent<RevMobMetaSystem>(), meta.AddComponent<SubscriptionMetaSystem>(), meta.AddComponent<RatingDialogMetaSystem>() };
-		for (int i = 0; i < 600 && System.Array.Exists(all, m => m.GameIncrement == null); i++) {
-			Thread.Sleep(10);
-			Host.Frame(Dt);
-		}
+		WaitForTheNetwork(() => !System.Array.Exists(all, m => m.GameIncrement == null));
 		return all;
 	}
 
@@ -48,10 +44,7 @@ public class MetaRulesTests : GameTest
 	{
 		StartGame();
 		AdSystemListener ads = Get<AdSystemListener>(Game, "adSystemListener");
-		for (int i = 0; i < 600 && !Get<bool>(ads, "shouldHideBannerAds"); i++) {
-			Thread.Sleep(10);
-			Host.Frame(Dt);
-		}
+		WaitForTheNetwork(() => Get<bool>(ads, "shouldHideBannerAds"));
 		AdMobFacade.Instance.show();
 		iAdFacade.Instance.show();
 		ads.gameObject.SendMessage("OnReceivediAd", "");          // what the banner plug-ins send

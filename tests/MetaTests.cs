@@ -12,10 +12,7 @@ public class MetaTests : GameTest
 		AdMobFacade.Instance.shown = true;
 		int requested = AdMobFacade.Instance.bannersRequested;
 		StartGame();
-		for (int i = 0; i < 600 && AdMobFacade.Instance.shown; i++) {   // the ads' remote switch fails (in real time)
-			System.Threading.Thread.Sleep(10);
-			Host.Frame(Dt);
-		}
+		WaitForTheNetwork(() => !AdMobFacade.Instance.shown);   // the ads' remote switch fails
 		Assert.False(AdMobFacade.Instance.shown);           // unreachable switch: banners stay hidden
 		Play();
 		Tap("Pause Button");

@@ -19,7 +19,7 @@ public class UIButton : MonoBehaviour
 	}
 
 	// Stand-in only: the host's tap on this button.
-	public void Tap()
+	public virtual void Tap()
 	{
 		if (controlIsEnabled && gameObject.active)
 			InvokeMethod(scriptWithMethodToInvoke, methodToInvoke);

@@ -10,7 +10,7 @@ namespace UnityEngine {
 		// the first enabled camera on an active object tagged "MainCamera"
 		public static Camera mainCamera {
 			get {
-				foreach (GameObject go in Host.objects.ToArray()) {
+				foreach (GameObject go in Host.objects) {
 					if (!go.live || go.tag != "MainCamera") continue;
 					Camera cam = go.GetComponent<Camera>();
 					if (cam != null && cam.enabled) return cam;

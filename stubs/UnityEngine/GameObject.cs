@@ -38,7 +38,7 @@ namespace UnityEngine {
 				if (isActive == value) return;
 				if (!value) Host.Deactivating(this);
 				isActive = value;
-				if (value) Host.Activated(this);
+				if (value) Host.Activated(new List<GameObject> { this });
 			}
 		}
 

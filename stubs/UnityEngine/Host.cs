@@ -191,7 +191,7 @@ namespace UnityEngine {
 
 		static IEnumerable<MonoBehaviour> Running() {
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
-			foreach (GameObject go in objects.ToArray())
+			foreach (GameObject go in objects)
 				if (go.live) foreach (Component c in go.components) if (c is MonoBehaviour) list.Add((MonoBehaviour)c);
 			foreach (MonoBehaviour b in list) if (!b.destroyed && b.go.live && b.enabled && b.awoken) yield return b;
 		}
@@ -213,13 +213,6 @@ namespace UnityEngine {
 				if (go.live && !c.destroyed && (!(c is Behaviour) || ((Behaviour)c).enabled)) Send(c, "OnEnable", null, false);
 			}
 			foreach (Transform child in go.transform.children.ToArray()) Wake(child.gameObject);
-		}
-
-		internal static void Activated(GameObject go) {
-			if (building > 0) return;
-			foreach (Component c in go.components.ToArray())
-				if (c.awoken && c is Behaviour && ((Behaviour)c).enabled && go.live) Send(c, "OnEnable", null, false);
-			Wake(go);
 		}
 
 		internal static void Activated(List<GameObject> gos) {

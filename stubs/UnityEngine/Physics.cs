@@ -29,7 +29,7 @@ namespace UnityEngine {
 		// active, non-kinematic Rigidbody in the scene.
 		public static void Simulate(float dt) {
 			List<Rigidbody> bodies = new List<Rigidbody>();
-			foreach (GameObject go in Host.objects.ToArray())
+			foreach (GameObject go in Host.objects)
 				if (go.live) foreach (Component c in go.components) if (!c.destroyed && c is Rigidbody && !((Rigidbody)c).isKinematic) bodies.Add((Rigidbody)c);
 			foreach (Rigidbody body in bodies) Step(body, dt);
 		}
@@ -104,7 +104,7 @@ namespace UnityEngine {
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) {
 			Ray ray = new Ray(origin, direction);
 			if ((layerMask & 1) != 0 && ray.direction.y < 0f && origin.y >= 0f && origin.y / -ray.direction.y <= distance) return true;
-			foreach (GameObject go in Host.objects.ToArray()) {
+			foreach (GameObject go in Host.objects) {
 				if (!go.live || (layerMask & (1 << go.layer)) == 0) continue;
 				foreach (Component c in go.components) {
 					Collider col = c as Collider;
