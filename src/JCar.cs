@@ -33,19 +33,25 @@ public class JCar : MonoBehaviour {
 	public int drivenWheelsGroundContacts;
 	
 	private WheelCollider[] wheels;
+	// the wheels ahead of the centre steer, the others are driven
+	private bool[] front;
 	
 	protected virtual void Start () {
 		rigidbody.centerOfMass = shiftCentre;
 		wheels = GetComponentsInChildren<WheelCollider>();
+		front = new bool[wheels.Length];
+		for (int i = 0; i < wheels.Length; i++) {
+			front[i] = transform.InverseTransformPoint(wheels[i].transform.position).z > 0f;
+		}
 	}
 	
 	protected void HandleMotor (float steer, float accel) {
 		rigidbody.centerOfMass = shiftCentre;
 		drivenWheelsGroundContacts = 0;
 		
-		foreach (WheelCollider wheel in wheels) {
-			bool front = transform.InverseTransformPoint(wheel.transform.position).z > 0f;
-			if (front) {
+		for (int i = 0; i < wheels.Length; i++) {
+			WheelCollider wheel = wheels[i];
+			if (front[i]) {
 				wheel.steerAngle = Mathf.Clamp(steer, -1f, 1f) * maxSteerAngle;
 			}
 			
@@ -53,11 +59,11 @@ public class JCar : MonoBehaviour {
 				wheel.motorTorque = 0f;
 				wheel.brakeTorque = brakeTorque * -accel;
 			} else {
-				wheel.motorTorque = front ? 0f : accel * motorTorque;
+				wheel.motorTorque = front[i] ? 0f : accel * motorTorque;
 				wheel.brakeTorque = 0f;
 			}
 			
-			if (!front && wheel.isGrounded) {
+			if (!front[i] && wheel.isGrounded) {
 				drivenWheelsGroundContacts++;
 			}
 		}

@@ -263,10 +263,18 @@ namespace UnityEngine {
 			return Invoke(c, found, arg, withArg);
 		}
 
+		// the number of parameters of each message method, looked up once
+		static readonly Dictionary<MethodInfo, int> arity = new Dictionary<MethodInfo, int>();
+		static int Arity(MethodInfo m) {
+			int n;
+			if (!arity.TryGetValue(m, out n)) arity[m] = n = m.GetParameters().Length;
+			return n;
+		}
+
 		static object Invoke(Component c, MethodInfo[] found, object arg, bool withArg) {
 			MethodInfo m = found[0];
-			foreach (MethodInfo candidate in found) if (candidate.GetParameters().Length == (withArg ? 1 : 0)) { m = candidate; break; }
-			object[] args = m.GetParameters().Length == 0 ? null : new object[] { arg };
+			foreach (MethodInfo candidate in found) if (Arity(candidate) == (withArg ? 1 : 0)) { m = candidate; break; }
+			object[] args = Arity(m) == 0 ? null : new object[] { arg };
 			try {
 				return m.Invoke(c, args);
 			} catch (TargetInvocationException e) {
