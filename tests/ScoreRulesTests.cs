@@ -67,12 +67,8 @@ public class ScoreRulesTests : GameTest
 	[Fact]
 	public void BucksFeedback_AddsUpTheSameRewardWhileShown_AnotherRewardOrAHiddenPopupRestarts()
 	{
-		for (int i = 0; i < 2; i++) {                     // two bucks on the road, run over by the car's body
-			GameObject buck = EditorObjectPool.GetObjectForType("bucks", false, false);
-			buck.transform.position = Game.playerCarTransform.position + new Vector3(0f, 0f, 2f);
-			Host.Frame(Dt);
-			Host.TriggerEnter(Game.playerCar.transform.Find("CarBody").gameObject, buck.collider != null ? buck : buck.GetComponentInChildren<Collider>().gameObject);
-		}
+		Contact(RoadObject("bucks"));                     // two bucks on the road, run over by the car
+		Contact(RoadObject("bucks"));
 		Assert.Equal("+2", Hud.bucksFeedbackText.Text);
 		Hud.UpdateBucksFeedback(BucksReason.BarrelRoll, 3, 10);
 		Assert.Equal("+10", Hud.bucksFeedbackText.Text);
