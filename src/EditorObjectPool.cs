@@ -108,12 +108,10 @@ public static class EditorObjectPool {
 	}
 	
 	/// <summary>
-	/// Puts the object back inactive, at the origin and at rest. Objects whose name matches no
-	/// prefab are left as they are.
+	/// Puts the object back inactive, at the origin and at rest.
 	/// </summary>
 	public static void PoolObject (GameObject obj) {
 		int index = GetIndexOfPrefab(obj.name);
-		if (index < 0) return;
 		
 		if (obj.rigidbody != null) {
 			obj.rigidbody.velocity = Vector3.zero;

@@ -52,8 +52,8 @@ public class PlayerProfile : MonoBehaviour {
 	private static PlayerProfile instance;
 	
 	/// <summary>
-	/// Usable before this component's Awake: it finds (or adds) the profile on the "GameManager"
-	/// object and loads it. Null when there is no GameManager object.
+	/// Usable before this component's Awake: it finds the profile on the "GameManager" object and
+	/// loads it. Null when there is no GameManager object.
 	/// </summary>
 	public static PlayerProfile Instance {
 		get {
@@ -61,9 +61,6 @@ public class PlayerProfile : MonoBehaviour {
 				GameObject manager = GameObject.Find("GameManager");
 				if (manager != null) {
 					instance = manager.GetComponent<PlayerProfile>();
-					if (instance == null) {
-						instance = manager.AddComponent<PlayerProfile>();
-					}
 					if (!instance.loaded) {
 						instance.LoadEverythingFromDisk();
 					}
@@ -115,13 +112,7 @@ public class PlayerProfile : MonoBehaviour {
 		}
 	}
 	
-	/// <summary>
-	/// A number that names no stat (a product cast past Subscription_Cars) reads as 0.
-	/// </summary>
 	public int GetStat (StatType stat) {
-		if ((int)stat < 0 || (int)stat >= stats.Length) {
-			return 0;
-		}
 		return stats[(int)stat];
 	}
 	
@@ -133,9 +124,6 @@ public class PlayerProfile : MonoBehaviour {
 	}
 	
 	public void SetStat (StatType stat, int value) {
-		if ((int)stat < 0 || (int)stat >= stats.Length) {
-			return;
-		}
 		stats[(int)stat] = value;
 	}
 	

@@ -22,7 +22,9 @@ public class LevelToolJobTests : GameTest
 		Assert.True(File.Exists(Levels + "/Tier 1/Traffic.bytes"));
 		LevelManager.Level traffic = SerializationManager.DeserializeToLevel("SerializedLevels/Tier 1/Traffic", false);
 		Assert.Equal(100f, traffic.endZ);
-		Assert.Equal(3, traffic.pieces.FindAll(p => p is NPCCarMemento).Count);
+		Assert.Equal(7, traffic.pieces.Count);    // the tool's shared list is emptied after each save
+		NPCCarMemento truck = (NPCCarMemento)traffic.pieces.FindAll(p => p is NPCCarMemento)[0];
+		Assert.Equal((3, 15f), (truck.futureLane, truck.cruiseVelocity));
 
 		Road.Tool(new[] { "spawn", "Tier", "0/Open", "Road" });
 		GameObject pool = GameObject.Find("ObjectPool");

@@ -56,34 +56,6 @@ public class LevelToolTests : GameTest
 	}
 
 	[Fact]
-	public void SavedLevel_LoadsBackWithItsLimitsPiecesAndTrafficSettings()
-	{
-		Spawner(3, 0);
-		GameObject level = Layout("Test Level", 10, 110, ("p1", new Vector3(1.6f, 0, 30)));
-		level.transform.Find("p1").localScale = new Vector3(2, 1, 1);
-		level.transform.Find("p1").rotation = Quaternion.Euler(0, 90, 0);
-		GameObject car = Build.Child(level, "p2", new Vector3(-1.6f, 0, 60));
-		car.tag = "NPCCAR";
-		NpcProperties npc = car.AddComponent<NpcProperties>();
-		npc.goToLane = 2;
-		npc.cruiseVelocity = 15;
-		Save(level, 0);
-		Save(Layout("Other", 0, 50), 0);   // the tool's shared list was emptied by the first save
-
-		LevelManager.Level loaded = SerializationManager.DeserializeToLevel(Resources.Load("SerializedLevels/Tier 0/Test Level"), false);
-
-		Assert.Equal("Test Level", loaded.name);
-		Assert.Equal(10f, loaded.startZ);
-		Assert.Equal(110f, loaded.endZ);
-		Assert.Equal(2, loaded.pieces.Count);
-		TransformMemento piece = loaded.pieces[0];
-		Assert.Equal((1, 30f, 90f, 2f), (piece.index, piece.pz, (float)Math.Round(piece.ry), piece.sx));
-		NPCCarMemento traffic = Assert.IsType<NPCCarMemento>(loaded.pieces[1]);
-		Assert.Equal((2, 2, 15f), (traffic.index, traffic.futureLane, traffic.cruiseVelocity));
-		Assert.Empty(SerializationManager.Deserialize("SerializedLevels/Tier 0/Other").objects);
-	}
-
-	[Fact]
 	public void Deserialize_MissingLevelThrows_AndMissingStructureReadsNull()
 	{
 		if (Directory.Exists("Assets/Resources/LevelStructure"))

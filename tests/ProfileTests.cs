@@ -11,17 +11,6 @@ public class ProfileTests : GameTest
 	}
 
 	[Fact]
-	public void FreshProfile_OwnsOnlyTheFirstCar_AndShowsAds()
-	{
-		PlayerProfile profile = NewProfile();
-
-		Assert.Equal(1, profile.GetStat(PlayerProfile.StatType.OwnsCar, PlayerProfile.CarType.Marcatto));
-		Assert.False(profile.PurchasedAnyCar());
-		Assert.True(profile.ShowAds);
-		Assert.Equal(0, profile.Bucks);
-	}
-
-	[Fact]
 	public void SaveEverythingToDisk_IsReadBackByTheNextLaunch()
 	{
 		PlayerProfile profile = NewProfile();

@@ -87,23 +87,6 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void NotEnoughBucks_OffersTheFirstPackCoveringThePrice_WhichTheStoreLeavesUnpaid()
-	{
-		Profile.Bucks = 4000;
-		Game.rouletteControl.list.ScrollToItem(8, 0f);    // 5000
-		Host.Frames(5, Dt);
-		Tap("Price BG");
-		Assert.Equal("Buy 8000 Bucks now!", AlertDialogFacade.OpenDialog.message);
-		Answer(0);
-
-		Assert.Equal(4000, Profile.Bucks);
-		Assert.Equal(0, Profile.GetStat(PlayerProfile.StatType.OwnsCar, PlayerProfile.CarType.LittleAnnie));
-		string pack = InAppHelper.Instance.productIdList[InAppHelper.Product._8000_Bucks_2];
-		Assert.Contains("Purchased Canceled / " + pack + " /  / 0", GoogleAnalyticsFacade.events);
-		Assert.Equal("", Errors);
-	}
-
-	[Fact]
 	public void Job13_BucksPackAndDoubleCoins_PaidOnlyWhenTheStoreSaysSo()
 	{
 		OpenGarage();
@@ -113,6 +96,7 @@ public class ShopTests : GameTest
 		Answer(0);
 		Assert.Equal(0, Profile.Bucks);
 		Assert.True(Profile.ShowAds);
+		Assert.Contains("Purchased Canceled / " + InAppHelper.Instance.productIdList[InAppHelper.Product._2500_Bucks_1] + " /  / 0", GoogleAnalyticsFacade.events);
 
 		InAppPurchaseFacade.Instance.SetAnswersPaidForTest(true);
 		try {

@@ -1,5 +1,5 @@
-// Rules of the classes that stand alone: the car stats file (Utilities.ParseCarStats), the
-// analytics buckets (GoogleAnalytics.TrackInterval) and the offline popup schedules (MetaSystem).
+// Rules of the classes that stand alone: the car stats file (Utilities.ParseCarStats) and the
+// analytics buckets (GoogleAnalytics.TrackInterval).
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;

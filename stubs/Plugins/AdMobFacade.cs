@@ -4,7 +4,6 @@ using UnityEngine;
 public class AdMobFacade
 {
 	static AdMobFacade instance;
-	public string appId;
 	public bool shown;
 	public int bannersRequested;
 
@@ -20,7 +19,6 @@ public class AdMobFacade
 
 	public void startAd(string appId)
 	{
-		this.appId = appId;
 		Debug.Log("AdMob: start " + appId);
 	}
 

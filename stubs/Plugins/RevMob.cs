@@ -16,11 +16,8 @@ public static class RevMob
 
 	public static class Advertiser
 	{
-		public static string registeredAppId;
-
 		public static void RegisterInstall(AndroidJavaObject activity, string appId)
 		{
-			registeredAppId = appId;
 			Debug.Log("RevMob: register install " + appId);
 		}
 	}

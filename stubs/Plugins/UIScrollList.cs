@@ -10,7 +10,6 @@ public class UIScrollList : MonoBehaviour
 	public GameObject[] sceneItems = new GameObject[0];
 	public bool controlIsEnabled = true;
 	List<IUIListObject> items;
-	int selectedIndex = -1;
 	ItemSnappedDelegate itemSnappedDel;
 
 	// A scene item as a list item; its index is its place in sceneItems.
@@ -44,9 +43,9 @@ public class UIScrollList : MonoBehaviour
 		return Items[index];
 	}
 
+	// the stand-in draws no selection
 	public void SetSelectedItem(int index)
 	{
-		selectedIndex = index;
 	}
 
 	public void AddItemSnappedDelegate(ItemSnappedDelegate del)

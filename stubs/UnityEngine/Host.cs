@@ -120,7 +120,6 @@ namespace UnityEngine {
 			if (held && !Input.buttonsHeld.Contains(name)) Input.buttonsDown.Add(name);
 			if (held) Input.buttonsHeld.Add(name); else Input.buttonsHeld.Remove(name);
 		}
-		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 
 		public static void TriggerEnter(GameObject a, GameObject b) { SendContact(a, "OnTriggerEnter", b.collider); SendContact(b, "OnTriggerEnter", a.collider); }
 		public static void TriggerExit(GameObject a, GameObject b) { SendContact(a, "OnTriggerExit", b.collider); SendContact(b, "OnTriggerExit", a.collider); }

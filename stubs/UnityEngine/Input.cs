@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input: holds what the host sets (see Host.PressKey, SetButton, SetAxis).
+// Stand-in for Unity's Input: holds what the host sets (see Host.PressKey, SetButton).
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -10,7 +10,6 @@ namespace UnityEngine {
 		internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		internal static HashSet<string> buttonsHeld = new HashSet<string>();
 		internal static HashSet<string> buttonsDown = new HashSet<string>();
-		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static int touchCount { get; set; }
 		public static Vector3 acceleration { get; set; }
@@ -19,10 +18,8 @@ namespace UnityEngine {
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static bool GetButton(string buttonName) { return buttonsHeld.Contains(buttonName); }
 		public static bool GetButtonDown(string buttonName) { return buttonsDown.Contains(buttonName); }
-		public static float GetAxis(string axisName) {
-			float value;
-			return axes.TryGetValue(axisName, out value) ? value : 0f;
-		}
+		// the host moves no axis (a phone steers by tilt)
+		public static float GetAxis(string axisName) { return 0f; }
 
 		internal static void EndFrame() {
 			keysDown.Clear();
@@ -32,7 +29,6 @@ namespace UnityEngine {
 		internal static void Reset() {
 			EndFrame();
 			buttonsHeld.Clear();
-			axes.Clear();
 			touchCount = 0;
 			acceleration = Vector3.zero;
 			deviceOrientation = DeviceOrientation.Unknown;
