@@ -156,6 +156,7 @@ public static class Scene
 		ui.AddComponent<OrientationManager>().uiManager = uiManager;
 
 		// menus that start hidden (Unity 3: every object of the tree is switched off)
+		manager.mainMenu.SetActiveRecursively(false);
 		manager.garageMenu.SetActiveRecursively(false);
 		manager.gameOverMenu.SetActiveRecursively(false);
 		manager.credits.SetActiveRecursively(false);
@@ -290,7 +291,6 @@ public static class Scene
 		GameObject menu = Build.Root("Main Menu");
 		MainMenu main = menu.AddComponent<MainMenu>();
 		main.cam = Build.Cam(Build.Child(menu, "Main Menu Ortho Camera"), true);
-		Build.Button(menu, "Play", main, "PlayGame");
 
 		// the side tab: MenuSideTabControl points its buttons at the MainMenu two levels up
 		GameObject tab = Build.Child(Build.Child(menu, "Side Tab Anchor"), "Side Tab");

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The player's saved stats: bucks, upgrade levels, owned cars, high score and settings. It sits on
 /// the GameManager object, loads from PlayerPrefs when it wakes and writes back in
-/// SaveEverythingToDisk.
+/// SaveEverythingToDisk, also when the application pauses or quits.
 /// </summary>
 public class PlayerProfile : MonoBehaviour {
 	
@@ -209,5 +209,15 @@ public class PlayerProfile : MonoBehaviour {
 		PlayerPrefs.SetInt("ShowAds", ShowAds ? 1 : 0);
 		PlayerPrefs.SetInt("RatedApp", RatedApp ? 1 : 0);
 		PlayerPrefs.Save();
+	}
+	
+	void OnApplicationPause (bool pause) {
+		if (pause) {
+			SaveEverythingToDisk();
+		}
+	}
+	
+	void OnApplicationQuit () {
+		SaveEverythingToDisk();
 	}
 }

@@ -7,7 +7,9 @@ using UnityEngine;
 public class PlayerProperties : MonoBehaviour {
 	
 	public int startLives = 3;
-	public int maxLives = 3;
+	public int baseMaxLives = 3;
+	// With the Life Increase upgrade (GameManager.ChooseCar shows it on the HUD).
+	public int maxLives { get { return InAppSetup.Instance.SetupInitialLives(baseMaxLives); } }
 	
 	public float startNitro = 30f;
 	public float maxNitro = 100f;
@@ -21,7 +23,7 @@ public class PlayerProperties : MonoBehaviour {
 	/// </summary>
 	public void UpdateValues () {
 		Life.Instance.startLives = startLives;
-		Life.Instance.maxLives = InAppSetup.Instance.SetupInitialLives(maxLives);
+		Life.Instance.maxLives = maxLives;
 		Life.Instance.currentLives = InAppSetup.Instance.SetupInitialLives(startLives);
 		
 		Nitro.instance.maxNitro = InAppSetup.Instance.SetupMaxNitro(maxNitro);

@@ -18,7 +18,7 @@ public class GameOverTests : GameTest
 	}
 
 	[Fact]
-	public void Job7_GameOver_ShowsTheBoard_PaysTheMiles_AndKeepsTheHighScore()
+	public void Job7_GameOver_ShowsTheBoard_PaysTheMiles_AndKeepsTheHighScore_AcrossAQuit()
 	{
 		DriveTo(260f);
 		Die();
@@ -33,6 +33,10 @@ public class GameOverTests : GameTest
 		Assert.True(Profile.Highscore > 0);
 		Assert.Equal(Profile.Highscore.ToString(), board.highScoreText.Text);
 		Assert.True(Under(Game.gameOverMenu, "Play Again").GetComponent<UIButton>().controlIsEnabled);
+		Application.Quit();
+		Host.Reset();                                        // the next start reads what the quit saved
+		Assert.Equal(5, PlayerPrefs.GetInt("Bucks"));
+		Assert.Equal(board.highScoreText.Text, PlayerPrefs.GetInt("Highscore").ToString());
 		Assert.Equal("", Errors);
 	}
 

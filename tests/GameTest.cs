@@ -140,10 +140,10 @@ public abstract class GameTest : IDisposable
 		Host.Frame(Dt);
 	}
 
-	// Tap Play and wait for the intro camera: the car drives.
+	// Tap the centred (owned) car of the roulette and wait for the intro camera: the car drives.
 	protected void Play()
 	{
-		Tap("Play");
+		Tap(Get<int>(Game.rouletteControl, "currentCar").ToString());
 		Host.Frames(60, Dt);
 		Assert.Equal(GameManager.GameState.Playing, Game.gameState);
 	}

@@ -18,8 +18,13 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job2_SnappingALockedCarShowsItsPrice_TappingTheCentredOwnedCarPlays()
+	public void Job2_OnlyUnownedCarsAreLocked_SnappingOneShowsItsPrice_TappingTheCentredOwnedCarPlays()
 	{
+		for (int i = 0; i < Scene.Cars; i++) {
+			Assert.Equal(i > 0, Under(RouletteItem(i), "Lock").active);
+			Assert.Equal(i == 0, Under(RouletteItem(i), "PlayOverlay").active);
+		}
+		Assert.False(Roulette.priceBg.active);
 		Roulette.list.ScrollToItem(3, 0f);
 		Host.Frames(10, Dt);
 		Assert.Equal(3, Get<int>(Roulette, "currentCar"));

@@ -13,7 +13,7 @@ public class RunTests : GameTest
 	static float Speed { get { return Game.playerCar.rigidbody.velocity.z; } }
 
 	[Fact]
-	public void Job3_TapPlay_CarDrivesOnARoadLaidAhead_WithCameraAndScore()
+	public void Job3_TapTheCentredCar_CarDrivesOnARoadLaidAhead_WithCameraAndScore()
 	{
 		Play();
 		Host.Frames(300, Dt);

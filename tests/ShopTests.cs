@@ -22,7 +22,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_Garage_ShowsEachCarsStats_OpensPanels_AndGoesBack()
+	public void Job11_Garage_ShowsEachCarsStats_OpensPanels_AndGoesBack_ToOnePanelOnTheNextVisit()
 	{
 		OpenGarage();
 		Assert.Equal(GameManager.GameState.Garage, Game.gameState);
@@ -48,6 +48,8 @@ public class ShopTests : GameTest
 		Assert.Equal(GameManager.GameState.Menu, Game.gameState);
 		Assert.True(Game.mainMenu.active);
 		Assert.False(Game.garageMenu.active);
+		OpenGarage();
+		Assert.Single(Under(Game.garageMenu, "Panels").GetComponentsInChildren<UIPanel>());
 		Assert.Equal("", Errors);
 	}
 
@@ -83,6 +85,7 @@ public class ShopTests : GameTest
 		Play();
 		Assert.Same(Game.playerCars[1], Game.playerCar);
 		Assert.Equal(4, Life.Instance.currentLives);
+		Assert.Equal("4", Under(Game.gameHud, "Lives").GetComponent<SpriteText>().Text);
 		Assert.Equal("", Errors);
 	}
 

@@ -14,7 +14,6 @@ public class UIPanelManager : MonoBehaviour
 	List<UIPanel> panelList;
 	UIPanel curPanel;
 
-	// As at EZ GUI's start: every panel but the initial one goes out.
 	void Start()
 	{
 		if (panelList != null)
@@ -28,7 +27,12 @@ public class UIPanelManager : MonoBehaviour
 		}
 		panelList.Sort((a, b) => a.index.CompareTo(b.index));
 		curPanel = initialPanel;
-		foreach (UIPanel p in panelList)
+	}
+
+	// Each time it is enabled (the first time as at EZ GUI's start): every panel but the current one goes out.
+	void OnEnable()
+	{
+		foreach (UIPanel p in panels)
 			if (p != curPanel)
 				p.gameObject.SetActiveRecursively(false);
 	}
