@@ -306,7 +306,7 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 				float z = t.position.z;
 				farthest = Mathf.Max(farthest, z);
 				float ahead = z - game.playerCarTransform.position.z;
-				if (ahead > -5f && ahead < 40f && t.name != "road_grass" && t.name != "Guard_rail")
+				if (ahead > -5f && ahead < 40f)
 					near += " " + t.name + "@" + t.position.x.ToString("0.#") + "," + ahead.ToString("0");
 			}
 			Console.WriteLine("  road: " + count + " objects out to z=" + farthest.ToString("0") + (near.Length > 0 ? "; ahead:" + near : ""));

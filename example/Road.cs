@@ -12,8 +12,8 @@ public static class Road
 		"Bridge_side", "barrier", "Ramp", "KillBox", "Truck", "Car_npc"
 	};
 
-	// RHPool.amountToBuffer, as `tool update-pool` computed it from the saved levels.
-	public static readonly int[] PoolSizes = { 4, 6, 2, 2, 2, 2, 4, 2, 2, 2, 2, 2, 4 };
+	// RHPool.amountToBuffer: 3 times a level's most of each prefab, as up to 3 levels lie between the car and the road's end (`tool update-pool` gives 2 times).
+	public static readonly int[] PoolSizes = { 6, 9, 3, 3, 3, 3, 6, 3, 3, 3, 3, 3, 6 };
 
 	public static GameObject[] Prefabs()
 	{
@@ -165,7 +165,6 @@ public static class Road
 				go.tag = "NPCCAR";
 				NpcProperties npc = go.AddComponent<NpcProperties>();
 				npc.goToLane = piece.lane;
-				npc.orGoToCustomPosition = piece.position.x;
 				npc.cruiseVelocity = piece.name == "Truck" ? 15f : 20f;
 			}
 		}

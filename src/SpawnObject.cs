@@ -93,10 +93,11 @@ public class SpawnObject : MonoBehaviour {
 	// Create a pooled object by its index reference (TO BE USED BY THE PLAYER OR THE MAP EDITOR)
 	public static GameObject SpawnPrefabByIndex(int index, TransformMemento memento, Vector3 anchorPoint, bool hideStatic) {
 		// A first object is fetched only to check that the index is valid; the object actually
-		// returned is fetched again below, from the optimized NPC index.
+		// returned is fetched again below, from the optimized NPC index, once the first is handed back.
 		GameObject spawnedObj = EditorObjectPool.GetObjectForIndex(index, true, hideStatic);
 		
 		if(spawnedObj != null) {
+			EditorObjectPool.PoolObject(spawnedObj);
 			
 			// The second fetch has no null check, so the lines below throw if the optimized index
 			// yields nothing.

@@ -16,12 +16,21 @@ public class RunTests : GameTest
 	public void Job3_TapPlay_CarDrivesOnARoadLaidAhead_WithCameraAndScore()
 	{
 		Play();
-		Host.Frames(300, Dt);
+		LevelManager levels = GameObject.Find("LevelSpawner").GetComponent<LevelManager>();
+		for (int i = 0; i < 600 && levels.currentAnchorPoint.z < 400f; i++)
+			Host.Frame(Dt);
 
 		Assert.Equal("Player Car", Game.playerCar.name);
 		Assert.True(CarPosition.z > 150f, "the car did not drive: z = " + CarPosition.z);
-		LevelManager levels = GameObject.Find("LevelSpawner").GetComponent<LevelManager>();
 		Assert.True(levels.currentAnchorPoint.z > CarPosition.z + 100f, "no road ahead");
+		// as the fourth level is laid the car is midway through the second (laid from z 150): its standing pieces from the car on stay put
+		LevelManager.Level level = levels.levelsSequenceList[0][1];
+		Transform[] road = GameObject.Find("ObjectPool").GetComponentsInChildren<Transform>();
+		foreach (TransformMemento piece in level.pieces) {
+			Vector3 at = new Vector3(piece.px, piece.py, piece.pz - level.startZ + 149.992302f);
+			if (at.z > CarPosition.z - 25f && !(piece is NPCCarMemento))
+				Assert.Contains(road, t => t.name == EditorObjectPool.objectPrefabs[piece.index].name && t.position == at);
+		}
 		Assert.Same(Game.playerCarTransform, GameObject.Find("Car Camera").GetComponent<SimpleFollow>().target);
 		Assert.True(GameObject.Find("Car Camera").transform.position.z < CarPosition.z);
 		Assert.NotEqual("0", Game.gameHud.GetComponent<Game_HUD>().scoreText.Text);
