@@ -45,11 +45,12 @@ public static class Build
 		return box;
 	}
 
-	// Placeholder sound: a blank clip with a name and a length.
+	// Placeholder sound: a blank clip with a name and a length, which the scripts play (none plays on awake).
 	public static AudioSource Sound(GameObject go, string clip, float length)
 	{
 		AudioSource source = go.AddComponent<AudioSource>();
 		source.clip = new AudioClip(clip, length);
+		source.playOnAwake = false;
 		return source;
 	}
 

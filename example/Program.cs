@@ -26,6 +26,9 @@ public static class Program
   pause / resume     the application is paused / resumed
   show               print the screen again
   tool ...           the level tools' menu (tool help)
+  motion             the menus' motion and layout: positions, rotations, fog, FPS, shadows
+  achieve NAME N ... an achievement manager's calls: Update<NAME>(N) (or N calls), CheckAchievements, WriteManagerToDisk
+  mesh X,Y,Z[,SX,SY,SZ[,RX,RY,RZ]] ...  combine unit quads placed so (MeshData.CombineMeshes)
   quit
 names: car = the player car's body, shave = its close-call trigger; a road object by its name (the nearest to the car)";
 
@@ -122,6 +125,12 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 			return "";
 		case "tool":
 			return Road.Tool(w.Skip(1).ToArray());
+		case "motion":
+			return Motion();
+		case "achieve":
+			return Achieve(w);
+		case "mesh":
+			return CombineQuads(w);
 		case "quit":
 			Application.Quit();
 			return null;
@@ -299,7 +308,7 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 			int count = 0;
 			float farthest = 0f;
 			string near = "";
-			foreach (Transform t in pool.transform) {
+			foreach (Transform t in Pooled("ObjectPool", "ObjectPool2")) {
 				if (!t.gameObject.active)
 					continue;
 				count++;
@@ -331,6 +340,16 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 			} else
 				Texts(menu, root, null, menu == "Game Over Menu");
 		}
+		// the speaker: the settings, the music, the shown toggles, and the sounds started since the last line
+		AudioSource music = GameObject.Find("BG_Music").audio;
+		string sound = "  sound: SFX " + (game.SFXEnabled ? "on" : "off") + ", music " + (game.MusicEnabled ? "on" : "off")
+			+ ", playing " + (music.isPlaying ? music.clip.name : "-") + (music.mute ? " (muted)" : "");
+		foreach (string menu in open)
+			foreach (UIStateToggleBtn toggle in Build.roots.Find(r => r != null && r.name == menu).GetComponentsInChildren<UIStateToggleBtn>())
+				if (menu != "Game HUD" || game.gameState == GameManager.GameState.Paused)
+					sound += ", " + toggle.name + " " + toggle.StateName;
+		Console.WriteLine(sound + (AudioSource.started.Count > 0 ? "; started: " + string.Join(", ", AudioSource.started) : ""));
+		AudioSource.started.Clear();
 		AlertDialogFacade.Dialog dialog = AlertDialogFacade.OpenDialog;
 		if (dialog != null) {
 			string buttons = "";
@@ -353,6 +372,8 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 			Transform tick = text.transform.parent.Find("Complete");
 			texts.Add(label + ": " + text.Text + (ticks && text.name == "Text" && tick != null && tick.gameObject.active ? " (complete)" : ""));
 		}
+		foreach (UISlider slider in root.GetComponentsInChildren<UISlider>())
+			texts.Add((slider.name == "Level" ? slider.transform.parent.name + " level" : slider.name) + ": " + slider.Value.ToString("0.##"));
 		if (texts.Count > 0)
 			Console.WriteLine("  " + title + " | " + string.Join(" | ", texts));
 	}
@@ -363,5 +384,113 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 			if (t == ancestor)
 				return true;
 		return false;
+	}
+
+	// The children of the named pools' root objects that exist.
+	public static IEnumerable<Transform> Pooled(params string[] roots)
+	{
+		foreach (string root in roots) {
+			GameObject go = GameObject.Find(root);
+			if (go != null)
+				foreach (Transform t in go.transform)
+					yield return t;
+		}
+	}
+
+	// ---- job 21: the menus' motion and layout ----
+
+	// The object at a path ("Parent/Child") under the scenes' roots, shown or not.
+	static Transform At(string path)
+	{
+		foreach (GameObject root in Build.roots)
+			if (root != null)
+				foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+					if (Matches(t, path.Split('/')))
+						return t;
+		return null;
+	}
+
+	// " path (x, y, z)": where the layout put each.
+	static string Places(params string[] paths)
+	{
+		string said = "";
+		foreach (string path in paths)
+			said += " " + path + " " + At(path).localPosition;
+		return said;
+	}
+
+	static string Motion()
+	{
+		string said = "side tab x=" + At("Side Tab").localPosition.x.ToString("0.00") + " " + At("Side Tab/Tab").GetComponent<UIStateToggleBtn>().StateName
+			+ "; showcase car turned " + At("Showcase Car").eulerAngles.y.ToString("0.0")
+			+ "\nHUD:" + Places("Score Group", "Pause Button", "Speedometer", "Hud Camera")
+			+ "\ngarage: bar width " + At("Bar Top").GetComponent<PackedSprite>().width.ToString("0.0") + Places("Bar Top", "Bar Top/Back Button", "Bar Top/Bucks", "Bar Top/Title")
+			+ "\ncredits: background " + At("Credits/Background").GetComponent<PackedSprite>().width.ToString("0.0") + "x" + At("Credits/Background").GetComponent<PackedSprite>().height.ToString("0.0")
+			+ Places("Credits/Close") + " names width " + At("Credits/Names").GetComponent<UIScrollList>().viewableArea.x.ToString("0.0")
+			+ "\nUI cameras (" + Input.deviceOrientation + "):";
+		foreach (EZCameraSettings cam in GameObject.Find("UI Manager").GetComponent<UIManager>().uiCameras)
+			said += " " + cam.camera.name + " " + cam.camera.transform.eulerAngles.z.ToString("0");
+		said += "\nfog " + RenderSettings.fogDensity.ToString("0.0000") + ", FPS " + GameObject.Find("FPS").guiText.text;
+		GameManager game = GameManager.instance;
+		if (game.playerCarWasSet) {
+			Transform car = game.playerCarTransform;
+			said += "\ncar rotation " + car.eulerAngles + ", Shadow " + car.Find("Shadow").position + " scale " + car.Find("Shadow").localScale
+				+ ", Blob Shadow " + car.Find("Blob Shadow").position + ", Effects rotation " + car.Find("Effects").eulerAngles;
+		}
+		return said;
+	}
+
+	// ---- jobs 22 and 23: a caller's calls ----
+
+	// A new manager, its Start, the typed Update calls ("Distance 300": UpdateDistance(300); "Overtakes 3": three calls),
+	// CheckAchievements and WriteManagerToDisk; then the totals, and what the next manager reads.
+	static string Achieve(string[] w)
+	{
+		AchievementManager manager = new AchievementManager();
+		manager.Start();
+		for (int i = 1; i + 1 < w.Length; i += 2) {
+			System.Reflection.MethodInfo update = typeof(AchievementManager).GetMethod("Update" + w[i]);
+			float n = float.Parse(w[i + 1]);
+			if (update.GetParameters().Length == 1)
+				update.Invoke(manager, new object[] { n });
+			else
+				for (int k = 0; k < n; k++)
+					update.Invoke(manager, null);
+		}
+		manager.CheckAchievements();
+		manager.WriteManagerToDisk();
+		return "totals:" + Totals(manager) + "\nthe next manager reads:" + Totals(new AchievementManager());
+	}
+
+	static string Totals(AchievementManager manager)
+	{
+		return string.Concat(typeof(AchievementManager).GetProperties().Select(p => " " + p.Name.Substring(5) + "=" + p.GetValue(manager)));
+	}
+
+	// Unit quads (in x-z, facing up), each placed by a typed "x,y,z[,sx,sy,sz[,rx,ry,rz]]", combined into one mesh.
+	static string CombineQuads(string[] w)
+	{
+		LevelMeshCombiner.MeshInstance[] quads = new LevelMeshCombiner.MeshInstance[w.Length - 1];
+		for (int i = 0; i < quads.Length; i++) {
+			float[] v = Array.ConvertAll(w[i + 1].Split(','), float.Parse);
+			LevelMeshCombiner.MeshInstance quad = quads[i] = new LevelMeshCombiner.MeshInstance();
+			quad.vertexCount = 4;
+			quad.vertices = new[] { Vector3.zero, Vector3.right, new Vector3(1, 0, 1), Vector3.forward };
+			quad.normals = new[] { Vector3.up, Vector3.up, Vector3.up, Vector3.up };
+			quad.tangents = new[] { new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1) };
+			quad.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
+			quad.uv1 = quad.uv;
+			quad.colors = new[] { Color.white, Color.white, Color.white, Color.white };
+			quad.triangles = new[] { 0, 2, 1, 0, 3, 2 };
+			quad.transform = Matrix4x4.TRS(new Vector3(v[0], v[1], v[2]), v.Length > 6 ? Quaternion.Euler(v[6], v[7], v[8]) : Quaternion.identity,
+				v.Length > 3 ? new Vector3(v[3], v[4], v[5]) : Vector3.one);
+		}
+		GameObject go = new GameObject("Combined Mesh");
+		go.AddComponent<MeshFilter>();
+		new MeshData(4 * quads.Length, 6 * quads.Length).CombineMeshes(go, quads);
+		Mesh mesh = go.GetComponent<MeshFilter>().sharedMesh;
+		GameObject.Destroy(go);
+		return "vertices " + string.Join(" ", mesh.vertices) + "\nnormals " + string.Join(" ", mesh.normals)
+			+ "\ntriangles " + string.Join(" ", mesh.triangles) + "\nbounds " + mesh.bounds.min + " to " + mesh.bounds.max;
 	}
 }

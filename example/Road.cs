@@ -211,18 +211,15 @@ public static class Road
 			UpdatePoolValues.PrintPrefabsStats();
 			return "pool sizes (amountToBuffer): " + string.Join(", ", spawner.GetComponent<RHPool>().amountToBuffer);
 		case "level-ids":
-			string ids = "";
-			foreach (string dir in Directory.GetDirectories(levelsPath))
-				foreach (string file in Directory.GetFiles(dir, "*.bytes")) {
-					string path = "SerializedLevels/" + Path.GetFileName(dir) + "/" + Path.GetFileNameWithoutExtension(file);
-					ids += "\n  " + path + " id " + LevelManager.GenerateUniqueLevelID(SerializationManager.Deserialize(path).objects);
-				}
-			return "level ids:" + ids;
+			// the game's own method logs each distinct layout's id
+			UpdatePoolValues.PrintLevelIds();
+			return "";
 		case "spawn":
 			// e.g. "tool spawn Tier 0/Open Road": lays a saved level out in the scene, as the editor's load command
 			string levelPath = "SerializedLevels/" + string.Join(" ", args, 1, args.Length - 1);
+			List<string> before = Laid("ObjectPool");
 			SerializationManager.DeserializeAndSpawn(levelPath, false);
-			return "spawned " + levelPath;
+			return "spawned " + levelPath + ":" + string.Concat(Laid("ObjectPool", before));
 		case "place":
 			// e.g. "tool place 3 1.6 40": the level editor places a pooled object by type (ObjectPool2), or "tool place road 0 50"
 			if (ObjectPool2.instance == null) {
@@ -235,12 +232,25 @@ public static class Road
 				editorPool.active = true;
 			}
 			Vector3 position = new Vector3(float.Parse(args[2]), 0f, float.Parse(args[3]));
+			List<string> was = Laid("ObjectPool2");
 			if (args[1] == "road")
 				SpawnObject.SpawnRoadWithTypeAtPosition(RoadType.Road_grass, position);
 			else
 				SpawnObject.SpawnObjectWithTypeAtPosition((ObstacleType)int.Parse(args[1]), position);
-			return "placed " + args[1] + " at " + position;
+			return "placed " + args[1] + " at " + position + ":" + string.Concat(Laid("ObjectPool2", was));
 		}
 		return "tool commands: save-levels | update-structure | update-pool | level-ids | spawn <Tier N/level> | place <index|road> <x> <z>";
+	}
+
+	// " name@place" of each shown object under a pool's root object, less those shown before.
+	static List<string> Laid(string root, List<string> before = null)
+	{
+		List<string> laid = new List<string>();
+		foreach (Transform t in Program.Pooled(root))
+			if (t.gameObject.active)
+				laid.Add(" " + t.name + "@" + t.position);
+		if (before != null)
+			before.ForEach(s => laid.Remove(s));
+		return laid;
 	}
 }

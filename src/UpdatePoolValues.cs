@@ -129,6 +129,7 @@ public class UpdatePoolValues : MonoBehaviour {
 					continue;
 				
 				ht [id] = path;
+				Debug.Log(path + " id " + id);
 			}
 		}
 	}

@@ -1,5 +1,6 @@
 // Jobs 24-26: the level tools' menu commands, run the way the example runs them (Road.Tool), in the
 // test's temp copy of Assets.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -57,12 +58,20 @@ public class LevelToolJobTests : GameTest
 		Road.Tool(new[] { "save-levels" });
 
 		Assert.Equal("pool sizes (amountToBuffer): 4, 6, 2, 2, 2, 2, 4, 2, 2, 2, 2, 2, 4", Road.Tool(new[] { "update-pool" }));
-		string[] lines = Road.Tool(new[] { "level-ids" }).Split('\n');
+		// PrintLevelIds logs "path id N" for each distinct layout
+		TextWriter stdout = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		Debug.Quiet = false;
+		Road.Tool(new[] { "level-ids" });
+		Console.SetOut(stdout);
+		string[] lines = log.ToString().Trim().Split('\n');
 		HashSet<string> ids = new HashSet<string>();
-		for (int i = 1; i < lines.Length; i++)
-			ids.Add(lines[i].Substring(lines[i].LastIndexOf(' ') + 1));
-		Assert.Equal(4, lines.Length - 1);
+		foreach (string line in lines)
+			ids.Add(line.Substring(line.LastIndexOf(' ') + 1));
+		Assert.Equal(4, lines.Length);
 		Assert.Equal(4, ids.Count);
+		Assert.StartsWith("SerializedLevels/Tier 0/", lines[0]);
 		Assert.Equal("", Errors);
 	}
 }

@@ -1,5 +1,7 @@
 // Stand-in for Unity's AudioSource and AudioClip: a clip "plays" for its length in game time (a looping one until
 // stopped). No sound is made.
+using System.Collections.Generic;
+
 namespace UnityEngine {
 	public class AudioClip : Object {
 		// Stand-in only: the host makes placeholder clips with a name and a length.
@@ -13,6 +15,9 @@ namespace UnityEngine {
 		bool playing;
 		float startTime;
 		float oneShotEnd = float.NegativeInfinity;
+
+		// Stand-in only: the clips started since the host last cleared this list (the host's speaker).
+		public static readonly List<string> started = new List<string>();
 
 		public AudioClip clip;
 		public float pitch = 1f;
@@ -28,6 +33,7 @@ namespace UnityEngine {
 
 		public void Play() {
 			if (clip == null) return;
+			started.Add(clip.name);
 			playing = true;
 			startTime = Time.time;
 		}
@@ -38,7 +44,9 @@ namespace UnityEngine {
 		}
 
 		public void PlayOneShot(AudioClip clip) {
-			if (clip != null) oneShotEnd = Mathf.Max(oneShotEnd, Time.time + clip.length);
+			if (clip == null) return;
+			started.Add(clip.name);
+			oneShotEnd = Mathf.Max(oneShotEnd, Time.time + clip.length);
 		}
 
 		public bool isPlaying {
