@@ -36,12 +36,11 @@ public static class Build
 		return go.AddComponent<MeshRenderer>();
 	}
 
-	public static BoxCollider Box(GameObject go, Vector3 size, bool trigger)
+	public static BoxCollider Box(GameObject go, Vector3 size)
 	{
 		BoxCollider box = go.AddComponent<BoxCollider>();
 		box.size = size;
 		box.center = new Vector3(0f, size.y / 2f, 0f);
-		box.isTrigger = trigger;
 		return box;
 	}
 

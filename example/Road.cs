@@ -34,7 +34,7 @@ public static class Road
 		case "bucks":
 			go.AddComponent<Obstacle>();
 			go.AddComponent<BuckCollision>();
-			Build.Box(go, Vector3.one, true);
+			Build.Box(go, Vector3.one);
 			Build.Sound(go, "Coin", 0.3f);
 			Build.Mesh(Build.Child(go, "Coin"));
 			Build.Anim(go.transform.Find("Coin").gameObject, 1f, "coinRotate");
@@ -44,7 +44,7 @@ public static class Road
 			go.AddComponent<Obstacle>();
 			GameObject can = Build.Child(go, "Nitro Can");
 			can.AddComponent<NitroCollision>();
-			Build.Box(can, Vector3.one, true);
+			Build.Box(can, Vector3.one);
 			Build.Mesh(can);
 			Build.Sound(can, "Nitro Pickup", 0.5f);
 			break;
@@ -55,13 +55,13 @@ public static class Road
 			go.AddComponent<CosmeticObstacle>();
 			go.AddComponent<CosmeticCollision>().isParent = true;
 			go.AddComponent<Rigidbody>().isKinematic = true;
-			Build.Box(go, Vector3.one, true);
+			Build.Box(go, Vector3.one);
 			Build.Mesh(go);
 			Build.Sound(go, name, 0.5f);
 			break;
 		case "Guard_rail":
 			go.AddComponent<FixedObstacle>().staticObstacle = true;
-			Build.Box(go, new Vector3(0.3f, 1f, 50f), false);
+			Build.Box(go, new Vector3(0.3f, 1f, 50f));
 			Build.Mesh(go);
 			break;
 		case "Bridge_side":
@@ -73,21 +73,21 @@ public static class Road
 				go.AddComponent<FixedObstacle>().staticObstacle = true;
 			}
 			go.AddComponent<FixedCollision>().isParent = true;
-			Build.Box(go, new Vector3(2f, 2f, 2f), false);
+			Build.Box(go, new Vector3(2f, 2f, 2f));
 			Build.Mesh(go);
 			Build.Sound(go, name, 0.5f);
 			break;
 		case "Ramp":
 			go.AddComponent<FixedObstacle>().staticObstacle = true;
 			go.AddComponent<RampCollision>();
-			Build.Box(go, new Vector3(3f, 1f, 6f), false);
+			Build.Box(go, new Vector3(3f, 1f, 6f));
 			Build.Mesh(go);
 			Build.Sound(go, "Ramp", 0.5f);
 			break;
 		case "KillBox":
 			go.AddComponent<Obstacle>().staticObstacle = true;
 			go.AddComponent<KillBoxCollision>();
-			Build.Box(go, new Vector3(10f, 2f, 10f), true);
+			Build.Box(go, new Vector3(10f, 2f, 10f));
 			break;
 		case "Truck":
 		case "Car_npc":
@@ -97,7 +97,7 @@ public static class Road
 			Rigidbody body = go.AddComponent<Rigidbody>();
 			body.mass = name == "Truck" ? 5000f : 1200f;
 			body.useGravity = false;
-			Build.Box(go, name == "Truck" ? new Vector3(2.5f, 3f, 8f) : new Vector3(2f, 1.4f, 4f), false);
+			Build.Box(go, name == "Truck" ? new Vector3(2.5f, 3f, 8f) : new Vector3(2f, 1.4f, 4f));
 			Build.Mesh(go);
 			Build.Sound(go, name + " Engine", 2f);
 			Build.Anim(Build.Child(go, "Blinkers"), 0.5f, "SteerLeft", "SteerRight");

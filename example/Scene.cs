@@ -43,7 +43,7 @@ public static class Scene
 		GameObject extra = Build.Root("Extra Level Meshes");
 		LevelSpawner(Build.Root("LevelSpawner"), extra);
 		GameObject cliff = Build.Root("Cliff");
-		Build.Box(cliff, new Vector3(10f, 20f, 200f), false);
+		Build.Box(cliff, new Vector3(10f, 20f, 200f));
 		cliff.transform.position = new Vector3(30f, 0f, 100f);
 		GameObject explosion = Build.Root("Explosion");
 		Build.Mesh(explosion).enabled = false;
@@ -149,7 +149,6 @@ public static class Scene
 
 		GameObject ui = Build.Root("UI Manager");
 		UIManager uiManager = ui.AddComponent<UIManager>();
-		uiManager.rayCamera = intro.camera;
 		uiManager.uiCameras = new EZCameraSettings[] {
 			UiCamera("Main Menu Ortho Camera"), UiCamera("Hud Camera"), UiCamera("Garage Camera"), UiCamera("Credits")
 		};
@@ -185,7 +184,7 @@ public static class Scene
 		fx.guardRailAudioSource = Build.SoundChild(sfx, "Guard Rail");
 		fx.milesIntoCoinsCountingAudioSource = Build.SoundChild(sfx, "Miles Counting");
 		fx.milesIntoCoinsTotalAudioSource = Build.SoundChild(sfx, "Miles Total");
-		fx.missionCompleteAudioSource = Build.SoundChild(sfx, "MissionCompleteSFX");
+		Build.SoundChild(sfx, "MissionCompleteSFX");
 		fx.playGameAudioSource = Build.SoundChild(sfx, "Play Game");
 		fx.buttonClickInAudioSource = Build.SoundChild(sfx, "Click In");
 		fx.buttonClickOutAudioSource = Build.SoundChild(sfx, "Click Out");
@@ -254,7 +253,6 @@ public static class Scene
 		GameObject speed = Build.Child(hud, "Speedometer");
 		Build.Mesh(speed);
 		gameHud.speedHud = speed.transform;
-		gameHud.speedText = Build.Text(speed, "Speed", "");
 		gameHud.speedPointer = Build.Child(speed, "Pointer").transform;
 		gameHud.nitroCircBar = Build.Child(hud, "Nitro Bar").AddComponent<CircularBar>();
 		GameObject feedback = Build.Child(hud, "Bucks Feedback");
@@ -512,7 +510,7 @@ public static class Scene
 		Rigidbody body = car.AddComponent<Rigidbody>();
 		body.mass = 1000f;
 		body.isKinematic = true;
-		Build.Box(car, new Vector3(2f, 1.2f, 4f), false);
+		Build.Box(car, new Vector3(2f, 1.2f, 4f));
 		// cruise and turbo far apart: JControlledCar's lift in the air stays below gravity
 		car.AddComponent<JControlledCar>().cruiseVelocity = 20f;
 		PlayerProperties properties = car.AddComponent<PlayerProperties>();
@@ -523,17 +521,17 @@ public static class Scene
 
 		GameObject carBody = Build.Child(car, "CarBody");
 		Build.Mesh(carBody);
-		Build.Box(carBody, new Vector3(1.8f, 1.2f, 4f), false);
+		Build.Box(carBody, new Vector3(1.8f, 1.2f, 4f));
 		Build.Child(carBody, "NitroLight1").AddComponent<TrailRenderer>().enabled = false;
 		Build.Child(carBody, "NitroLight2").AddComponent<TrailRenderer>().enabled = false;
-		Build.Box(Build.Child(car, "CloseCallTrigger"), new Vector3(6f, 1f, 6f), true);
+		Build.Box(Build.Child(car, "CloseCallTrigger"), new Vector3(6f, 1f, 6f));
 		string[] wheels = { "Wheel FL", "Wheel FR", "Wheel RL", "Wheel RR" };
 		for (int i = 0; i < 4; i++) {
 			GameObject wheel = Build.Child(car, wheels[i], new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0f, i < 2 ? 1.3f : -1.3f));
 			wheel.AddComponent<WheelCollider>().radius = 0.4f;
 		}
 
-		Build.Child(car, "Smoke").AddComponent<ParticleEmitter>().emit = false;
+		Build.Child(car, "Smoke").AddComponent<ParticleEmitter>();
 		GameObject fire = Build.Child(car, "Fire");
 		for (int i = 0; i < 3; i++)
 			Build.Mesh(Build.Child(fire, "PlaneFire" + i)).enabled = false;

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public interface IUIListObject
 {
-	int Index { get; set; }
+	int Index { get; }
 	GameObject gameObject { get; }
 	Transform transform { get; }
 }

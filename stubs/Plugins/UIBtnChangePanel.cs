@@ -1,5 +1,4 @@
 // Stand-in for EZ GUI's UIBtnChangePanel: a button whose tap brings in the named panel, then invokes methodToInvoke.
-using UnityEngine;
 
 public class UIBtnChangePanel : UIButton
 {

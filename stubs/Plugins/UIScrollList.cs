@@ -17,7 +17,7 @@ public class UIScrollList : MonoBehaviour
 	{
 		GameObject go;
 		public SceneItem(GameObject go, int index) { this.go = go; Index = index; }
-		public int Index { get; set; }
+		public int Index { get; }
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 	}

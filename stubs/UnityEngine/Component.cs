@@ -15,7 +15,6 @@ namespace UnityEngine {
 		public AudioSource audio { get { return go.audio; } }
 		public Animation animation { get { return go.animation; } }
 		public GUIText guiText { get { return go.guiText; } }
-		public Collider collider { get { return go.collider; } }
 
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }

@@ -1,10 +1,8 @@
-// Stand-in for Unity's coroutine types: Coroutine, YieldInstruction, WaitForSeconds, WaitForEndOfFrame, AsyncOperation.
+// Stand-in for Unity's coroutine types: Coroutine, WaitForSeconds, WaitForEndOfFrame, AsyncOperation.
 using System.Collections;
 
 namespace UnityEngine {
-	public class YieldInstruction {}
-
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal string methodName;
@@ -14,14 +12,14 @@ namespace UnityEngine {
 		internal float resumeTime;	// for WaitForSeconds (scaled time)
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction {}
+	public sealed class WaitForEndOfFrame {}
 
-	public class AsyncOperation : YieldInstruction {
+	public class AsyncOperation {
 		internal bool done;
 		public bool isDone { get { return done; } }
 	}

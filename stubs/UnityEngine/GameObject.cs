@@ -11,7 +11,6 @@ namespace UnityEngine {
 		Transform ownTransform;
 
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject(string name) {
 			this.name = name;
@@ -103,19 +102,7 @@ namespace UnityEngine {
 		}
 
 		public static GameObject Find(string name) {
-			string[] path = name.Split('/');
-			foreach (GameObject go in Host.objects) {
-				if (!go.live || go.name != path[path.Length - 1]) continue;
-				Transform t = go.transform;
-				int i = path.Length - 2;
-				for (; i >= 0 && path[i] != ""; i--) {
-					t = t.parent;
-					if (t == null || t.name != path[i]) break;
-				}
-				if (i >= 0 && path[i] != "") continue;
-				if (i == 0 && t.parent != null) continue;
-				return go;
-			}
+			foreach (GameObject go in Host.objects) if (go.live && go.name == name) return go;
 			return null;
 		}
 

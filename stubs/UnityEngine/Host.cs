@@ -12,7 +12,7 @@ namespace UnityEngine {
 		static Dictionary<int, Action> scenes = new Dictionary<int, Action>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<Invocation> invokes = new List<Invocation>();
-		static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+		static List<Object> destroyQueue = new List<Object>();
 		static List<KeyValuePair<int, AsyncOperation>> pendingLoads = new List<KeyValuePair<int, AsyncOperation>>();
 		static Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
 		static int building;
@@ -368,12 +368,7 @@ namespace UnityEngine {
 		// ---- Instantiate and Destroy ----
 
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation) {
-			GameObject source = original is Component ? ((Component)original).gameObject : original as GameObject;
-			if (source == null) {
-				Object copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject source = (GameObject)original;
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<Component> sources = new List<Component>();
 			GameObject clone = CloneTree(source, null, map, sources);
@@ -382,13 +377,12 @@ namespace UnityEngine {
 			clone.transform.localRotation = rotation ?? source.transform.rotation;
 			foreach (Component c in sources) CopyFields(c, (Component)map[c], map);
 			Wake(clone);
-			return (Object)map[original];
+			return clone;
 		}
 
 		static GameObject CloneTree(GameObject source, Transform parent, Dictionary<object, object> map, List<Component> sources) {
 			GameObject go = new GameObject(source.name);
 			go.tag = source.tag;
-			go.layer = source.layer;
 			go.isActive = source.isActive;
 			go.transform.localPosition = source.transform.localPosition;
 			go.transform.localRotation = source.transform.localRotation;
@@ -434,36 +428,23 @@ namespace UnityEngine {
 			return value;
 		}
 
-		internal static void QueueDestroy(Object obj, float delay) {
-			destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.scaledTime + delay));
-		}
+		internal static void QueueDestroy(Object obj) { destroyQueue.Add(obj); }
 
 		static void RunDestroys() {
-			foreach (KeyValuePair<Object, float> entry in destroyQueue.ToArray()) {
-				if (entry.Value > Time.scaledTime) continue;
-				destroyQueue.Remove(entry);
-				DestroyNow(entry.Key);
-			}
+			Object[] due = destroyQueue.ToArray();
+			destroyQueue.Clear();
+			foreach (Object obj in due) DestroyNow(obj);
 			objects.RemoveAll(go => go.destroyed);
 		}
 
 		internal static void DestroyNow(Object obj) {
 			if (obj.destroyed) return;
-			if (obj is GameObject) {
-				GameObject go = (GameObject)obj;
-				Deactivating(go);
-				foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-				go.transform.SetParentKeepLocal(null);
-				foreach (Component c in go.components) c.destroyed = true;
-				go.destroyed = true;
-			} else if (obj is Component) {
-				Component c = (Component)obj;
-				if (c is Transform) return;
-				if (c.go.live && c.awoken && c is Behaviour && ((Behaviour)c).enabled) Send(c, "OnDisable", null, false);
-				if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c, null);
-				c.destroyed = true;
-				c.go.components.Remove(c);
-			} else obj.destroyed = true;
+			GameObject go = (GameObject)obj;
+			Deactivating(go);
+			foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
+			go.transform.SetParentKeepLocal(null);
+			foreach (Component c in go.components) c.destroyed = true;
+			go.destroyed = true;
 		}
 	}
 }

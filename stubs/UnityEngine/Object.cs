@@ -9,8 +9,6 @@ namespace UnityEngine {
 			set { if (this is Component) ((Component)this).gameObject.objectName = value; else objectName = value; }
 		}
 
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b) {
 			bool an = IsNull(a), bn = IsNull(b);
@@ -25,11 +23,10 @@ namespace UnityEngine {
 		public static Object Instantiate(Object original) { return Host.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Host.Clone(original, position, rotation); }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { if (obj) Host.QueueDestroy(obj, t); }
+		public static void Destroy(Object obj) { if (obj) Host.QueueDestroy(obj); }
 		public static void DestroyImmediate(Object obj) { if (obj) Host.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target) {
-			GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
+			GameObject go = target as GameObject;
 			if (go) go.transform.root.gameObject.keepOnLoad = true;
 		}
 	}

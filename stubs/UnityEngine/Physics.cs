@@ -37,7 +37,6 @@ namespace UnityEngine {
 		static void Step(Rigidbody body, float dt) {
 			Transform t = body.transform;
 			Vector3 v = body.useGravity ? body.velocity + gravity * dt : body.velocity;
-			Vector3 w = body.angularVelocity;
 			bool onGround = t.position.y <= GroundTolerance;
 
 			WheelCollider[] wheels = body.GetComponentsInChildren<WheelCollider>(false);
@@ -80,13 +79,7 @@ namespace UnityEngine {
 				v = new Vector3(flat.x, v.y, flat.z);
 			}
 
-			RigidbodyConstraints k = body.constraints;
-			if ((k & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
-			if ((k & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
-			if ((k & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
-			if ((k & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
-			if ((k & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
-			if ((k & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
+			if ((body.constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
 
 			Vector3 p = t.position + v * dt;
 			if (p.y < 0f) {
@@ -94,18 +87,17 @@ namespace UnityEngine {
 				if (v.y < 0f) v.y = 0f;
 			}
 			t.position = p;
-			if (w.sqrMagnitude > 0f) t.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * t.rotation;
 			body.velocity = v;
-			body.angularVelocity = w;
 		}
 
-		// Whether the ray meets, within distance, an active, enabled collider's world box on the mask's layers (a ray that
-		// starts inside a box does not hit it) or the ground plane y = 0 (from above, on layer 0).
+		// Whether the ray meets, within distance, an active, enabled collider's world box (a ray that starts inside a box
+		// does not hit it) or the ground plane y = 0 (from above); all of them are on layer 0.
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) {
+			if ((layerMask & 1) == 0) return false;
 			Ray ray = new Ray(origin, direction);
-			if ((layerMask & 1) != 0 && ray.direction.y < 0f && origin.y >= 0f && origin.y / -ray.direction.y <= distance) return true;
+			if (ray.direction.y < 0f && origin.y >= 0f && origin.y / -ray.direction.y <= distance) return true;
 			foreach (GameObject go in Host.objects) {
-				if (!go.live || (layerMask & (1 << go.layer)) == 0) continue;
+				if (!go.live) continue;
 				foreach (Component c in go.components) {
 					Collider col = c as Collider;
 					float d;

@@ -24,21 +24,17 @@ namespace UnityEngine {
 			string dir = Path.Combine(Folder, Path.GetDirectoryName(path) ?? "");
 			if (!Directory.Exists(dir)) return null;
 			foreach (string file in Directory.GetFiles(dir))
-				if (Path.GetFileNameWithoutExtension(file) == Path.GetFileName(path) && Path.GetExtension(file) != ".meta") return Read(file);
+				if (Path.GetFileNameWithoutExtension(file) == Path.GetFileName(path)) return Read(file);
 			return null;
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static Object[] LoadAll(string path, Type systemTypeInstance) {
+		public static Object[] LoadAll(string path) {
 			List<Object> list = new List<Object>();
-			if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
-				foreach (KeyValuePair<string, GameObject> p in Host.prefabs)
-					if (p.Key.StartsWith(path + "/", StringComparison.Ordinal) && p.Key.IndexOf('/', path.Length + 1) < 0) list.Add(p.Value);
 			string dir = Path.Combine(Folder, path);
-			if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) && Directory.Exists(dir)) {
+			if (Directory.Exists(dir)) {
 				string[] files = Directory.GetFiles(dir);
 				Array.Sort(files, StringComparer.Ordinal);
-				foreach (string file in files) if (Path.GetExtension(file) != ".meta") list.Add(Read(file));
+				foreach (string file in files) list.Add(Read(file));
 			}
 			return list.ToArray();
 		}

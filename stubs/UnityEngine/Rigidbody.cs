@@ -12,14 +12,11 @@ namespace UnityEngine {
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
-		// The force's effect goes straight into the velocity (over one fixed step for Force and Acceleration).
+		// The force's effect goes straight into the velocity (over one fixed step for Acceleration).
 		public void AddForce(Vector3 force, ForceMode mode) {
 			if (isKinematic) return;
-			float m = mass > 0f ? mass : 1f;
 			switch (mode) {
-				case ForceMode.Force: velocity += force / m * Time.fixedDeltaTime; break;
 				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-				case ForceMode.Impulse: velocity += force / m; break;
 				default: velocity += force; break;
 			}
 		}

@@ -67,19 +67,12 @@ namespace UnityEngine {
 			if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, Vector3.up);
 		}
 
-
 		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
 
-		// Direct children by name; a path "a/b" walks down.
+		// a direct child by name
 		public Transform Find(string name) {
-			Transform t = this;
-			foreach (string part in name.Split('/')) {
-				Transform found = null;
-				foreach (Transform c in t.children) if (c.name == part) { found = c; break; }
-				if (found == null) return null;
-				t = found;
-			}
-			return t;
+			foreach (Transform c in children) if (c.name == name) return c;
+			return null;
 		}
 		public Transform FindChild(string name) { return Find(name); }
 	}

@@ -14,7 +14,6 @@ namespace UnityEngine {
 
 		public bool isDone { get { return request.IsCompleted; } }
 		public string error { get { return request.IsCompleted && !request.IsCompletedSuccessfully ? request.Exception?.GetBaseException().Message ?? "canceled" : null; } }
-		public byte[] bytes { get { return request.IsCompletedSuccessfully ? request.Result : new byte[0]; } }
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+		public string text { get { return request.IsCompletedSuccessfully ? System.Text.Encoding.UTF8.GetString(request.Result) : ""; } }
 	}
 }
