@@ -36,12 +36,11 @@ public static class Build
 		return go.AddComponent<MeshRenderer>();
 	}
 
-	public static BoxCollider Box(GameObject go, Vector3 size)
+	public static void Box(GameObject go, Vector3 size)
 	{
 		BoxCollider box = go.AddComponent<BoxCollider>();
 		box.size = size;
 		box.center = new Vector3(0f, size.y / 2f, 0f);
-		return box;
 	}
 
 	// Placeholder sound: a blank clip with a name and a length, which the scripts play (none plays on awake).
@@ -69,14 +68,13 @@ public static class Build
 	}
 
 	// Placeholder animation: blank clips with names and lengths; the first is the default clip.
-	public static Animation Anim(GameObject go, float length, params string[] clips)
+	public static void Anim(GameObject go, float length, params string[] clips)
 	{
 		Animation anim = go.AddComponent<Animation>();
 		foreach (string clip in clips)
 			anim.AddClip(new AnimationClip(clip, length), clip);
 		anim.clip = anim.GetClip(clips[0]);
 		anim.playAutomatically = false;
-		return anim;
 	}
 
 	public static Camera Cam(GameObject go, bool orthographic)

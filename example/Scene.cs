@@ -223,7 +223,7 @@ public static class Scene
 	}
 
 	// The score panel shown in the pause tab and on game over.
-	static Scoreboard Board(GameObject parent, ScoreCalculator score, MissionHudManager missions, bool countsMileage)
+	static void Board(GameObject parent, ScoreCalculator score, MissionHudManager missions, bool countsMileage)
 	{
 		GameObject go = Build.Child(parent, "Scoreboard");
 		Scoreboard board = go.AddComponent<Scoreboard>();
@@ -237,7 +237,6 @@ public static class Scene
 		board.garageMoneyText = Build.Text(go, "Bucks Total", "$0");
 		board.scoreScript = score;
 		board.missionHud = missions;
-		return board;
 	}
 
 	// "Game HUD": score, speedometer, nitro ring, lives, feedback popups and the pause tab.

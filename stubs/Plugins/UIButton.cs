@@ -10,13 +10,7 @@ public class UIButton : MonoBehaviour
 	public float width;
 	public float height;
 	public bool controlIsEnabled = true;
-	public Color color = Color.white;
-
-	public Color Color
-	{
-		get { return color; }
-		set { color = value; }
-	}
+	public Color Color { get; set; }
 
 	// Stand-in only: the host's tap on this button.
 	public virtual void Tap()
