@@ -1,7 +1,6 @@
 // Stand-in for Unity's Collider and BoxCollider: plain shapes whose world box (bounds) raycasts and culling use.
 namespace UnityEngine {
 	public class Collider : Component {
-		public bool enabled = true;
 
 		// the box in the collider's local space
 		internal virtual Bounds LocalBounds { get { return new Bounds(Vector3.zero, Vector3.zero); } }

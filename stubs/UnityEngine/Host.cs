@@ -358,7 +358,7 @@ namespace UnityEngine {
 					invokes.Remove(i);
 					continue;
 				}
-				if (i.time > Time.scaledTime || !invokes.Contains(i)) continue;
+				if (i.time > Time.scaledTime) continue;
 				if (i.repeat > 0f) i.time += i.repeat;
 				else invokes.Remove(i);
 				Call(i.owner, i.name, null, false);

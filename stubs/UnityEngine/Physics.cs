@@ -49,7 +49,7 @@ namespace UnityEngine {
 				int steering = 0;
 				bool first = true;
 				foreach (WheelCollider wheel in wheels) {
-					if (!wheel.enabled || wheel.radius <= 0f) continue;
+					if (wheel.radius <= 0f) continue;
 					push += wheel.motorTorque / wheel.radius;
 					brake += wheel.brakeTorque / wheel.radius;
 					if (wheel.steerAngle != 0f) { steer += wheel.steerAngle; steering++; }
@@ -90,8 +90,8 @@ namespace UnityEngine {
 			body.velocity = v;
 		}
 
-		// Whether the ray meets, within distance, an active, enabled collider's world box (a ray that starts inside a box
-		// does not hit it) or the ground plane y = 0 (from above); all of them are on layer 0.
+		// Whether the ray meets, within distance, an active collider's world box (a ray that starts inside a box does not
+		// hit it) or the ground plane y = 0 (from above); all of them are on layer 0.
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) {
 			if ((layerMask & 1) == 0) return false;
 			Ray ray = new Ray(origin, direction);
@@ -101,7 +101,7 @@ namespace UnityEngine {
 				foreach (Component c in go.components) {
 					Collider col = c as Collider;
 					float d;
-					if (col != null && !c.destroyed && col.enabled && col.bounds.IntersectRay(ray, out d) && d <= distance) return true;
+					if (col != null && !c.destroyed && col.bounds.IntersectRay(ray, out d) && d <= distance) return true;
 				}
 			}
 			return false;

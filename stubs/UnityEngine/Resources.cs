@@ -20,7 +20,6 @@ namespace UnityEngine {
 		public static Object Load(string path, Type systemTypeInstance) {
 			GameObject prefab;
 			if (Host.prefabs.TryGetValue(path, out prefab) && systemTypeInstance.IsAssignableFrom(typeof(GameObject))) return prefab;
-			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
 			string dir = Path.Combine(Folder, Path.GetDirectoryName(path) ?? "");
 			if (!Directory.Exists(dir)) return null;
 			foreach (string file in Directory.GetFiles(dir))

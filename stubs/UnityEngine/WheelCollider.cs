@@ -12,7 +12,6 @@ namespace UnityEngine {
 		// on the ground while its body (or, without one, the wheel itself) stands at y = 0
 		public bool isGrounded {
 			get {
-				if (!enabled) return false;
 				Rigidbody body = attachedRigidbody;
 				float bottom = body != null ? body.transform.position.y : transform.position.y - radius;
 				return bottom <= Physics.GroundTolerance;
