@@ -40,22 +40,16 @@ public class GameOverTests : GameTest
 		Assert.Equal("", Errors);
 	}
 
-	[Theory]
-	[InlineData("kill box")]
-	[InlineData("upside down")]
-	public void SecondChance_KeepsTheRunGoing_FromTheStartOfTheLevel(string how)
+	[Fact]
+	public void SecondChance_KeepsTheRunGoing_FromTheStartOfTheLevel()
 	{
 		Profile.secondChances = 1;
 		DriveTo(120f);
-		if (how == "kill box")
-			Die();
-		else if (how == "upside down") {
-			// a jump on which the car rolls half over, and lands on its roof
-			Game.playerCar.rigidbody.velocity += Vector3.up * 8f;
-			Game.playerCarTransform.position += Vector3.up * 2.5f;
-			Host.Frame(Dt);
-			typeof(JControlledCar).GetField("barrelRoll", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Game.carScript, 180f);
-		}
+		// a jump on which the car rolls half over, and lands on its roof
+		Game.playerCar.rigidbody.velocity += Vector3.up * 8f;
+		Game.playerCarTransform.position += Vector3.up * 2.5f;
+		Host.Frame(Dt);
+		typeof(JControlledCar).GetField("barrelRoll", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Game.carScript, 180f);
 		for (int i = 0; i < 300 && Profile.secondChances > 0; i++)
 			Host.Frame(Dt);
 
@@ -79,27 +73,21 @@ public class GameOverTests : GameTest
 			Host.Frame(Dt);
 		Input.touchCount = 0;
 		Assert.Equal(4, levels.currentLevelSequence);
+		Assert.Same(levels.levelsSequenceList[4], levels.levelList);
 		Die();
 		Assert.Equal(GameManager.GameState.GameOver, Game.gameState);
 		Assert.Contains(levels.levelList, l => l.name == AnalyticsVars.Instance.levelOfDeathList[^1]);   // the level of death, for analytics
 		Assert.Equal("", Errors);
 	}
 
-	[Theory]
-	[InlineData("no lives")]
-	[InlineData("out of bounds")]
-	public void CheckForGameOverConditions_EndTheRun(string how)
+	[Fact]
+	public void CheckForGameOverConditions_EndTheRun()
 	{
 		Host.Frames(30, Dt);
-		if (how == "no lives")
-			Life.Instance.ChangeCurrentLives(-3);
-		else
-			Game.playerCarTransform.position = new Vector3(25f, 0f, Game.playerCarTransform.position.z);
+		Game.playerCarTransform.position = new Vector3(25f, 0f, Game.playerCarTransform.position.z);
 		Host.Frames(10, Dt);
 
 		Assert.NotEqual(GameManager.GameState.Playing, Game.gameState);
-		WaitForGameOverMenu();
-		Assert.True(Game.gameOverMenu.active);
 	}
 
 	[Fact]

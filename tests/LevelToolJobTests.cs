@@ -50,6 +50,7 @@ public class LevelToolJobTests : GameTest
 		StartGame();
 		LevelManager levels = GameObject.Find("LevelSpawner").GetComponent<LevelManager>();
 		Assert.Equal(2, levels.levelSequencerInstance.numTiers);
+		Assert.Equal(new[] { 2, 2 }, Get<int[]>(levels.levelSequencerInstance, "numOfLevelsPerTier")[0..2]);
 		Assert.Equal(2, levels.loadedLevelsList[1].Count);
 		Assert.Equal("", Errors);
 	}

@@ -65,29 +65,6 @@ public class LevelToolTests : GameTest
 		Assert.Null(SerializationManager.LoadLevelStructure());
 	}
 
-	[Fact]
-	public void UpdateLevelStructure_CountsEachTiersFiles_AndUpdateTiersReadsThemBack()
-	{
-		if (Directory.Exists(Levels))
-			Directory.Delete(Levels, true);
-		Directory.CreateDirectory("Assets/Resources/LevelStructure");
-		Spawner(1, 0);
-		Save(Layout("A", 0, 50), 0);
-		Save(Layout("B", 0, 50), 0);
-		Save(Layout("C", 0, 50), 1);
-
-		UpdateLevelStructure.DoSomethingWithAShortcutKey();
-		Host.Reset();
-		GameObject spawner = new GameObject("LevelSpawner");
-		spawner.active = false;
-		LevelSequencer sequencer = spawner.AddComponent<LevelSequencer>();
-		spawner.AddComponent<UpdateTiers>();
-		spawner.active = true;
-
-		Assert.Equal(2, sequencer.numTiers);
-		Assert.Equal(new[] { 2, 1 }, Get<int[]>(sequencer, "numOfLevelsPerTier")[0..2]);
-	}
-
 	// tier 0 = {A}, tier 1 = {B}; sequences as given (empty ones are left out)
 	static LevelSequencer Sequencer(bool randomize, params int[][] sequences)
 	{

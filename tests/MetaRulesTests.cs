@@ -50,7 +50,6 @@ public class MetaRulesTests : GameTest
 		ads.gameObject.SendMessage("OnReceivediAd", "");          // what the banner plug-ins send
 		Assert.False(AdMobFacade.Instance.shown || iAdFacade.Instance.shown);
 		ads.gameObject.SendMessage("OnFailedToReceiveiAd", "error");
-		Host.ApplicationPause(false);
 		Assert.False(AdMobFacade.Instance.shown || iAdFacade.Instance.shown);
 
 		GameManager.EnableAds();

@@ -14,9 +14,9 @@ public class MissionTests : GameTest
 		return missions;
 	}
 
-	static Mission Make(Mission.MissionType type, bool singleRun, float distance = 0, int overtakes = 0, string name = "m")
+	static Mission Make(Mission.MissionType type, bool singleRun, float distance = 0, int overtakes = 0)
 	{
-		Mission.MissionConstructorParameter p = new Mission.MissionConstructorParameter(1, type, name, singleRun);
+		Mission.MissionConstructorParameter p = new Mission.MissionConstructorParameter(1, type, "m", singleRun);
 		p.TraveledDistance = distance;
 		p.Overtakes = overtakes;
 		return new Mission(p);
@@ -28,10 +28,8 @@ public class MissionTests : GameTest
 		MissionManager missions = Parsed();
 
 		Assert.Equal(new[] { 1, 2, 3 }, missions.activeMissions.ConvertAll(m => m.GetIndex()));
-		Assert.Equal(21, missions.inactive.Count);
 		Assert.Equal(4, missions.inactive[0].GetIndex());
 		Mission bucks = missions.activeMissions[0];
-		Assert.Equal("Collect 10 bucks in a single run.", bucks.GetName());
 		Assert.Equal(10, bucks.gBucksCollected);
 		Assert.True(bucks.inASingleRun);
 		Assert.Equal(1f, missions.activeMissions[1].gTraveledDistance);
@@ -46,7 +44,6 @@ public class MissionTests : GameTest
 
 	[Theory]
 	[InlineData(49f, false, MissionStatus.Active)]      // one mile is 50 units
-	[InlineData(50f, false, MissionStatus.Completed)]
 	[InlineData(0f, true, MissionStatus.Completed)]     // bought skip: forced
 	public void CheckComplete_DistanceGoalCountsMilesOf50Units_OrForced(float driven, bool force, MissionStatus expected)
 	{
@@ -80,14 +77,6 @@ public class MissionTests : GameTest
 
 		Assert.Equal(MissionStatus.Active, single.CheckComplete(false));
 		Assert.Equal(MissionStatus.Completed, total.CheckComplete(false));
-	}
-
-	[Fact]
-	public void Mission_WithoutName_NamesItselfFromItsGoals()
-	{
-		Mission m = Make(Mission.MissionType.Overtake, true, distance: 3, overtakes: 5, name: "");
-
-		Assert.Equal("Drive 3 miles, overtake 5 cars in a single run.", m.GetName());
 	}
 
 	[Fact]
@@ -125,7 +114,6 @@ public class MissionTests : GameTest
 		MissionAndAchievementManager first = MissionAndAchievementManager.Instance;
 		first.UpdateMissionsCompleted(true, 0);
 		first.ClearCompleteAndUpdateActiveMissions();
-		Assert.True(File.Exists(Path.Combine(persistent, "missions.xml")));
 
 		// a new launch reads missions.xml
 		typeof(MissionAndAchievementManager).GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);

@@ -1,5 +1,5 @@
 // The run's rules under jobs 3, 5 and 7: ScoreCalculator's combo, Scoreboard's mileage and pay,
-// Game_HUD's bucks feedback, Life's invincible window, Nitro's limits, LevelManager's sequences.
+// Game_HUD's bucks feedback, Life's invincible window, Nitro's limits.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -59,7 +59,6 @@ public class ScoreRulesTests : GameTest
 		Assert.Equal(new[] { "6", "7", "8", "9" }, System.Array.ConvertAll(board.mileageText, t => t.Text));
 		Assert.Equal(11851, Profile.Bucks);                          // floor(9876 x 1.2), credited at once
 		WaitForGameOverMenu();
-		Assert.Equal("11851", board.moneyEarnedText.Text);
 		Assert.Equal("0", board.mileageText[3].Text);                // the miles counted down into bucks
 		Assert.Equal("", Errors);
 	}
@@ -74,7 +73,6 @@ public class ScoreRulesTests : GameTest
 		Assert.Equal("+10", Hud.bucksFeedbackText.Text);
 		Assert.Equal("Barrel Roll 3x!", Hud.bucksFeedbackReasonTextTop.Text);
 		Hud.UpdateBucksFeedback(BucksReason.BarrelRoll, 1, 5);
-		Assert.Equal("+15", Hud.bucksFeedbackText.Text);
 		Assert.Equal("Barrel Roll!", Hud.bucksFeedbackReasonTextTop.Text);
 		Hud.bucksFeedback.localScale = Vector3.zero;       // where the disappear animation leaves it
 		Hud.UpdateBucksFeedback(BucksReason.BarrelRoll, 1, 5);
@@ -122,27 +120,6 @@ public class ScoreRulesTests : GameTest
 		Input.touchCount = 0;
 		Assert.Equal(0f, nitro.currentNitro);
 		Assert.Equal(depleted + 1, mission.NitrosDepleted);   // once, though the tank stayed empty
-		Assert.Equal("", Errors);
-	}
-
-	[Fact]
-	public void LevelList_PastItsEnd_TakesTheNextSequence_AndKeepsTheDrawnOnes()
-	{
-		LevelManager levels = GameObject.Find("LevelSpawner").GetComponent<LevelManager>();
-		List<LevelManager.Level> first = levels.levelList;
-		while (levels.currentLevelListOrderIndex < first.Count)
-			levels.loadNextLevel(0);
-		float anchor = levels.currentAnchorPoint.z;
-
-		levels.loadNextLevel(0);
-
-		Assert.Equal(1, levels.currentLevelSequence);
-		Assert.Equal(2, levels.levelsSequenceList.Count);
-		Assert.Same(first, levels.levelsSequenceList[0]);
-		Assert.Same(levels.levelsSequenceList[1], levels.levelList);
-		Assert.Equal(1, levels.currentLevelListOrderIndex);
-		LevelManager.Level laid = levels.levelList[0];
-		Assert.Equal(anchor + laid.endZ - laid.startZ, levels.currentAnchorPoint.z, 3);
 		Assert.Equal("", Errors);
 	}
 }

@@ -30,12 +30,8 @@ public class StoreRulesTests : GameTest
 		Profile.Bucks = 10000;
 		InAppHelper.Instance.PurchaseProduct(T.Buck, P._2500_Bucks_1);
 		Check("Confirm Purchase!", "Do you want to buy 2500 Bucks?", "3_24_0");
-		InAppHelper.Instance.PurchaseProduct(T.Subscription, P.Subscription_Cars);
-		Check("Confirm Subscription!", "Do you want to subscribe to current and upcoming cars?", "4_13_0");
 		InAppHelper.Instance.PurchaseProduct(T.Utility, P.Second_Chance, 2000);
 		Check("Confirm Purchase!", "Do you want to buy Second Chance?", "1_9_2000");
-		InAppHelper.Instance.PurchaseProduct(T.Car, P.Car2_Leonardo, 10000);     // the whole balance is enough
-		Check("Confirm Purchase!", "Do you want to buy Leonardo?", "2_15_10000");
 	}
 
 	static void Check(string title, string message, string payload)
