@@ -467,23 +467,30 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 		return string.Concat(typeof(AchievementManager).GetProperties().Select(p => " " + p.Name.Substring(5) + "=" + p.GetValue(manager)));
 	}
 
-	// Unit quads (in x-z, facing up), each placed by a typed "x,y,z[,sx,sy,sz[,rx,ry,rz]]", combined into one mesh.
+	// A unit quad (in x-z, facing up) of one colour, placed by the transform.
+	public static LevelMeshCombiner.MeshInstance Quad(Matrix4x4 transform, Color color)
+	{
+		LevelMeshCombiner.MeshInstance quad = new LevelMeshCombiner.MeshInstance();
+		quad.vertexCount = 4;
+		quad.vertices = new[] { Vector3.zero, Vector3.right, new Vector3(1, 0, 1), Vector3.forward };
+		quad.normals = new[] { Vector3.up, Vector3.up, Vector3.up, Vector3.up };
+		quad.tangents = new[] { new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1) };
+		quad.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
+		quad.uv1 = quad.uv;
+		quad.colors = new[] { color, color, color, color };
+		quad.triangles = new[] { 0, 2, 1, 0, 3, 2 };
+		quad.transform = transform;
+		return quad;
+	}
+
+	// Unit quads, each placed by a typed "x,y,z[,sx,sy,sz[,rx,ry,rz]]", combined into one mesh.
 	static string CombineQuads(string[] w)
 	{
 		LevelMeshCombiner.MeshInstance[] quads = new LevelMeshCombiner.MeshInstance[w.Length - 1];
 		for (int i = 0; i < quads.Length; i++) {
 			float[] v = Array.ConvertAll(w[i + 1].Split(','), float.Parse);
-			LevelMeshCombiner.MeshInstance quad = quads[i] = new LevelMeshCombiner.MeshInstance();
-			quad.vertexCount = 4;
-			quad.vertices = new[] { Vector3.zero, Vector3.right, new Vector3(1, 0, 1), Vector3.forward };
-			quad.normals = new[] { Vector3.up, Vector3.up, Vector3.up, Vector3.up };
-			quad.tangents = new[] { new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1) };
-			quad.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
-			quad.uv1 = quad.uv;
-			quad.colors = new[] { Color.white, Color.white, Color.white, Color.white };
-			quad.triangles = new[] { 0, 2, 1, 0, 3, 2 };
-			quad.transform = Matrix4x4.TRS(new Vector3(v[0], v[1], v[2]), v.Length > 6 ? Quaternion.Euler(v[6], v[7], v[8]) : Quaternion.identity,
-				v.Length > 3 ? new Vector3(v[3], v[4], v[5]) : Vector3.one);
+			quads[i] = Quad(Matrix4x4.TRS(new Vector3(v[0], v[1], v[2]), v.Length > 6 ? Quaternion.Euler(v[6], v[7], v[8]) : Quaternion.identity,
+				v.Length > 3 ? new Vector3(v[3], v[4], v[5]) : Vector3.one), Color.white);
 		}
 		GameObject go = new GameObject("Combined Mesh");
 		go.AddComponent<MeshFilter>();

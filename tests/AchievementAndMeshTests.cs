@@ -37,29 +37,14 @@ public class AchievementAndMeshTests : GameTest
 		Assert.Equal(1234f, new AchievementManager().TotalTraveledDistance);
 	}
 
-	static LevelMeshCombiner.MeshInstance Quad(Matrix4x4 transform)
-	{
-		LevelMeshCombiner.MeshInstance quad = new LevelMeshCombiner.MeshInstance();
-		quad.vertexCount = 4;
-		quad.vertices = new[] { Vector3.zero, Vector3.right, new Vector3(1, 0, 1), Vector3.forward };
-		quad.normals = new[] { Vector3.up, Vector3.up, Vector3.up, Vector3.up };
-		quad.tangents = new[] { new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1), new Vector4(1, 0, 0, -1) };
-		quad.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
-		quad.uv1 = quad.uv;
-		quad.colors = new[] { Color.red, Color.red, Color.red, Color.red };
-		quad.triangles = new[] { 0, 2, 1, 0, 3, 2 };
-		quad.transform = transform;
-		return quad;
-	}
-
 	[Fact]
 	public void Job23_CombineMeshes_PlacesEachInstanceByItsTransform_AndShiftsItsTriangles()
 	{
 		GameObject go = new GameObject("Level Mesh");
 		go.AddComponent<MeshFilter>();
 		LevelMeshCombiner.MeshInstance[] quads = {
-			Quad(Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one)),
-			Quad(Matrix4x4.TRS(new Vector3(0, 0, 50), Quaternion.identity, new Vector3(2, 1, 1)))
+			Program.Quad(Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one), Color.red),
+			Program.Quad(Matrix4x4.TRS(new Vector3(0, 0, 50), Quaternion.identity, new Vector3(2, 1, 1)), Color.red)
 		};
 
 		new MeshData(8, 12).CombineMeshes(go, quads);
