@@ -139,7 +139,8 @@ public static class Road
 		};
 		tier0["Signs"] = new Piece[] {
 			P("road_grass", 0, 0, 0), P("road_grass", 0, 0, 50), P("sign", 6, 0, 30), P("roadblock_red", -4.8f, 0, 45),
-			P("bucks", -1.6f, 0.5f, 65), P("bucks", -1.6f, 0.5f, 70), P("Ramp", 1.6f, 0, 90)
+			P("bucks", -1.6f, 0.5f, 65), P("bucks", -1.6f, 0.5f, 70), P("Ramp", 1.6f, 0, 90),
+			P("nitro", -1.6f, 0.5f, 15)
 		};
 		Dictionary<string, Piece[]> tier1 = new Dictionary<string, Piece[]>();
 		tier1["Traffic"] = new Piece[] {
@@ -148,7 +149,8 @@ public static class Road
 		};
 		tier1["Bridge"] = new Piece[] {
 			P("road_grass", 0, 0, 0), P("road_grass", 0, 0, 50), P("Bridge_side", -7, 0, 50), P("barrier", 4.8f, 0, 60),
-			P("KillBox", 15, 0, 50), Npc("Car_npc", 1.6f, 20, 2), P("bucks", -1.6f, 0.5f, 80)
+			P("KillBox", 15, 0, 50), Npc("Car_npc", 1.6f, 20, 2), P("bucks", -1.6f, 0.5f, 80),
+			P("nitro", -1.6f, 0.5f, 40)
 		};
 		return new Dictionary<string, Piece[]>[] { tier0, tier1 };
 	}

@@ -82,7 +82,7 @@ public static class Scene
 		Life life = managerObject.AddComponent<Life>();
 		managerObject.AddComponent<Nitro>();
 		ScoreCalculator score = managerObject.AddComponent<ScoreCalculator>();
-		managerObject.AddComponent<BulletTime>().maxBulletTimeDuration = 1.5f;
+		managerObject.AddComponent<BulletTime>().maxBulletTimeDuration = 4f;
 		managerObject.AddComponent<GameProperties>();
 		managerObject.AddComponent<ApplicationPauseManager>();
 		managerObject.AddComponent<BucksCalculator>();

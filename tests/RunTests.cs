@@ -1,4 +1,5 @@
 // Jobs 3-6: a run, its controls, pick-ups and hazards, and jumps; driven as the host does it.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -88,21 +89,44 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void Job6_Jump_SlowsTimeInTheAir_AndANiceLandingPays()
+	public void Job6_HeldNitroAndTheLevelsCansReach3x_AFullRollInTheSlowedJumpPays_OneOutlivingBulletTimeDoesNot()
 	{
 		Play();
-		Host.Frames(30, Dt);
-		Game.playerCar.rigidbody.velocity += Vector3.up * 8f;
-		Game.playerCarTransform.position += Vector3.up * 0.5f;
-		Host.Frames(5, Dt);
-		Assert.True(Get<bool>(BulletTime.Instance, "bulletTime"));
-		Assert.Equal(0.5f, Time.timeScale);
+		Game_HUD hud = Game.gameHud.GetComponent<Game_HUD>();
+		Host.SetButton("Fire1", true);
+		for (int i = 0; i < 900 && hud.comboText.Text != "3x"; i++) {
+			// each can on the road is taken as the car reaches it
+			Transform can = Program.Pooled("ObjectPool").FirstOrDefault(t => t.gameObject.active && t.name == "nitro"
+				&& t.position.z > CarPosition.z && t.position.z < CarPosition.z + 3f);
+			if (can != null)
+				Contact(can.gameObject);
+			else
+				Host.Frame(Dt);
+		}
+		Assert.Equal("3x", hud.comboText.Text);
 
-		for (int i = 0; i < 200 && CarPosition.y > 0.01f; i++)
-			Host.Frame(Dt);
-		Host.Frames(10, Dt);
+		// the example's "ramp VY", steered all the way, until the car is down
+		int bucks = Profile.Bucks;
+		Input.acceleration = new Vector3(0f, -1f, 0f);
+		void Jump(float vy)
+		{
+			Game.playerCar.rigidbody.velocity += Vector3.up * vy;
+			Game.playerCarTransform.position += Vector3.up * 0.5f;
+			Host.Frames(5, Dt);
+			Assert.Equal(0.5f, Time.timeScale);
+			for (int i = 0; i < 600 && CarPosition.y > 0.01f; i++)
+				Host.Frame(Dt);
+		}
+		Jump(20f);
+		Host.Frames(2, Dt);
 		Assert.Equal(1f, Time.timeScale);
-		Assert.True(Profile.Bucks > 0, "no landing bonus");
+		Assert.Equal("Barrel Roll!", hud.bucksFeedbackReasonTextTop.Text);
+		Assert.Equal(bucks + 3, Profile.Bucks);
+		Assert.Equal(1, Get<MissionManager>(MissionAndAchievementManager.Instance, "missionManager").activeMissions[0].BarrelRolls);
+
+		bucks = Profile.Bucks;
+		Jump(22f);
+		Assert.Equal(bucks, Profile.Bucks);
 		Assert.Equal("", Errors);
 	}
 }
