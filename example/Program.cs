@@ -107,9 +107,7 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 			Hit(w[0], Find(w[1], true), Find(w[2], true), w.Length > 3 ? float.Parse(w[3]) : -1f);
 			return "";
 		case "ramp":
-			GameObject car = GameManager.instance.playerCar;
-			car.rigidbody.velocity += Vector3.up * (w.Length > 1 ? float.Parse(w[1]) : 12f);
-			car.transform.position += Vector3.up * 0.5f;
+			Ramp(w.Length > 1 ? float.Parse(w[1]) : 12f);
 			return "";
 		case "answer":
 			if (AlertDialogFacade.OpenDialog == null)
@@ -252,6 +250,14 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 			list.Add(inner != null ? inner.gameObject : go);
 		}
 		return list;
+	}
+
+	// The car runs up a ramp and is thrown up at vy.
+	public static void Ramp(float vy)
+	{
+		GameObject car = GameManager.instance.playerCar;
+		car.rigidbody.velocity += Vector3.up * vy;
+		car.transform.position += Vector3.up * 0.5f;
 	}
 
 	// A collision ("hit", "stay" or "exit"): both sides get the message, then on a hit the car is slowed by

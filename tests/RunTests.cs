@@ -110,8 +110,7 @@ public class RunTests : GameTest
 		Input.acceleration = new Vector3(0f, -1f, 0f);
 		void Jump(float vy)
 		{
-			Game.playerCar.rigidbody.velocity += Vector3.up * vy;
-			Game.playerCarTransform.position += Vector3.up * 0.5f;
+			Program.Ramp(vy);
 			Host.Frames(5, Dt);
 			Assert.Equal(0.5f, Time.timeScale);
 			for (int i = 0; i < 600 && CarPosition.y > 0.01f; i++)
