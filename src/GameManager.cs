@@ -383,6 +383,7 @@ public class GameManager : MonoBehaviour {
 	private IEnumerator CheckForStuckCar ( int step, int steps) {
 		checkingForGameOver=true;
 		yield return new WaitForSeconds(0.02f);
+		if (!checkingForGameOver) yield break; //a replay or second chance called the check off meanwhile
 		if ( playerCar.rigidbody.velocity.z > stuckCarThresholdVelocity) {
 //control condition to see if car is moving forward again
 			carGotStuck=false; //ininterruped steps? cancell flag

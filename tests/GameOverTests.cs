@@ -103,6 +103,11 @@ public class GameOverTests : GameTest
 		Assert.Equal(3, Life.Instance.currentLives);
 		DriveTo(60f);
 
+		Host.SetButton("Jump", true);                       // braked near a stop: restarted midway through the stuck check
+		for (int i = 0; i < 60 && !Get<bool>(Game, "checkingForGameOver"); i++)
+			Host.Frame(Dt);
+		Host.Frames(6, Dt);
+		Host.SetButton("Jump", false);
 		Tap("Pause Button");
 		Host.Frames(5, Dt);
 		Tap("Restart");
