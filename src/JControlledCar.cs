@@ -127,7 +127,7 @@ public class JControlledCar : JCar {
 				// is damped hard while real tilts still respond quickly.
 				float delta = Mathf.Clamp(Mathf.Abs(valueY - steerValue) / MINSTEP - 1.0f, 0f, 1f);
             	float filterFactor = (1.0f - delta) * FILTERFACTOR / ATTENUATION + delta * FILTERFACTOR;
-				valueY = steerValue * filterFactor + baseValue * (1.0f - filterFactor);
+				valueY = steerValue * filterFactor + previousValue * (1.0f - filterFactor);
 				previousValue = valueY;
 
 				//Input device compensation, vibration, velocity delay

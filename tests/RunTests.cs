@@ -56,6 +56,7 @@ public class RunTests : GameTest
 		Input.acceleration = new Vector3(0f, 0.5f, 0f);
 		Host.Frames(20, Dt);
 		Assert.True(Mathf.Abs(CarPosition.x - x) > 0.5f, "tilt did not steer");
+		Assert.Equal(-1.5f, Game.carScript.steer, 0.05f);    // the filtered tilt settles on the tilt itself
 		Input.acceleration = Vector3.zero;
 
 		float before = Speed;
