@@ -154,7 +154,7 @@ public class JControlledCar : JCar {
 					}
 					//else, brake car
 					else{
-						brakeTorque = defaultBrakeTorque * Mathf.Clamp01((turboVelocity * turboVelocity - rigidbody.velocity.sqrMagnitude)/100);
+						brakeTorque = defaultBrakeTorque * Mathf.Clamp01((rigidbody.velocity.sqrMagnitude - turboVelocity * turboVelocity)/100);
 						accel = 0f;
 					}
 				}
