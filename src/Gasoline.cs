@@ -10,7 +10,7 @@ public class Gasoline : MonoBehaviour {
 	public  float smallGallon = 10.0f;
 	public  float mediumGallon = 20.0f;
 	public  float largeGallon = 30.0f;
-	public float spendRate =  0.01f;
+	public float spendRate =  0.6f;
 	float spendFactor;
 	float currentSpeed;
 	string updatedString;
@@ -57,8 +57,8 @@ public class Gasoline : MonoBehaviour {
 					spendFactor =  1 + spendtmp/10;
 				}
 			
-				// This is subtracted once per frame, so burn depends on frame rate.
-				currentGas -= spendRate * spendFactor;
+				// spendRate is gas a second, so burn does not depend on frame rate.
+				currentGas -= spendRate * spendFactor * Time.deltaTime;
 			}
 		
 

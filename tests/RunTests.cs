@@ -71,7 +71,11 @@ public class RunTests : GameTest
 	public void Job5_PickUpsPay_AndHazardsCostLivesUntilGameOver()
 	{
 		Play();
+		float gas = Get<float>(Gasoline.instance, "currentGas");
 		Host.Frames(30, Dt);
+		float aSecond = gas - Get<float>(Gasoline.instance, "currentGas");
+		Host.Frames(60, Dt / 2);                            // a second at 60 frames a second burns as much gas
+		Assert.Equal(gas - 2 * aSecond, Get<float>(Gasoline.instance, "currentGas"), 0.01f);
 		Contact(RoadObject("bucks"));
 		Assert.Equal(1, Profile.Bucks);
 		Nitro.instance.currentNitro = 10f;
