@@ -15,8 +15,6 @@ public class FixedCollision : MonoBehaviour {
 	int numberOfFrames = 3;
 	float waitSeconds = 1f;
 	
-	float relativeVelocity;
-	
 	void Start() {
 		// Checks for game over once a second instead of every frame.
 		InvokeRepeating("SmartUpdate", 1f ,1f);
@@ -74,7 +72,7 @@ public class FixedCollision : MonoBehaviour {
 		
 		// Forward speed is sampled before waiting three physics steps. A drop of more than 5 costs
 		// a life, so glancing scrapes are free.
-		relativeVelocity = go.rigidbody.velocity.z;
+		float relativeVelocity = go.rigidbody.velocity.z;
 		yield return new WaitForSeconds(Time.fixedDeltaTime*numberOfFrames);
 		
 		if(looseLife) {

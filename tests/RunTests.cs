@@ -84,7 +84,9 @@ public class RunTests : GameTest
 		Contact(RoadObject("sign"));
 		Assert.Equal(3, Life.Instance.currentLives);
 
-		Hit(RoadObject("Bridge_side"));
+		GameObject side = RoadObject("Bridge_side");
+		Hit(side);
+		Hit(side);                                           // it bounces on the rail again at once: one crash, one life
 		Host.Frames(10, Dt);
 		Assert.Equal(2, Life.Instance.currentLives);
 		Assert.Equal("2", Under(Game.gameHud, "Lives").GetComponent<SpriteText>().Text);
