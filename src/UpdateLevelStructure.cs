@@ -20,7 +20,8 @@ public class UpdateLevelStructure : MonoBehaviour {
 		string[] tiers = GetTiers( go );
 		int[] numLevelsEachTier = new int[tiers.Length];
 		for (int i = 0; i < tiers.Length; i++) {
-			string[] tierLevels = Directory.GetFiles (tiers[i], "*.bytes");
+			// Tier i's levels are counted in its folder "Tier i", where the game loads them from.
+			string[] tierLevels = Directory.GetFiles (Path.GetDirectoryName (tiers[i])+"/Tier "+i, "*.bytes");
 			numLevelsEachTier [i] = tierLevels.Length;
 		}
 		return numLevelsEachTier;

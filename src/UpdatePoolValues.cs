@@ -32,9 +32,8 @@ public class UpdatePoolValues : MonoBehaviour {
 				// Splits on separators and dots, so the second-to-last part is the file name
 				// without ".bytes". A name that contains a dot would be cut short.
 				string[] paths = tierLevels[l].Split (new Char[] { '/', '.', '\\' });
-				// The folder is rebuilt as "Tier "+i, which assumes the tier folders are named
-				// this way and listed in numeric order.
-				string path = "SerializedLevels/Tier "+i+"/"+paths [paths.Length - 2];
+				// The level is read from the folder it was listed in, whatever the listing order.
+				string path = "SerializedLevels/"+Path.GetFileName (tiers[i])+"/"+paths [paths.Length - 2];
 				SerializableLevel levelodi= SerializationManager.Deserialize (path);
 				foreach (TransformMemento t in levelodi.objects) {
 					// A stored index outside the pool array throws here.
@@ -120,7 +119,7 @@ public class UpdatePoolValues : MonoBehaviour {
 			string[] tierLevels = Directory.GetFiles (tiers[i], "*.bytes");
 			for (int l = 0; l < tierLevels.Length; l++) {
 				string[] split = tierLevels[l].Split (new Char[] { '/', '.', '\\' });
-				string path = "SerializedLevels/Tier "+i+"/"+split [split.Length - 2];
+				string path = "SerializedLevels/"+Path.GetFileName (tiers[i])+"/"+split [split.Length - 2];
 				SerializableLevel level = SerializationManager.Deserialize (path);
 				int id = LevelManager.GenerateUniqueLevelID (level.objects);
 				// Keeps the first path seen for each level ID, so duplicate layouts map to the
@@ -143,7 +142,7 @@ public class UpdatePoolValues : MonoBehaviour {
 			string[] tierLevels = Directory.GetFiles (tiers[i], "*.bytes");
 			for (int l = 0; l < tierLevels.Length; l++) {
 				string[] split = tierLevels[l].Split (new Char[] { '/', '.', '\\' });
-				string path = "SerializedLevels/Tier "+i+"/"+split [split.Length - 2];
+				string path = "SerializedLevels/"+Path.GetFileName (tiers[i])+"/"+split [split.Length - 2];
 				SerializableLevel level = SerializationManager.Deserialize (path);
 				print = false;
 				foreach (TransformMemento t in level.objects) {

@@ -75,6 +75,13 @@ public class LevelToolJobTests : GameTest
 		Assert.Equal(4, lines.Length);
 		Assert.Equal(4, ids.Count);
 		Assert.StartsWith("SerializedLevels/Tier 0/", lines[0]);
+
+		// eleven tier folders, listed in no numeric order: each level is read and counted in its own tier
+		for (int t = 2; t <= 10; t++)
+			Directory.CreateDirectory(Levels + "/Tier " + t);
+		File.Move(Levels + "/Tier 1/Traffic.bytes", Levels + "/Tier 10/Traffic.bytes");
+		Assert.Equal("pool sizes (amountToBuffer): 4, 6, 2, 2, 2, 2, 4, 2, 2, 2, 2, 2, 4", Road.Tool(new[] { "update-pool" }));
+		Assert.Equal("level structure: 11 tiers, levels per tier: 2 1 0 0 0 0 0 0 0 0 1", Road.Tool(new[] { "update-structure" }));
 		Assert.Equal("", Errors);
 	}
 }
