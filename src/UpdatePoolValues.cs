@@ -61,7 +61,9 @@ public class UpdatePoolValues : MonoBehaviour {
 		int[] maxInMaxLevel = new int[pool.amountToBuffer.Length];
 		GetNumObjectsPerPrefab (out prefabsStats, out maxLevel, out maxInMaxLevel);
 
-		// This fails when no level files exist, because prefabsStats is empty.
+		// With no level files there are no stats to print.
+		if (prefabsStats.Count == 0)
+			return;
 		int[] total = new int[prefabsStats [0].Length];
 		float[] mean = new float[prefabsStats [0].Length];
 		float[] sum = new float[prefabsStats [0].Length];
