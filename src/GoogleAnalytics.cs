@@ -18,14 +18,18 @@ public class GoogleAnalytics : MonoBehaviour
 
     private void Awake() 
     {
-        // Only the first instance registers itself and survives scene loads. Later copies stay in
-        // the scene but are not the Instance.
+        // Only the first instance registers itself and survives scene loads. Later copies destroy
+        // themselves.
         if( !Instance ) 
         {
             _applicationPaused = false;
             _gameTime = 0;            
             DontDestroyOnLoad(this.gameObject);
             Instance = this;
+        }
+        else
+        {
+            Destroy(this.gameObject);
         }
     }
 

@@ -62,6 +62,9 @@ public class MetaTests : GameTest
 	{
 		StartGame();
 		Assert.True(GoogleAnalyticsFacade.sessionOpen);
+		GoogleAnalytics copy = new GameObject("GoogleAnalytics").AddComponent<GoogleAnalytics>();   // as when its scene loads again
+		Host.Frame(Dt);
+		Assert.True(copy == null);
 		Play();
 		Host.Frames(90, Dt);
 		Die();
@@ -72,7 +75,7 @@ public class MetaTests : GameTest
 		Assert.False(GoogleAnalyticsFacade.sessionOpen);
 		Assert.Contains("Missions / Drive 1 mile. mission completed /  / 0", GoogleAnalyticsFacade.events);
 		Assert.Contains(GoogleAnalyticsFacade.events, e => e.StartsWith("Level Death Category / level name: "));
-		Assert.Contains(GoogleAnalyticsFacade.events, e => e.StartsWith("Play Time / "));
+		Assert.Single(GoogleAnalyticsFacade.events, e => e.StartsWith("Play Time / "));
 		Assert.Equal("", Errors);
 	}
 }
