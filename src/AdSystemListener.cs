@@ -37,6 +37,10 @@ public class AdSystemListener : MonoBehaviour {
 			StartCoroutine(SetupBRAVERIAAds());
 			StartCoroutine(SetupBannerAds());
 		}
+		else
+		{
+			shouldHideBannerAds = true;
+		}
 	}
 	
 	/// <summary>

@@ -38,6 +38,19 @@ public class MetaTests : GameTest
 	}
 
 	[Fact]
+	public void Job18_AProfileWithAdsOff_GetsNoBannerWhenTheAppResumes()
+	{
+		PlayerPrefs.SetInt("ShowAds", 0);
+		PlayerPrefs.Save();
+		AdMobFacade.Instance.shown = false;
+		StartGame();
+		Host.ApplicationPause(true);
+		Host.ApplicationPause(false);
+		Assert.False(AdMobFacade.Instance.shown);
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
 	public void Job19_AfterBuyingACar_TheFirstGameOverAsksForARating_NoIsKept()
 	{
 		PlayerPrefs.SetInt("OwnsCar_Leonardo", 1);
