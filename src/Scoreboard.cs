@@ -66,10 +66,10 @@ public class Scoreboard : MonoBehaviour {
 		highScoreText.Text = highScore.ToString();
     
 		// One mile is 50 world units. When a mileage needs more than four digits, it is divided
-		// down to the top four: 123456 miles has 5 extra digits (digits is 5), divides by 10 and
-		// shows 2345. The top digit turns redder by a third for each digit dropped.
+		// down to the top four: 123456 miles has 6 digits (digits is 6), divides by 100 and
+		// shows 1234. The top digit turns redder by a third for each digit dropped.
 		mileageRun = lastCarPosition/50.0f;
-		int digits = 0;
+		int digits = 1;
     int miles = (int)mileageRun;
     while(miles/10 > 0) {
       digits++;
@@ -94,7 +94,7 @@ public class Scoreboard : MonoBehaviour {
 			garageMoneyText.Text = "$" + garageMoney;
     }
     
-    StartCoroutine(LateUpdateHUD(miles));
+    StartCoroutine(LateUpdateHUD((int)mileageRun));
     // Outside a paused or running game this is the final board, so the calculator is reset for the
     // next run.
     if(GameManager.instance.gameState != GameManager.GameState.Paused &&
@@ -124,7 +124,7 @@ public class Scoreboard : MonoBehaviour {
     } else {
       currentMileage = mileageRun;
     }
-    int digits = 0;
+    int digits = 1;
     int miles = (int)currentMileage;
     while(miles/10 > 0) {
       digits++;
