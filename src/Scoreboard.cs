@@ -46,9 +46,9 @@ public class Scoreboard : MonoBehaviour {
 				AnalyticsVars.Instance.moneyEarnedList.Add(currentMoney);
 		}
 		if(Input.touchCount>0 || Input.GetButton("Fire1")) {
-			if(missionHud && !missionHud.shouldRefreshMissions) {
-				// A tap jumps the animation to its final step, unless the mission HUD is still
-				// refreshing.
+			if(missionHud && !missionHud.shouldRefreshMissions && moneyEarnedAnimStep < moneyEarnedNOfSteps) {
+				// While the count-down runs, a tap jumps it to its final step, unless the mission
+				// HUD is still refreshing.
 				moneyEarnedAnimStep = moneyEarnedNOfSteps;
 			}
 		}
