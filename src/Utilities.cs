@@ -51,7 +51,7 @@ public class Utilities {
         Dictionary<PlayerProfile.CarType, Dictionary<CarStat, string>> ret = new Dictionary<PlayerProfile.CarType, Dictionary<CarStat, string>>();
         TextAsset data = (TextAsset)Resources.Load("RoadHog_CarStats", typeof(TextAsset));
        
-        StringReader sr = new StringReader(data.text);
+        StringReader sr = data != null ? new StringReader(data.text) : null;
         if (sr == null)
         {
             Debug.Log("RoadHog_CarStats.txt not found or not readable");
