@@ -18,8 +18,8 @@ public static class SerializationManager {
 	public static SerializableLevel CreateSerializableLevel(GameObject level){
 		name = level.name;
 		float startZ = 0, endZ = 0;
-		// The static list is shared between calls and is cleared only after a successful save, so
-		// building two levels before saving merges their pieces.
+		// The static list is shared between calls and is cleared when the level is saved, or fails
+		// to save, so building two levels before saving merges their pieces.
 		foreach (Transform t in level.transform) {
 			if (t.CompareTag ("NPCCAR")) {
 				objects.Add (new NPCCarMemento (t));
@@ -48,7 +48,9 @@ public static class SerializationManager {
 			objects.Clear();
 			writer.Close();
 		} catch (Exception e) {
+			objects.Clear();
 			Debug.Log (e.ToString ());
+			throw;
 		}
 	}
 
