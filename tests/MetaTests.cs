@@ -38,6 +38,19 @@ public class MetaTests : GameTest
 	}
 
 	[Fact]
+	public void Job18_AProfileWithAdsOff_GetsNoBannerWhenTheAppResumes()
+	{
+		PlayerPrefs.SetInt("ShowAds", 0);
+		PlayerPrefs.Save();
+		AdMobFacade.Instance.shown = false;
+		StartGame();
+		Host.ApplicationPause(true);
+		Host.ApplicationPause(false);
+		Assert.False(AdMobFacade.Instance.shown);
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
 	public void Job19_AfterBuyingACar_TheFirstGameOverAsksForARating_NoIsKept()
 	{
 		PlayerPrefs.SetInt("OwnsCar_Leonardo", 1);
@@ -62,6 +75,9 @@ public class MetaTests : GameTest
 	{
 		StartGame();
 		Assert.True(GoogleAnalyticsFacade.sessionOpen);
+		GoogleAnalytics copy = new GameObject("GoogleAnalytics").AddComponent<GoogleAnalytics>();   // as when its scene loads again
+		Host.Frame(Dt);
+		Assert.True(copy == null);
 		Play();
 		Host.Frames(90, Dt);
 		Die();
@@ -72,7 +88,7 @@ public class MetaTests : GameTest
 		Assert.False(GoogleAnalyticsFacade.sessionOpen);
 		Assert.Contains("Missions / Drive 1 mile. mission completed /  / 0", GoogleAnalyticsFacade.events);
 		Assert.Contains(GoogleAnalyticsFacade.events, e => e.StartsWith("Level Death Category / level name: "));
-		Assert.Contains(GoogleAnalyticsFacade.events, e => e.StartsWith("Play Time / "));
+		Assert.Single(GoogleAnalyticsFacade.events, e => e.StartsWith("Play Time / "));
 		Assert.Equal("", Errors);
 	}
 }
