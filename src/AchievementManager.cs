@@ -388,6 +388,8 @@ public class AchievementManager
 					achievements.Remove(ach);
 				}
 				aux.Clear();
+				// The removal moved the next entry down to i, so i is checked again.
+				i--;
 			}
 			
 			

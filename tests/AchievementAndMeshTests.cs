@@ -19,6 +19,7 @@ public class AchievementAndMeshTests : GameTest
 		manager.TotalOvertakes = 300;
 
 		manager.CheckAchievements();
+		Assert.Equal(3, Get<List<Achievement>>(manager, "achieved").Count);   // one call: the entry after a removed one is checked too
 		manager.CheckAchievements();
 
 		Assert.Equal(new[] { AchievementType.Distance25000, AchievementType.Overtake100, AchievementType.Overtake250 },
