@@ -104,12 +104,13 @@ public class AchievementManager
 	/// The constructor, which initialized the object;
 	/// </summary>
 	public AchievementManager(){
-		// Missing keys read as 0. Close shaves, nitros, bucks collected and upgrades are not
-		// loaded, so they restart at 0 with each new manager.
+		// Missing keys read as 0. Nitros, bucks collected and upgrades are not loaded, so they
+		// restart at 0 with each new manager.
 		TotalTraveledDistance = PlayerPrefs.GetFloat("TotalTraveledDistance");
 		TotalFullSpeedTraveledDistance = PlayerPrefs.GetFloat("TotalFullSpeedTraveledDistance");
 		TotalOvertakes = PlayerPrefs.GetInt("TotalOvertakes");
 		TotalBulletTimes = PlayerPrefs.GetInt("TotalBulletTimes");
+		TotalCloseShaves = PlayerPrefs.GetInt("TotalCloseShaves");
 		TotalSeconds = PlayerPrefs.GetFloat("TotalSeconds");
 		TotalAirTime = PlayerPrefs.GetFloat("TotalAirTime");
 		TotalBucks = PlayerPrefs.GetInt("TotalBucks");
@@ -140,9 +141,15 @@ public class AchievementManager
 	/// Writs the manager to disk.
 	/// </summary>
 	public void WriteManagerToDisk(){
-		// Only the distance total is written. The other totals loaded in the constructor keep
-		// their last stored value.
+		// Every total the constructor loads is written.
 		PlayerPrefs.SetFloat("TotalTraveledDistance",TotalTraveledDistance);
+		PlayerPrefs.SetFloat("TotalFullSpeedTraveledDistance",TotalFullSpeedTraveledDistance);
+		PlayerPrefs.SetInt("TotalOvertakes",TotalOvertakes);
+		PlayerPrefs.SetInt("TotalBulletTimes",TotalBulletTimes);
+		PlayerPrefs.SetInt("TotalCloseShaves",TotalCloseShaves);
+		PlayerPrefs.SetFloat("TotalSeconds",TotalSeconds);
+		PlayerPrefs.SetFloat("TotalAirTime",TotalAirTime);
+		PlayerPrefs.SetInt("TotalBucks",TotalBucks);
 	}
 	
 	/// <summary>

@@ -29,13 +29,22 @@ public class AchievementAndMeshTests : GameTest
 	}
 
 	[Fact]
-	public void WriteManagerToDisk_KeepsTheDistanceForTheNextManager()
+	public void WriteManagerToDisk_KeepsTheTotalsForTheNextManager()
 	{
 		AchievementManager manager = new AchievementManager();
 		manager.TotalTraveledDistance = 1234f;
+		manager.UpdateDistanceAtFullSpeed(500f);
+		manager.UpdateOvertakes();
+		manager.UpdateBulletTimes();
+		manager.UpdateCloseShaves();
+		manager.UpdateAirTime(2.5f);
+		manager.TotalSeconds = 60f;
+		manager.TotalBucks = 70;
 		manager.WriteManagerToDisk();
 
-		Assert.Equal(1234f, new AchievementManager().TotalTraveledDistance);
+		AchievementManager next = new AchievementManager();
+		Assert.Equal((1234f, 500f, 1, 1, 1, 60f, 2.5f, 70), (next.TotalTraveledDistance, next.TotalFullSpeedTraveledDistance,
+			next.TotalOvertakes, next.TotalBulletTimes, next.TotalCloseShaves, next.TotalSeconds, next.TotalAirTime, next.TotalBucks));
 	}
 
 	[Fact]
