@@ -106,6 +106,12 @@ public class MissionAndAchievementManager {
 		catch(System.Exception e)
 		{
 			Debug.Log(e.ToString());
+			// A file that cannot be read starts the missions afresh, as a missing one does.
+			if (path.CompareTo("missions") == 0)
+			{
+				missionManager = new MissionManager();
+				missionManager.Start();
+			}
 		}
 	}
 	

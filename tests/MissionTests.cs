@@ -109,16 +109,23 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
-	public void MissionsXml_KeepsProgressAcrossLaunches()
+	public void MissionsXml_KeepsProgressAcrossLaunches_AndAnUnreadableOneStartsAfresh()
 	{
 		MissionAndAchievementManager first = MissionAndAchievementManager.Instance;
 		first.UpdateMissionsCompleted(true, 0);
 		first.ClearCompleteAndUpdateActiveMissions();
 
 		// a new launch reads missions.xml
-		typeof(MissionAndAchievementManager).GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		System.Reflection.FieldInfo instance = typeof(MissionAndAchievementManager).GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+		instance.SetValue(null, null);
 		List<Mission> current = MissionAndAchievementManager.Instance.GetCurrentMissions();
 		Assert.Equal(new[] { 2, 3, 4 }, current.ConvertAll(m => m.GetIndex()));
+
+		// a file it cannot read gives the first missions, which are written in its place
+		File.WriteAllText(Path.Combine(persistent, "missions.xml"), "<");
+		instance.SetValue(null, null);
+		Assert.Equal(new[] { 1, 2, 3 }, MissionAndAchievementManager.Instance.GetCurrentMissions().ConvertAll(m => m.GetIndex()));
+		Assert.Contains("Collect 10 bucks", File.ReadAllText(Path.Combine(persistent, "missions.xml")));
 	}
 
 	[Fact]
