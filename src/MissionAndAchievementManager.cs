@@ -78,11 +78,12 @@ public class MissionAndAchievementManager {
 	{
         string templatePath = Application.persistentDataPath + "/" + path + ".xml";
 		System.Xml.Serialization.XmlSerializer xmlPlayer = new System.Xml.Serialization.XmlSerializer(typeof(MissionManager));
+		System.IO.FileStream newFile = null;
 		try
 		{
 			if (System.IO.File.Exists(templatePath))
 			{
-				System.IO.FileStream newFile = new System.IO.FileStream(templatePath, System.IO.FileMode.Open);
+				newFile = new System.IO.FileStream(templatePath, System.IO.FileMode.Open);
 				
 				// Only the "missions" path loads anything; other paths open the file but leave
 				// missionManager unchanged.
@@ -106,6 +107,10 @@ public class MissionAndAchievementManager {
 		catch(System.Exception e)
 		{
 			Debug.Log(e.ToString());
+			if (newFile != null)
+			{
+				newFile.Close();
+			}
 			// A file that cannot be read starts the missions afresh, as a missing one does.
 			if (path.CompareTo("missions") == 0)
 			{
@@ -119,10 +124,11 @@ public class MissionAndAchievementManager {
 	{
 		System.Xml.Serialization.XmlSerializer xmlPlayer = new System.Xml.Serialization.XmlSerializer(typeof(MissionManager));
         string templatePath = Application.persistentDataPath + "/" + path + ".xml";
+		System.IO.FileStream newFile = null;
 		try
 		{
 			// FileMode.Create truncates any existing file before writing.
-			System.IO.FileStream newFile = new System.IO.FileStream(templatePath, System.IO.FileMode.Create);
+			newFile = new System.IO.FileStream(templatePath, System.IO.FileMode.Create);
 			
 			if (path.CompareTo("missions") == 0)
 			{
@@ -134,6 +140,10 @@ public class MissionAndAchievementManager {
 		catch(System.Exception e)
 		{
 			Debug.Log(e.ToString());
+			if (newFile != null)
+			{
+				newFile.Close();
+			}
 		}
 	}
 	
