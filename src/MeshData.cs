@@ -50,8 +50,8 @@ public class MeshData
 		offset = 0;
 		foreach (LevelMeshCombiner.MeshInstance combine in combines)
 		{
+			// Tangents lie in the surface, so they take the model matrix itself, as vertices do.
 			Matrix4x4 transform = combine.transform;
-			transform = transform.inverse.transpose;
 			CopyTangents (combine.vertexCount, combine.tangents, this.tangents, ref offset, transform);
 		}
 		offset = 0;

@@ -54,16 +54,20 @@ public class AchievementAndMeshTests : GameTest
 		go.AddComponent<MeshFilter>();
 		LevelMeshCombiner.MeshInstance[] quads = {
 			Program.Quad(Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one), Color.red),
-			Program.Quad(Matrix4x4.TRS(new Vector3(0, 0, 50), Quaternion.identity, new Vector3(2, 1, 1)), Color.red)
+			Program.Quad(Matrix4x4.TRS(new Vector3(0, 0, 50), Quaternion.identity, new Vector3(2, 1, 1)), Color.red),
+			Program.Quad(Matrix4x4.TRS(Vector3.zero, Quaternion.Euler(0, 45, 0), Vector3.one), Color.red)
 		};
+		quads[2].transform.m00 *= 2; quads[2].transform.m02 *= 2;   // turned 45 degrees under a parent scaled (2, 1, 1)
 
-		new MeshData(8, 12).CombineMeshes(go, quads);
+		new MeshData(12, 18).CombineMeshes(go, quads);
 
 		Mesh mesh = go.GetComponent<MeshFilter>().sharedMesh;
 		Assert.Equal(new Vector3(2, 0, 51), mesh.vertices[6]);
 		Assert.Equal(new[] { 4, 6, 5, 4, 7, 6 }, mesh.triangles[6..12]);
 		Assert.Equal(Vector3.up, mesh.normals[5]);          // scaled, then made unit length again
 		Assert.Equal(-1f, mesh.tangents[7].w);
+		Vector4 t = mesh.tangents[9];
+		Assert.True(new Vector3(t.x, t.y, t.z) == (mesh.vertices[9] - mesh.vertices[8]).normalized, "the tangent runs along the quad's edge");
 		Assert.Equal(new Vector2(1, 1), mesh.uv[6]);
 		Assert.Equal(Color.red, mesh.colors[7]);
 	}
