@@ -31,9 +31,6 @@ public class NpcProperties : MonoBehaviour {
 		if (thisCar != null){
 	    	thisCar.futureCarX = newSwitchCarX;
 			thisCar.laneChangeTriggerDistance = laneChangeTriggerDistance;
-			// laneChangeTime is always forced to 0 here, whatever the memento held. SimpleNpcCar
-			// then keeps driving forward and never runs the SmoothDamp slide.
-			laneChangeTime = 0.0f;
 			thisCar.laneChangeTime = laneChangeTime;
 			thisCar.blinkBeforeChangeLaneDistance = blinkBeforeChangeLaneDistance;
 			thisCar.cruiseVelocity = cruiseVelocity;

@@ -34,6 +34,11 @@ public class LevelToolJobTests : GameTest
 			if (t.gameObject.active && t.name == "bucks" && t.position.x == 1.6f)
 				bucks++;
 		Assert.Equal(3, bucks);
+		// a lane change time set in the editor reaches the spawned car
+		GameObject laid = Host.CreatePrefab("Truck");
+		laid.AddComponent<NpcProperties>().laneChangeTime = 2f;
+		GameObject spawned = SpawnObject.SpawnPrefabByIndex(truck.index, new NPCCarMemento(laid.transform), Vector3.zero, false);
+		Assert.Equal(2f, spawned.GetComponent<SimpleNpcCar>().laneChangeTime);
 
 		Assert.StartsWith("placed 3", Road.Tool(new[] { "place", "3", "1.6", "40" }));
 		Assert.Contains(GameObject.Find("ObjectPool2").GetComponentsInChildren<Transform>(), t => t.name == "cone_small" && t.position == new Vector3(1.6f, 0f, 40f));
