@@ -45,6 +45,8 @@ public class SimpleAutomaticCar : Obstacle {
 	
 	int numberOfFrames = 3;
 	float waitSeconds = 1f;
+	// counts the hits by the player, so only the latest hit's coroutine ends the cooldown
+	int playerCarCollisions;
 	
 	private CarSpecialFX carFX;
 	private Game_HUD gameHud;
@@ -180,14 +182,18 @@ public class SimpleAutomaticCar : Obstacle {
 	}
 	
 	/// <summary>
-	/// After three physics steps, the speed difference is compared with the relative velocity at
-	/// impact, and a life is lost only if the result exceeds 15.
+	/// After three physics steps, the speed difference is compared with this hit's relative velocity
+	/// at impact, and a life is lost only if the result exceeds 15.
 	/// </summary>
 	IEnumerator UpdateLives(float waitSeconds, bool looseLife, GameObject go) {
+		float impactVelocity = relativeVelocity;
+		int thisCollision = ++playerCarCollisions;
+		// The cooldown starts at the hit and lasts until waitSeconds after the latest hit's check.
+		playerCarHasJustCollided = true;
 		yield return new WaitForSeconds(Time.fixedDeltaTime*numberOfFrames);
 		float dif = Mathf.Abs(go.rigidbody.velocity.magnitude - rigidbody.velocity.magnitude);
 		
-		relativeVelocity = Mathf.Abs(dif - relativeVelocity);
+		relativeVelocity = Mathf.Abs(dif - impactVelocity);
 		
 		if(looseLife && relativeVelocity > 15) {
 			Life.Instance.ChangeCurrentLives(-1);
@@ -198,11 +204,9 @@ public class SimpleAutomaticCar : Obstacle {
 	        	AnalyticsVars.CarCollisionCount++;
 			}
 		}
-		// The cooldown starts after the check and lasts waitSeconds. Each hit starts its own
-		// coroutine, so an older one can clear the flag early.
-		playerCarHasJustCollided = true;
 		yield return new WaitForSeconds(waitSeconds);
-		playerCarHasJustCollided = false;
+		if(thisCollision == playerCarCollisions)
+			playerCarHasJustCollided = false;
 	}
 	
 	void OnCollisionExit(Collision collision){

@@ -89,6 +89,32 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
+	public void Job5_OneCrashIntoAnNpcCarCostsOneLife()
+	{
+		Play();
+		GameObject npc = RoadObject("Car_npc");
+		// the example's "hit car Car_npc 1" and "exit car Car_npc": a scrape the car drives on from
+		void Scrape() { Program.Hit("hit", Game.playerCar, npc, 1f); Program.Hit("exit", Game.playerCar, npc, 0f); Host.Frame(Dt); }
+		Scrape();
+		Scrape();
+		Host.Frames(26, Dt);
+		Assert.Equal(2, Life.Instance.currentLives);
+		Scrape();
+		Host.Frames(8, Dt);
+		Scrape();                 // past the first scrape's cooldown, inside the third's
+		Host.Frames(5, Dt);
+		Assert.Equal(2, Life.Instance.currentLives);
+
+		// a hard crash, then a light second contact before the crash is judged
+		GameObject truck = RoadObject("Truck");
+		Hit(truck);
+		Program.Hit("hit", Game.playerCar, truck, 1f);
+		Host.Frames(5, Dt);
+		Assert.Equal(1, Life.Instance.currentLives);
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
 	public void Job6_HeldNitroAndTheLevelsCansReach3x_AFullRollInTheSlowedJumpPays_OneOutlivingBulletTimeDoesNot()
 	{
 		Play();
