@@ -12,6 +12,7 @@ public class SimpleNpcCar : SimpleAutomaticCar {
 	private float tempX;
 	private float desiredDistance;
 	private float desiredSteer;
+	private float desiredXVelocity;
 	
 	List<AnimationState> anims;
 	Animation anim;
@@ -59,7 +60,7 @@ public class SimpleNpcCar : SimpleAutomaticCar {
 							0, 1));
 					}
 				}
-			} else {
+			} else if(carStatus != CarStatus.Crashing) {
 				transform.Translate(new Vector3(0, 0, 1) * cruiseVelocity * Time.deltaTime);
 			}
 
@@ -81,6 +82,7 @@ public class SimpleNpcCar : SimpleAutomaticCar {
 				carStatus == CarStatus.PreChangeLane){
 					tempX = transform.position.x;
 					xVelocity = 0;
+					desiredXVelocity = 0;
 					// A fixed 0.1 step toward the target moves the car past the dead zone. If
 					// tempX equals futureCarX this is 0/0, which gives NaN.
 					transform.Translate((futureCarX - tempX) / 
@@ -113,9 +115,9 @@ public class SimpleNpcCar : SimpleAutomaticCar {
 			switch (carStatus)
 			{
 				case CarStatus.ChangingLane:
-					// The SmoothDamp result is not used to move the car, but it still changes
-					// xVelocity, which the position SmoothDamp below shares.
-					desiredCarX = Mathf.SmoothDamp(tempX, futureCarX, ref xVelocity, laneChangeTime/20.0f);
+					// This result only steers a zero-time lane change (above); it keeps its own
+					// velocity, apart from the xVelocity of the position SmoothDamp below.
+					desiredCarX = Mathf.SmoothDamp(tempX, futureCarX, ref desiredXVelocity, laneChangeTime/20.0f);
 					
 					// The lane counts as reached within 0.1 of futureCarX.
 					if(currentCarX > futureCarX + switchCarXOffSet * 2 || 
