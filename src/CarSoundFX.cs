@@ -75,7 +75,8 @@ public class CarSoundFX : MonoBehaviour
         currentBuckSource = bucksAudioSource;
 
         // This is the full music level that globalVolumeUpdate ducks from and restores to.
-        defaultBGVolume = BGAudioSource.volume;
+        if (BGAudioSource != null)
+            defaultBGVolume = BGAudioSource.volume;
     }
 
     // Update is called once per frame
@@ -91,7 +92,9 @@ public class CarSoundFX : MonoBehaviour
             guardRailSoundFXUpdate();
             carLandingSoundFXUpdate();
 
-            globalVolumeUpdate();
+            // Without a BG_Music object (see Start) there is no music to duck.
+            if (BGAudioSource != null)
+                globalVolumeUpdate();
         }
     }
 
@@ -265,7 +268,7 @@ public class CarSoundFX : MonoBehaviour
         }
 
 
-        if (GameManager.instance.MusicEnabled && bulletTimeAudioSource)
+        if (GameManager.instance.MusicEnabled && bulletTimeAudioSource && BGAudioSource != null)
         {
             if (BulletTime.Instance.bulletTime)
             {

@@ -1,4 +1,6 @@
 // Job 1: start the game (scene 0 loads).
+using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +23,21 @@ public class StartGameTests : GameTest
 		Assert.True(Game.SFXEnabled && Game.MusicEnabled);
 		Assert.Equal(1, PlayerPrefs.GetInt("SFXEnabled"));
 		Assert.Equal(3, MissionAndAchievementManager.Instance.GetCurrentMissions().Count);
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
+	public void Job15_AGameSceneWithoutBGMusic_StartsAndPlaysARun()
+	{
+		Scene.Setup(persistent);
+		Action game = (Action)typeof(Scene).GetMethod("Game", BindingFlags.Static | BindingFlags.NonPublic).CreateDelegate(typeof(Action));
+		Host.RegisterScene(2, () => { game(); GameObject.Find("BG_Music").name = "Music"; });
+		Host.LoadScene(0);
+		for (int i = 0; i < 300 && !(Game != null && Game.mainMenu.active); i++)
+			Host.Frame(Dt);
+		Host.Frames(30, Dt);
+		Play();
+		Host.Frames(30, Dt);
 		Assert.Equal("", Errors);
 	}
 
