@@ -161,7 +161,8 @@ public class CarSpecialFX : MonoBehaviour
 
 	public void PlayNitroFX()
 	{
-		StartCoroutine(NitroAnimation());
+		if(gasEffect != null)
+			StartCoroutine(NitroAnimation());
 	}
 
 	private IEnumerator NitroAnimation()
@@ -175,6 +176,10 @@ public class CarSpecialFX : MonoBehaviour
 
     public void PlayCloseShave(float npcPosX)
     {
+        // Without the expected children (see Start) there is no animation to play.
+        if (closeShaveLeft == null || closeShaveRight == null)
+            return;
+
         string side = "";
 
         // An NPC at a greater world x counts as right. Equal x counts as left.
@@ -249,6 +254,11 @@ public class CarSpecialFX : MonoBehaviour
 
 	void Update()
 	{
+		// Start leaves every field null when an expected child is missing; then there are no
+		// effects to update.
+		if(explosionMesh == null)
+			return;
+
 		UpdateCarNitroFX();
 
         UpdateCloseShaves();

@@ -67,6 +67,20 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
+	public void Job4_ACarMissingAnEffect_DrivesBurnsNitroAndTakesCansAndCloseShaves()
+	{
+		Object.Destroy(Under(Game.playerCars[0], "GasEffect"));
+		Host.Frame(Dt);
+		Play();
+		Host.SetButton("Fire1", true);
+		Host.Frames(60, Dt);
+		Contact(RoadObject("nitro"));
+		Program.Contact(Under(Game.playerCar, "CloseCallTrigger"), RoadObject("Car_npc"), true);
+		Assert.Equal(CloseShaveBonusStatus.Active, Get<CloseShaveBonusStatus>(Game.carScript, "closeShaveBonusStatus"));
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
 	public void Job5_PickUpsPay_AndHazardsCostLivesUntilGameOver()
 	{
 		Play();
