@@ -217,7 +217,7 @@ public class MissionHudManager : MonoBehaviour {
 
 				missionCompleteSprite [whichMission].active = true;
 
-				if (GameManager.instance.SFXEnabled)
+				if (GameManager.instance.SFXEnabled && missionCompletedAudioSource != null)
 					missionCompletedAudioSource.Play ();
 				
 				//faz animacao de mudar para a proxima missao livre mais antiga

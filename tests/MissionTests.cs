@@ -121,10 +121,14 @@ public class MissionTests : GameTest
 		Assert.Equal(new[] { 2, 3, 4 }, current.ConvertAll(m => m.GetIndex()));
 	}
 
-	[Fact]
-	public void Job10_ARunCompletesMissions_TheGameOverBoardReplacesThem()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]                  // the optional "MissionCompleteSFX" is not in the scene
+	public void Job10_ARunCompletesMissions_TheGameOverBoardReplacesThem(bool missionSound)
 	{
 		StartGame();
+		if (!missionSound)
+			GameObject.Find("MissionCompleteSFX").name = "Other Sound";
 		Play();
 		Input.touchCount = 1;
 		Host.Frames(10, Dt);
