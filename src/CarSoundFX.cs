@@ -244,8 +244,8 @@ public class CarSoundFX : MonoBehaviour
                     if (GameManager.instance.gameState == GameManager.GameState.Playing)
                     {
                         bulletTimeAudioSource.Play();
-                        // The engine is muted for the whole slow-motion sound and unmuted only
-                        // when that sound is stopped below.
+                        // The engine is muted while slow motion lasts and unmuted below once it
+                        // ends, even if a pause stopped the slow-motion sound meanwhile.
                         engineAudioChooser.audioSource.mute = true;
                     }
                 }
@@ -258,8 +258,8 @@ public class CarSoundFX : MonoBehaviour
                 if (bulletTimeAudioSource.isPlaying)
                 {
                     	bulletTimeAudioSource.Stop();
-                    	engineAudioChooser.audioSource.mute = false;
                 }
+                engineAudioChooser.audioSource.mute = false;
             }
         }
         else

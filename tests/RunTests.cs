@@ -142,4 +142,21 @@ public class RunTests : GameTest
 		Assert.Equal(bucks, Profile.Bucks);
 		Assert.Equal("", Errors);
 	}
+
+	[Fact]
+	public void Job6_PausedInSlowMotion_TheEngineIsHeardAgainAfterARestart()
+	{
+		Play();
+		AudioSource engine = CarSoundFX.instance.engineAudioChooser.audioSource;
+		Program.Ramp(20f);
+		Host.Frames(5, Dt);
+		Assert.True(engine.mute);
+		Tap("Pause Button");
+		Host.Frames(5, Dt);
+		Tap("Restart");
+		Host.Frames(60, Dt);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(engine.isPlaying && !engine.mute);
+		Assert.Equal("", Errors);
+	}
 }
