@@ -171,10 +171,12 @@ public class CarSoundFX : MonoBehaviour
                 }
                 else
                 {
+                    // Pitch rises linearly from minPitch at slow toward 1 at cruise.
                     pitch -=
-                        1 - minPitch - (GameManager.instance.playerCar.rigidbody.velocity.magnitude /
+                        (1 - minPitch) - ((GameManager.instance.playerCar.rigidbody.velocity.magnitude -
+                           GameManager.instance.carScript.slowVelocity) /
                            (GameManager.instance.carScript.cruiseVelocity - GameManager.instance.carScript.slowVelocity) *
-                           1 - minPitch);
+                           (1 - minPitch));
                 }
 
                 engineAudioChooser.audioSource.pitch = pitch;

@@ -44,6 +44,7 @@ public class RunTests : GameTest
 	{
 		Play();
 		float cruise = Speed, nitro = Nitro.instance.currentNitro;
+		Assert.InRange(CarSoundFX.instance.engineAudioChooser.audioSource.pitch, 0.7f, 1.3f);   // the engine at cruise
 		Input.touchCount = 1;
 		Host.Frames(20, Dt);
 		Assert.True(Get<bool>(Game.carScript, "turbo"));
