@@ -50,7 +50,7 @@ public class AudioClipsChooser : MonoBehaviour {
 	public AudioClip ChooseClip(bool _random) { // selects a new clip
 		AudioClip previousClip = audioSource.clip;
 		
-		if (audioClips.Length > 1) {
+		if (audioClips.Length > 1 || !_random) {
 			if (_random) {			
 				// Re-rolls until the clip differs from the previous one. This branch only runs
 				// with two or more entries.

@@ -53,6 +53,12 @@ public class MenuTests : GameTest
 		Host.Frames(160, 1f);                             // longer than any track: the next one plays
 		Assert.NotSame(first, music.clip);
 		Assert.True(music.isPlaying);
+		AudioClipsChooser playlist = GameObject.Find("BG_Music").GetComponent<AudioClipsChooser>();
+		AudioClip[] tracks = playlist.audioClips;
+		playlist.audioClips = new AudioClip[] { music.clip };     // a one-track playlist plays its track again
+		Host.Frames(160, 1f);
+		Assert.True(music.isPlaying);
+		playlist.audioClips = tracks;
 
 		Tap("SFX");
 		Tap("Music");
