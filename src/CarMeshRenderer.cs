@@ -18,9 +18,8 @@ public class CarMeshRenderer : MonoBehaviour
 		{
 			foreach(MeshRenderer m in base.gameObject.GetComponentsInChildren<MeshRenderer>())
 			{
-				// The Nitro check tests this object's name, not the child's, so a root whose name
-				// starts with "Nitro" leaves every renderer unchanged.
-				if(m.gameObject.name != "Explosion" && !m.gameObject.name.StartsWith("PlaneFire") && !gameObject.name.StartsWith("Nitro"))
+				// Explosion, fire and nitro renderers are left as they are.
+				if(m.gameObject.name != "Explosion" && !m.gameObject.name.StartsWith("PlaneFire") && !m.gameObject.name.StartsWith("Nitro"))
 				{
 					m.enabled = render;
 				}
@@ -31,7 +30,7 @@ public class CarMeshRenderer : MonoBehaviour
 		{	
 			foreach(SkinnedMeshRenderer m in base.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>())
 			{
-				if(m.gameObject.name != "Explosion" && !m.gameObject.name.StartsWith("PlaneFire") && !gameObject.name.StartsWith("Nitro"))
+				if(m.gameObject.name != "Explosion" && !m.gameObject.name.StartsWith("PlaneFire") && !m.gameObject.name.StartsWith("Nitro"))
 				{
 					m.enabled = render;
 				}
