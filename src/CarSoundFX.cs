@@ -75,7 +75,8 @@ public class CarSoundFX : MonoBehaviour
         currentBuckSource = bucksAudioSource;
 
         // This is the full music level that globalVolumeUpdate ducks from and restores to.
-        defaultBGVolume = BGAudioSource.volume;
+        if (BGAudioSource != null)
+            defaultBGVolume = BGAudioSource.volume;
     }
 
     // Update is called once per frame
@@ -91,7 +92,9 @@ public class CarSoundFX : MonoBehaviour
             guardRailSoundFXUpdate();
             carLandingSoundFXUpdate();
 
-            globalVolumeUpdate();
+            // Without a BG_Music object (see Start) there is no music to duck.
+            if (BGAudioSource != null)
+                globalVolumeUpdate();
         }
     }
 
@@ -168,10 +171,12 @@ public class CarSoundFX : MonoBehaviour
                 }
                 else
                 {
+                    // Pitch rises linearly from minPitch at slow toward 1 at cruise.
                     pitch -=
-                        1 - minPitch - (GameManager.instance.playerCar.rigidbody.velocity.magnitude /
+                        (1 - minPitch) - ((GameManager.instance.playerCar.rigidbody.velocity.magnitude -
+                           GameManager.instance.carScript.slowVelocity) /
                            (GameManager.instance.carScript.cruiseVelocity - GameManager.instance.carScript.slowVelocity) *
-                           1 - minPitch);
+                           (1 - minPitch));
                 }
 
                 engineAudioChooser.audioSource.pitch = pitch;
@@ -241,8 +246,8 @@ public class CarSoundFX : MonoBehaviour
                     if (GameManager.instance.gameState == GameManager.GameState.Playing)
                     {
                         bulletTimeAudioSource.Play();
-                        // The engine is muted for the whole slow-motion sound and unmuted only
-                        // when that sound is stopped below.
+                        // The engine is muted while slow motion lasts and unmuted below once it
+                        // ends, even if a pause stopped the slow-motion sound meanwhile.
                         engineAudioChooser.audioSource.mute = true;
                     }
                 }
@@ -255,8 +260,8 @@ public class CarSoundFX : MonoBehaviour
                 if (bulletTimeAudioSource.isPlaying)
                 {
                     	bulletTimeAudioSource.Stop();
-                    	engineAudioChooser.audioSource.mute = false;
                 }
+                engineAudioChooser.audioSource.mute = false;
             }
         }
         else
@@ -265,7 +270,7 @@ public class CarSoundFX : MonoBehaviour
         }
 
 
-        if (GameManager.instance.MusicEnabled && bulletTimeAudioSource)
+        if (GameManager.instance.MusicEnabled && bulletTimeAudioSource && BGAudioSource != null)
         {
             if (BulletTime.Instance.bulletTime)
             {

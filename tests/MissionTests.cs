@@ -128,10 +128,14 @@ public class MissionTests : GameTest
 		Assert.Contains("Collect 10 bucks", File.ReadAllText(Path.Combine(persistent, "missions.xml")));
 	}
 
-	[Fact]
-	public void Job10_ARunCompletesMissions_TheGameOverBoardReplacesThem()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]                  // the optional "MissionCompleteSFX" is not in the scene
+	public void Job10_ARunCompletesMissions_TheGameOverBoardReplacesThem(bool missionSound)
 	{
 		StartGame();
+		if (!missionSound)
+			GameObject.Find("MissionCompleteSFX").name = "Other Sound";
 		Play();
 		Input.touchCount = 1;
 		Host.Frames(10, Dt);

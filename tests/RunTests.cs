@@ -44,6 +44,7 @@ public class RunTests : GameTest
 	{
 		Play();
 		float cruise = Speed, nitro = Nitro.instance.currentNitro;
+		Assert.InRange(CarSoundFX.instance.engineAudioChooser.audioSource.pitch, 0.7f, 1.3f);   // the engine at cruise
 		Input.touchCount = 1;
 		Host.Frames(20, Dt);
 		Assert.True(Get<bool>(Game.carScript, "turbo"));
@@ -64,6 +65,20 @@ public class RunTests : GameTest
 		Host.Frames(20, Dt);
 		Assert.True(Speed < before - 3f, "Jump did not brake");
 		Host.SetButton("Jump", false);
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
+	public void Job4_ACarMissingAnEffect_DrivesBurnsNitroAndTakesCansAndCloseShaves()
+	{
+		Object.Destroy(Under(Game.playerCars[0], "GasEffect"));
+		Host.Frame(Dt);
+		Play();
+		Host.SetButton("Fire1", true);
+		Host.Frames(60, Dt);
+		Contact(RoadObject("nitro"));
+		Program.Contact(Under(Game.playerCar, "CloseCallTrigger"), RoadObject("Car_npc"), true);
+		Assert.Equal(CloseShaveBonusStatus.Active, Get<CloseShaveBonusStatus>(Game.carScript, "closeShaveBonusStatus"));
 		Assert.Equal("", Errors);
 	}
 
@@ -159,6 +174,23 @@ public class RunTests : GameTest
 		bucks = Profile.Bucks;
 		Jump(22f);
 		Assert.Equal(bucks, Profile.Bucks);
+		Assert.Equal("", Errors);
+	}
+
+	[Fact]
+	public void Job6_PausedInSlowMotion_TheEngineIsHeardAgainAfterARestart()
+	{
+		Play();
+		AudioSource engine = CarSoundFX.instance.engineAudioChooser.audioSource;
+		Program.Ramp(20f);
+		Host.Frames(5, Dt);
+		Assert.True(engine.mute);
+		Tap("Pause Button");
+		Host.Frames(5, Dt);
+		Tap("Restart");
+		Host.Frames(60, Dt);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(engine.isPlaying && !engine.mute);
 		Assert.Equal("", Errors);
 	}
 }
