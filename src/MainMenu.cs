@@ -112,8 +112,8 @@ public class MainMenu : MonoBehaviour
 	void PressedMissions ()
 	{
 		GoogleAnalyticsFacade.trackEvent("Buttons Pressed", "Misions button pressed", string.Empty, 0);
-		// The tab toggle state drives this: 0 means the tab is closed, so missions open and the
-		// tab opens with them; any other state only hides the HUD.
+		// The tab toggle state drives this: 0 means the tab is open, so missions open and the
+		// tab closes behind them; any other state only hides the HUD.
 		int missionHudCurrentState = tabControl.tabButton.StateNum;
 		
 		switch (missionHudCurrentState)
