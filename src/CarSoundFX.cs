@@ -63,11 +63,11 @@ public class CarSoundFX : MonoBehaviour
         // restored before each new skid.
         skidDefaultVolume = skidChooser.audio.volume;
 
-        GameObject currentBGAuioSource = GameObject.Find("BG_Music");
+        GameObject bgMusicObject = GameObject.Find("BG_Music");
 
-        if(currentBGAuioSource != null)
+        if(bgMusicObject != null)
         {
-            BGAudioSource = currentBGAuioSource.audio;
+            BGAudioSource = bgMusicObject.audio;
         }
 
         // The first pickup plays on bucksAudioSource, and later pickups alternate between the two

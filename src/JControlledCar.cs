@@ -125,14 +125,14 @@ public class JControlledCar : JCar {
 				// value. A change of up to MINSTEP (0.02) gives delta 0 and a factor of 0.4 / 5 =
 				// 0.08. A change of 0.04 or more gives delta 1 and a factor of 0.4. Small jitter
 				// is damped hard while real tilts still respond quickly.
-				float delta = Mathf.Clamp(Mathf.Abs(valueY - steerValue) / MINSTEP - 1.0f, 0f, 1f);
+				float delta = Mathf.Clamp(Mathf.Abs(filteredSteer - steerValue) / MINSTEP - 1.0f, 0f, 1f);
             	float filterFactor = (1.0f - delta) * FILTERFACTOR / ATTENUATION + delta * FILTERFACTOR;
-				valueY = steerValue * filterFactor + previousValue * (1.0f - filterFactor);
-				previousValue = valueY;
+				filteredSteer = steerValue * filterFactor + previousValue * (1.0f - filterFactor);
+				previousValue = filteredSteer;
 
 				//Input device compensation, vibration, velocity delay
 				if (Input.acceleration.y > 0.01 || Input.acceleration.y < -0.01) {
-					steer = valueY * 3f; //filtered direction
+					steer = filteredSteer * 3f; //filtered direction
 				} else {
 					steer = Input.GetAxis("Horizontal"); //desktop
 				}
@@ -228,7 +228,7 @@ public class JControlledCar : JCar {
 	
 	float signVelY;
 	
-	float baseValue, newAcceleration, previousValue, valueY;
+	float baseValue, newAcceleration, previousValue, filteredSteer;
 	
 	void ControlAirRotation(float barrelRollMultiplier, float maxBarrelRollSpeed, float maxBarrelRollCorrectionDuration, float barrelRollHeightTreshold, float yVelocityEqualizer, float maxRotationXWhenAirBorne){
                               //barrel Roll player control amount

@@ -76,20 +76,20 @@ public class MissionAndAchievementManager {
 	//Read the XML in the persistent data folder and create the MissionManager
 	public void ReadManagerFromDisk(string path)
 	{
-        string templatePath = Application.persistentDataPath + "/" + path + ".xml";
-		System.Xml.Serialization.XmlSerializer xmlPlayer = new System.Xml.Serialization.XmlSerializer(typeof(MissionManager));
+        string filePath = Application.persistentDataPath + "/" + path + ".xml";
+		System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(MissionManager));
 		System.IO.FileStream newFile = null;
 		try
 		{
-			if (System.IO.File.Exists(templatePath))
+			if (System.IO.File.Exists(filePath))
 			{
-				newFile = new System.IO.FileStream(templatePath, System.IO.FileMode.Open);
+				newFile = new System.IO.FileStream(filePath, System.IO.FileMode.Open);
 				
 				// Only the "missions" path loads anything; other paths open the file but leave
 				// missionManager unchanged.
 				if (path.CompareTo("missions") == 0)
 				{
-					missionManager = (MissionManager)xmlPlayer.Deserialize(newFile);
+					missionManager = (MissionManager)serializer.Deserialize(newFile);
 					missionManager.aux = new System.Collections.Generic.List<Mission>();
                     missionManager.parseMissionsCSV();
 				}
@@ -122,17 +122,17 @@ public class MissionAndAchievementManager {
 	
 	private void SaveManager(string path)
 	{
-		System.Xml.Serialization.XmlSerializer xmlPlayer = new System.Xml.Serialization.XmlSerializer(typeof(MissionManager));
-        string templatePath = Application.persistentDataPath + "/" + path + ".xml";
+		System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(MissionManager));
+        string filePath = Application.persistentDataPath + "/" + path + ".xml";
 		System.IO.FileStream newFile = null;
 		try
 		{
 			// FileMode.Create truncates any existing file before writing.
-			newFile = new System.IO.FileStream(templatePath, System.IO.FileMode.Create);
+			newFile = new System.IO.FileStream(filePath, System.IO.FileMode.Create);
 			
 			if (path.CompareTo("missions") == 0)
 			{
-				xmlPlayer.Serialize(newFile, missionManager);
+				serializer.Serialize(newFile, missionManager);
 			}
 	
 			newFile.Close();

@@ -419,9 +419,9 @@ public class MissionManager
 		/// </summary>
 		public void parseMissionsCSV ()
 		{
-            TextAsset binAsset = Resources.Load ("RH Missions", typeof(TextAsset)) as TextAsset;
+            TextAsset csvAsset = Resources.Load ("RH Missions", typeof(TextAsset)) as TextAsset;
 
-            StringReader csvFile = new StringReader (binAsset.text);
+            StringReader csvFile = new StringReader (csvAsset.text);
             if (csvFile == null) {
                 Debug.Log ("RoadHog_Missions.txt not found or not readable");
             }
@@ -429,12 +429,12 @@ public class MissionManager
 				Mission cMission=null;
 				
                 string inputLine = "";
-                bool flag = true;                
+                bool isHeaderLine = true;                
                 while ((inputLine = csvFile.ReadLine()) != null) {
                 
                     //column headers on first line
-	                if (flag)  {
-	                    flag = false;
+	                if (isHeaderLine)  {
+	                    isHeaderLine = false;
 	                } else { 
 	                    string[] values = inputLine.Split(',');
 	             		//only add active missions
