@@ -201,14 +201,14 @@ public static class Road
 			return "saved " + saved + " levels under " + levelsPath;
 		case "update-structure":
 			Directory.CreateDirectory(Application.dataPath + "/Resources/LevelStructure");
-			UpdateLevelStructure.DoSomethingWithAShortcutKey();
+			UpdateLevelStructure.UpdateStructure();
 			LevelStructure structure = SerializationManager.LoadLevelStructure();
 			string tiersText = "";
 			foreach (TierMemento tier in structure.tiers)
 				tiersText += " " + tier.numLevels;
 			return "level structure: " + structure.tiers.Count + " tiers, levels per tier:" + tiersText;
 		case "update-pool":
-			UpdatePoolValues.DoSomethingWithAShortcutKey();
+			UpdatePoolValues.UpdatePoolSizes();
 			UpdatePoolValues.PrintPrefabsStats();
 			return "pool sizes (amountToBuffer): " + string.Join(", ", spawner.GetComponent<RHPool>().amountToBuffer);
 		case "level-ids":

@@ -27,7 +27,7 @@ public class UpdateLevelStructure : MonoBehaviour {
 		return numLevelsEachTier;
 	}
 
-	public static void DoSomethingWithAShortcutKey() {
+	public static void UpdateStructure() {
 
 		GameObject levelSpawner = GameObject.Find ("LevelSpawner");
 		LevelStructure newStructure = new LevelStructure (new List<TierMemento>());

@@ -7,9 +7,7 @@ using System.Collections.Generic;
 public class UpdatePoolValues : MonoBehaviour {
 
 	public static string[] GetTiers( ){
-		string[] tiers = Directory.GetDirectories (Directory.GetCurrentDirectory()+"/Assets/Resources/SerializedLevels","*",SearchOption.TopDirectoryOnly);
-
-		return tiers;
+		return Directory.GetDirectories (Directory.GetCurrentDirectory()+"/Assets/Resources/SerializedLevels","*",SearchOption.TopDirectoryOnly);
 	}
 
 	/// <summary>
@@ -31,11 +29,11 @@ public class UpdatePoolValues : MonoBehaviour {
 				int[] tempStats = new int[pool.amountToBuffer.Length];
 				// Splits on separators and dots, so the second-to-last part is the file name
 				// without ".bytes". A name that contains a dot would be cut short.
-				string[] paths = tierLevels[l].Split (new Char[] { '/', '.', '\\' });
+				string[] split = tierLevels[l].Split (new Char[] { '/', '.', '\\' });
 				// The level is read from the folder it was listed in, whatever the listing order.
-				string path = "SerializedLevels/"+Path.GetFileName (tiers[i])+"/"+paths [paths.Length - 2];
-				SerializableLevel levelodi= SerializationManager.Deserialize (path);
-				foreach (TransformMemento t in levelodi.objects) {
+				string path = "SerializedLevels/"+Path.GetFileName (tiers[i])+"/"+split [split.Length - 2];
+				SerializableLevel level= SerializationManager.Deserialize (path);
+				foreach (TransformMemento t in level.objects) {
 					// A stored index outside the pool array throws here.
 					tempStats[t.index]++;
 				}
@@ -85,7 +83,7 @@ public class UpdatePoolValues : MonoBehaviour {
 		}
 	}
 
-	public static void DoSomethingWithAShortcutKey() {
+	public static void UpdatePoolSizes() {
 		RHPool pool = GameObject.Find ("LevelSpawner").GetComponent<RHPool>();
 
 		EditorObjectPool.InitPrefabs (pool.gameObject);

@@ -199,7 +199,7 @@ public class LevelToolTests : GameTest
 		Save(Layout("A", 0, 50, ("p3", Vector3.zero), ("p3", Vector3.one), ("p21", Vector3.zero)), 0);
 		Save(Layout("B", 0, 50, ("p3", Vector3.zero), ("p114", Vector3.zero), ("p114", Vector3.one)), 1);
 
-		UpdatePoolValues.DoSomethingWithAShortcutKey();
+		UpdatePoolValues.UpdatePoolSizes();
 
 		int[] sizes = spawner.GetComponent<RHPool>().amountToBuffer;
 		Assert.Equal(4, sizes[3]);
