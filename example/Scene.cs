@@ -139,8 +139,7 @@ public static class Scene
 		Build.Anim(Build.Sprite(transition, "Transition Background").gameObject, 0.6f, "FadeTransition");
 
 		// menus
-		GameObject hud = Hud(score, life);
-		manager.gameHud = hud;
+		manager.gameHud = Hud(score, life);
 		manager.mainMenu = MainMenu(manager);
 		manager.garageMenu = Garage();
 		manager.gameOverMenu = GameOver(score);
@@ -389,8 +388,7 @@ public static class Scene
 		Build.Text(bar, "Title", "Garage");
 		garage.carPanelManager = CarPanels(menu);
 
-		GameObject panelsObject = Build.Child(menu, "Panels");
-		UIPanelManager panels = panelsObject.AddComponent<UIPanelManager>();
+		UIPanelManager panels = Build.Child(menu, "Panels").AddComponent<UIPanelManager>();
 		garage.panelManager = panels;
 		GameObject main = Panel(panels, "Main Panel", 0);
 		panels.initialPanel = main.GetComponent<UIPanel>();

@@ -14,9 +14,9 @@ public class CarMeshRenderer : MonoBehaviour
 
 	public void SetMeshRenderer(bool render)
 	{
-		if(base.gameObject.GetComponentsInChildren<MeshRenderer>() != null)
+		if(gameObject.GetComponentsInChildren<MeshRenderer>() != null)
 		{
-			foreach(MeshRenderer m in base.gameObject.GetComponentsInChildren<MeshRenderer>())
+			foreach(MeshRenderer m in gameObject.GetComponentsInChildren<MeshRenderer>())
 			{
 				// Explosion, fire and nitro renderers are left as they are.
 				if(m.gameObject.name != "Explosion" && !m.gameObject.name.StartsWith("PlaneFire") && !m.gameObject.name.StartsWith("Nitro"))
@@ -26,9 +26,9 @@ public class CarMeshRenderer : MonoBehaviour
 			}
 		}
 		
-		if(base.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>() != null)
+		if(gameObject.GetComponentsInChildren<SkinnedMeshRenderer>() != null)
 		{	
-			foreach(SkinnedMeshRenderer m in base.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>())
+			foreach(SkinnedMeshRenderer m in gameObject.GetComponentsInChildren<SkinnedMeshRenderer>())
 			{
 				if(m.gameObject.name != "Explosion" && !m.gameObject.name.StartsWith("PlaneFire") && !m.gameObject.name.StartsWith("Nitro"))
 				{

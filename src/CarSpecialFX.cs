@@ -44,7 +44,7 @@ public class CarSpecialFX : MonoBehaviour
 			GameManager.instance.playerCarTransform.Find("closeshaveLeft") != null &&
 			GameManager.instance.playerCarTransform.Find("CarBody") != null)
 		{
-        	emmiterSmoke = GameManager.instance.playerCarTransform.Find("Smoke").GetComponent<ParticleEmitter>();;
+        	emmiterSmoke = GameManager.instance.playerCarTransform.Find("Smoke").GetComponent<ParticleEmitter>();
 
         	explosionMesh = GameObject.Find("Explosion").GetComponent<MeshRenderer>();
 

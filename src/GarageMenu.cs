@@ -249,7 +249,7 @@ public class GarageMenu : MonoBehaviour {
         carStats.FindChild("Bottom Buy").gameObject.SetActiveRecursively(!didBuy);
         //Name Stuff
         carStats.FindChild("Car Name").gameObject.SetActiveRecursively(true);
-        carStats.FindChild("Car Name").GetComponent<SpriteText>().Text = Utilities.Instance.GetCarStatForKey((PlayerProfile.CarType)car, Utilities.CarStat.LongName).ToString();
+        carStats.FindChild("Car Name").GetComponent<SpriteText>().Text = Utilities.Instance.GetCarStatForKey((PlayerProfile.CarType)car, Utilities.CarStat.LongName);
         
         if (!didBuy)
         {
@@ -970,8 +970,7 @@ public class GarageMenu : MonoBehaviour {
     {
         UISlider s = GetItemLevelSlider(item);
         // Levels are on a 0 to 5 scale, so the slider fills in steps of 0.2.
-        float lvl = (float)level / 5;
-        s.Value = lvl;
+        s.Value = (float)level / 5;
     }
 
     UIButton GetItemBuyButton(GameObject item)

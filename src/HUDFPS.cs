@@ -47,8 +47,7 @@ public class HUDFPS : MonoBehaviour
 		{
 		    // display two fractional digits (f2 format)
 		    float fps = accum/frames;
-		   string format = System.String.Format("{0:F2} FPS",fps);
-		   guiText.text = format;
+		   guiText.text = System.String.Format("{0:F2} FPS",fps);
 			
 			_framesPerSecondList.Add(fps);
 			

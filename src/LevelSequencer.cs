@@ -105,11 +105,11 @@ public class LevelSequencer : MonoBehaviour {
 		if (index >= numOfSequences) {
 			// figure out what random sequence to take
 			// we want to take one of the last sequences out of the ones we have
-			int r = (int)(numOfSequences * (100 - this.infiniteRepeatPercentage) / 100);
+			int r = numOfSequences * (100 - this.infiniteRepeatPercentage) / 100;
 			// hack: make sure at least the last sequence can be picked
 			if (r >= numOfSequences) r = numOfSequences - 1;
 			
-			index = (int)UnityEngine.Random.Range(r, numOfSequences);
+			index = UnityEngine.Random.Range(r, numOfSequences);
 		}
 		
 		// pre-calculate arrays of the levels

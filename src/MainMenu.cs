@@ -114,9 +114,9 @@ public class MainMenu : MonoBehaviour
 		GoogleAnalyticsFacade.trackEvent("Buttons Pressed", "Misions button pressed", string.Empty, 0);
 		// The tab toggle state drives this: 0 means the tab is open, so missions open and the
 		// tab closes behind them; any other state only hides the HUD.
-		int missionHudCurrentState = tabControl.tabButton.StateNum;
+		int tabState = tabControl.tabButton.StateNum;
 		
-		switch (missionHudCurrentState)
+		switch (tabState)
 		{
 		case 0:
 			missionHud.UpdateHUD();

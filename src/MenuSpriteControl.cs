@@ -158,7 +158,7 @@ public class MenuSpriteControl : MonoBehaviour
 		// number of frames as a single one.
 		float scaleStep = (centralSpriteScale - 1) / (numberOfAnimationSteps) * spritesToMove;
 		float newPosition = sprite.localPosition.x;
-		float positionStep = ((float)moveDirection * (spaceBetweenSprites / (numberOfAnimationSteps))) * spritesToMove;
+		float positionStep = (moveDirection * (spaceBetweenSprites / (numberOfAnimationSteps))) * spritesToMove;
 		newPosition = sprite.localPosition.x + positionStep;
 		if (moveDirection > 0)
 		{

@@ -51,8 +51,7 @@ public class MeshData
 		foreach (LevelMeshCombiner.MeshInstance combine in combines)
 		{
 			// Tangents lie in the surface, so they take the model matrix itself, as vertices do.
-			Matrix4x4 transform = combine.transform;
-			CopyTangents (combine.vertexCount, combine.tangents, this.tangents, ref offset, transform);
+			CopyTangents (combine.vertexCount, combine.tangents, this.tangents, ref offset, combine.transform);
 		}
 		offset = 0;
 		foreach (LevelMeshCombiner.MeshInstance combine in combines)

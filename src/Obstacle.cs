@@ -70,8 +70,6 @@ public class Obstacle : MonoBehaviour {
 				&& !gameManager.levelCreationScene)
 			{     
 				
-				Vector3 playerVelocity=GameManager.instance.playerCar.rigidbody.velocity;
-				
 				EditorObjectPool.PoolObject(gameObject);	
 			
 			}

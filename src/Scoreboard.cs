@@ -111,7 +111,7 @@ public class Scoreboard : MonoBehaviour {
       PlayerProfile.Instance.Bucks += moneyEarned;
 			yield return new WaitForSeconds(1.0f);
       moneyEarnedAnimStep = 0;
-			moneyEarnedNOfSteps = Mathf.Min(Mathf.CeilToInt(moneyEarned), 125);
+			moneyEarnedNOfSteps = Mathf.Min(moneyEarned, 125);
     }
   }
   

@@ -88,7 +88,7 @@ public class SimpleAutomaticCar : Obstacle {
 		if(GameManager.instance.playerCarWasSet && gameObject.active) {
 			// Once the car falls 10 units behind the player it counts as one overtake. Setting
 			// Crashing makes sure it is never counted twice.
-			if(transform.position.z < GameManager.instance.playerCarTransform.transform.position.z - 10.0f
+			if(transform.position.z < GameManager.instance.playerCarTransform.position.z - 10.0f
 				&& carStatus != CarStatus.Crashing) {
 				// ... then I'm dead //
 				carStatus = CarStatus.Crashing;
