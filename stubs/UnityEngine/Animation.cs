@@ -44,10 +44,10 @@ namespace UnityEngine {
 		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 
 		// plays the default clip
-		public bool Play() { return Start(clip, clip != null ? clip.name : null); }
-		public bool Play(string animation) { return Start(GetClip(animation), animation); }
+		public bool Play() { return PlayClip(clip, clip != null ? clip.name : null); }
+		public bool Play(string animation) { return PlayClip(GetClip(animation), animation); }
 
-		bool Start(AnimationClip playClip, string name) {
+		bool PlayClip(AnimationClip playClip, string name) {
 			if (playClip == null) return false;
 			playing = playClip;
 			playingName = name;
