@@ -47,7 +47,7 @@ public class CosmeticCollision : MonoBehaviour {
 		}
 	}
 	
-	void StartCollisionWithObject(GameObject collidedObject, float relativeVelocity) {
+	void StartCollisionWithObject(GameObject collidedObject, float squaredSpeed) {
 		if(isBreakable) {
 			rigidbody.isKinematic = false;
 			// The blast point sits 5 units behind the prop with a random x offset, so pieces fly
@@ -66,7 +66,7 @@ public class CosmeticCollision : MonoBehaviour {
 				if(GameManager.instance.playerCarWasSet) {
 					// Volume is the squared speed divided by the squared turbo speed: at turbo it
 					// is 1, at half turbo 0.25.
-					audio.volume = relativeVelocity/(GameManager.instance.carScript.turboVelocity*GameManager.instance.carScript.turboVelocity);
+					audio.volume = squaredSpeed/(GameManager.instance.carScript.turboVelocity*GameManager.instance.carScript.turboVelocity);
 				}
 				audio.Play();
 			}

@@ -41,7 +41,7 @@ public class FixedCollision : MonoBehaviour {
 		}
 	}
 	
-	void StartCollisionWithFixed(GameObject collidedObject, float relativeVelocity) {
+	void StartCollisionWithFixed(GameObject collidedObject, float squaredImpactForce) {
 		if(!playerCarHasJustCollided) {
 			StartCoroutine(UpdateLives(waitSeconds, true, collidedObject));
 		} else {
@@ -57,7 +57,7 @@ public class FixedCollision : MonoBehaviour {
 			}
 			if(audio && !audio.isPlaying) {
 				if(GameManager.instance.playerCarWasSet) {
-					audio.volume = relativeVelocity/(GameManager.instance.carScript.turboVelocity*GameManager.instance.carScript.turboVelocity);
+					audio.volume = squaredImpactForce/(GameManager.instance.carScript.turboVelocity*GameManager.instance.carScript.turboVelocity);
 				}
 				audio.Play();
 			}

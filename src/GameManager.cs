@@ -92,9 +92,9 @@ public class GameManager : MonoBehaviour {
 	public bool MusicEnabled=true;
 	public bool levelCreationScene;
 	void Start () {
-		using (var metricsPlugin = new AndroidJavaClass ("com.unity3d.player.UnityPlayer"))
+		using (var unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer"))
 		{
-		    using (AndroidJavaObject activity = metricsPlugin.GetStatic<AndroidJavaObject> ("currentActivity"))
+		    using (AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject> ("currentActivity"))
 		    {
 		        RevMob.Advertiser.RegisterInstall (activity, PlayerProfile.BCFAdsAppId);
 		    }

@@ -6,7 +6,7 @@ public class GoogleAnalytics : MonoBehaviour
     
     private const float _updateInterval = 1.0f;
     private bool _applicationPaused;    
-    private float _gameTime;  
+    private float _gameStartTime;  
     public static float GameTime{ get; private set;}
     
     private string AnalyticsID = "UA-XXXXXXXX-X";
@@ -23,7 +23,7 @@ public class GoogleAnalytics : MonoBehaviour
         if( !Instance ) 
         {
             _applicationPaused = false;
-            _gameTime = 0;            
+            _gameStartTime = 0;            
             DontDestroyOnLoad(this.gameObject);
             Instance = this;
         }
@@ -40,14 +40,14 @@ public class GoogleAnalytics : MonoBehaviour
 	
 	public void StartedPlayingGame()
 	{
-		_gameTime = Time.time;
+		_gameStartTime = Time.time;
 	}
 	
 	public void StoppedPlayingGame()
 	{
 		// Time.time is scaled, so slow motion makes the play time recorded here shorter than real
 		// time.
-		float gameTime = Time.time - _gameTime;
+		float gameTime = Time.time - _gameStartTime;
 		
 		//Setting playtime
 		AnalyticsVars.Instance.timePlayingList.Add(gameTime);

@@ -9,7 +9,7 @@ public class LevelsLoader : MonoBehaviour {
 	private AsyncOperation async;
 	private Color temp;
 	private int checkForChange = 0;
-	private float delta;
+	private float splashStartTime;
 	private float splashTutorialMinimumTime;
 	
 	// Use this for initialization
@@ -29,14 +29,14 @@ public class LevelsLoader : MonoBehaviour {
 				transform.FindChild("2").gameObject.active = true;
 				transform.FindChild("1").gameObject.active = false;
 				async = Application.LoadLevelAdditiveAsync(2);
-				delta = Time.time;
+				splashStartTime = Time.time;
 			}
 			break;
 		case 1: //Level 2
 			if (async.isDone) {
 				// Leaves on touch, Fire1, or once the minimum splash time has passed. Setting -1
 				// makes every later Update do nothing.
-				if (Input.touchCount > 0 || Input.GetButtonDown("Fire1") || Time.time - delta > splashTutorialMinimumTime) {
+				if (Input.touchCount > 0 || Input.GetButtonDown("Fire1") || Time.time - splashStartTime > splashTutorialMinimumTime) {
 					checkForChange = -1;
 					// The "Main Camera" found here is destroyed before the level spawner is
 					// initialised.

@@ -9,7 +9,7 @@ public class SimpleNpcCar : SimpleAutomaticCar {
 	private float currentCarX;
 	private float newPosition;
 	private Quaternion temp;
-	private float tempX;
+	private float laneChangeStartX;
 	private float desiredDistance;
 	private float desiredSteer;
 	private float desiredXVelocity;
@@ -61,7 +61,7 @@ public class SimpleNpcCar : SimpleAutomaticCar {
 					}
 				}
 			} else if(carStatus != CarStatus.Crashing) {
-				transform.Translate(new Vector3(0, 0, 1) * cruiseVelocity * Time.deltaTime);
+				transform.Translate(Vector3.forward * cruiseVelocity * Time.deltaTime);
 			}
 
 			// This tolerance both sets the size of the first lateral nudge and decides when the
@@ -80,13 +80,13 @@ public class SimpleNpcCar : SimpleAutomaticCar {
 				if(transform.position.z - GameManager.instance.playerCarTransform.position.z < 
 				laneChangeTriggerDistance && 
 				carStatus == CarStatus.PreChangeLane){
-					tempX = transform.position.x;
+					laneChangeStartX = transform.position.x;
 					xVelocity = 0;
 					desiredXVelocity = 0;
 					// A fixed 0.1 step toward the target moves the car past the dead zone. If
-					// tempX equals futureCarX this is 0/0, which gives NaN.
-					transform.Translate((futureCarX - tempX) / 
-						Mathf.Abs(futureCarX - tempX) * switchCarXOffSet * 2, 0, 0);
+					// laneChangeStartX equals futureCarX this is 0/0, which gives NaN.
+					transform.Translate((futureCarX - laneChangeStartX) / 
+						Mathf.Abs(futureCarX - laneChangeStartX) * switchCarXOffSet * 2, 0, 0);
 					carStatus = CarStatus.ChangingLane;
 				}
 			}
@@ -117,7 +117,7 @@ public class SimpleNpcCar : SimpleAutomaticCar {
 				case CarStatus.ChangingLane:
 					// This result only steers a zero-time lane change (above); it keeps its own
 					// velocity, apart from the xVelocity of the position SmoothDamp below.
-					desiredCarX = Mathf.SmoothDamp(tempX, futureCarX, ref desiredXVelocity, laneChangeTime/20.0f);
+					desiredCarX = Mathf.SmoothDamp(laneChangeStartX, futureCarX, ref desiredXVelocity, laneChangeTime/20.0f);
 					
 					// The lane counts as reached within 0.1 of futureCarX.
 					if(currentCarX > futureCarX + switchCarXOffSet * 2 || 

@@ -29,10 +29,10 @@ public class Utilities {
 
     public Vector3 ScreenSize(Camera cam)
     {
-        Vector3 topLeft = cam.ScreenToWorldPoint(new Vector3(0, 0, 0));
-        Vector3 bottomRight = cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
+        Vector3 bottomLeft = cam.ScreenToWorldPoint(new Vector3(0, 0, 0));
+        Vector3 topRight = cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
         // With an orthographic camera of size 5 on a 16:9 screen this gives about (17.8, 10, 0).
-        Vector3 screenSize = bottomRight - topLeft;
+        Vector3 screenSize = topRight - bottomLeft;
         return screenSize;
     }
 
