@@ -264,13 +264,13 @@ public class GarageMenu : MonoBehaviour {
         newValue = float.Parse(Utilities.Instance.GetCarStatForKey((PlayerProfile.CarType)car, Utilities.CarStat.Life)) / 5.0f;
         // The slider order is Life 0, MaxSpeed 1, Nitro 2, Handling 3, matching the CarStat enum
         // at the bottom of the class.
-        carStatSlider[0].Value = newValue;
+        carStatSlider[(int)CarStat.Life].Value = newValue;
         newValue = float.Parse(Utilities.Instance.GetCarStatForKey((PlayerProfile.CarType)car, Utilities.CarStat.Handling)) / 5.0f;
-        carStatSlider[3].Value = newValue;
+        carStatSlider[(int)CarStat.Handling].Value = newValue;
         newValue = float.Parse(Utilities.Instance.GetCarStatForKey((PlayerProfile.CarType)car, Utilities.CarStat.Nitro)) / 5.0f;
-        carStatSlider[2].Value = newValue;
+        carStatSlider[(int)CarStat.Nitro].Value = newValue;
         newValue = float.Parse(Utilities.Instance.GetCarStatForKey((PlayerProfile.CarType)car, Utilities.CarStat.MaxSpeed)) / 5.0f;
-        carStatSlider[1].Value = newValue;
+        carStatSlider[(int)CarStat.Speed].Value = newValue;
     }
     
     public void EquipCar(int index)

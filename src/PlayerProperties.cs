@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class PlayerProperties : MonoBehaviour {
 	
-	public int startLives = 3;
+	public int startLives = GameProperties.defaultInitialLives;
 	public int baseMaxLives = 3;
 	// With the Life Increase upgrade (GameManager.ChooseCar shows it on the HUD).
 	public int maxLives { get { return InAppSetup.Instance.SetupInitialLives(baseMaxLives); } }
