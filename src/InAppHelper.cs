@@ -246,8 +246,7 @@ public class InAppHelper {
 			// missions.
 			int mID = (int.Parse(product.ToString().Replace("Mission_","").Replace("Skip_","")))-1;
 			Mission boughtMission = MissionAndAchievementManager.Instance.GetCurrentMissions()[mID];
-			bool bTemp = true;
-			pProfile.forceCompleteMission[mID] = bTemp;
+			pProfile.forceCompleteMission[mID] = true;
 			string missionName = boughtMission.GetName();
 			missionName = missionName.Remove(missionName.Length-1);
 			
