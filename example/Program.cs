@@ -403,7 +403,7 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 		}
 	}
 
-	// ---- job 21: the menus' motion and layout ----
+	// ---- the menus' motion and layout ----
 
 	// The object at a path ("Parent/Child") under the scenes' roots, shown or not.
 	static Transform At(string path)
@@ -446,7 +446,7 @@ names: car = the player car's body, shave = its close-call trigger; a road objec
 		return said;
 	}
 
-	// ---- jobs 22 and 23: a caller's calls ----
+	// ---- achievements and combined meshes: a caller's calls ----
 
 	// A new manager, its Start, the typed Update calls ("Distance 300": UpdateDistance(300); "Overtakes 3": three calls),
 	// CheckAchievements and WriteManagerToDisk; then the totals, and what the next manager reads.

@@ -1,4 +1,4 @@
-// Job 22 (achievements) and job 23 (combine meshes): both are started by a caller's call.
+// Achievements and combined meshes: both are started by a caller's call.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -11,7 +11,7 @@ public class AchievementAndMeshTests : GameTest
 	}
 
 	[Fact]
-	public void Job22_CheckAchievements_UnlocksEveryMetTierOfAChain_AndQueuesTheNext()
+	public void CheckAchievements_UnlocksEveryMetTierOfAChain_AndQueuesTheNext()
 	{
 		PlayerPrefs.SetFloat("TotalTraveledDistance", 30000f);
 		AchievementManager manager = new AchievementManager();
@@ -48,7 +48,7 @@ public class AchievementAndMeshTests : GameTest
 	}
 
 	[Fact]
-	public void Job23_CombineMeshes_PlacesEachInstanceByItsTransform_AndShiftsItsTriangles()
+	public void CombineMeshes_PlacesEachInstanceByItsTransform_AndShiftsItsTriangles()
 	{
 		GameObject go = new GameObject("Level Mesh");
 		go.AddComponent<MeshFilter>();

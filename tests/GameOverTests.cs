@@ -1,4 +1,4 @@
-// Jobs 7-9: game over, play again / restart / back to menu, pause and resume; with the rules they
+// Game over, play again / restart / back to menu, pause and resume; with the rules they
 // rest on (second chance, miles to bucks, high score, lives).
 using UnityEngine;
 using Xunit;
@@ -18,7 +18,7 @@ public class GameOverTests : GameTest
 	}
 
 	[Fact]
-	public void Job7_GameOver_ShowsTheBoard_PaysTheMiles_AndKeepsTheHighScore_AcrossAQuit()
+	public void GameOver_ShowsTheBoard_PaysTheMiles_AndKeepsTheHighScore_AcrossAQuit()
 	{
 		DriveTo(260f);
 		Die();
@@ -91,7 +91,7 @@ public class GameOverTests : GameTest
 	}
 
 	[Fact]
-	public void Job8_PlayAgain_Restart_AndBackToMenu()
+	public void PlayAgain_Restart_AndBackToMenu()
 	{
 		DriveTo(100f);
 		Die();
@@ -127,7 +127,7 @@ public class GameOverTests : GameTest
 	}
 
 	[Fact]
-	public void Job9_PauseFreezesTheRun_ResumeGoesOn_AndAppPauseOpensThePauseTab()
+	public void PauseFreezesTheRun_ResumeGoesOn_AndAppPauseOpensThePauseTab()
 	{
 		Host.Frames(30, Dt);
 		Tap("Pause Button");

@@ -1,4 +1,4 @@
-// The rules the level tools and the road rest on (jobs 24-26, 1, 3): saving and loading a level,
+// The rules the level tools and the road rest on: saving and loading a level,
 // the level structure, LevelSequencer, the pool, pool sizes and level ids. They run in the test's
 // temp copy of Assets.
 using System;

@@ -1,4 +1,4 @@
-// Jobs 2, 15, 16, 17 and 21: the car roulette, sound and music, credits, the back button, and the
+// The car roulette, sound and music, credits, the back button, and the
 // menus' motion (played as animations); driven as the host does it.
 using UnityEngine;
 using Xunit;
@@ -18,7 +18,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job2_OnlyUnownedCarsAreLocked_SnappingOneShowsItsPrice_TappingTheCentredOwnedCarPlays()
+	public void OnlyUnownedCarsAreLocked_SnappingOneShowsItsPrice_TappingTheCentredOwnedCarPlays()
 	{
 		for (int i = 0; i < Scene.Cars; i++) {
 			Assert.Equal(i > 0, Under(RouletteItem(i), "Lock").active);
@@ -46,7 +46,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job15_SoundAndMusicToggles_AreKept_AndThePlaylistGoesOn()
+	public void SoundAndMusicToggles_AreKept_AndThePlaylistGoesOn()
 	{
 		AudioSource music = GameObject.Find("BG_Music").audio;
 		AudioClip first = music.clip;
@@ -77,7 +77,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job16_CreditsOpenFromTheSideTab_AndCloseBackToTheMenu()
+	public void CreditsOpenFromTheSideTab_AndCloseBackToTheMenu()
 	{
 		Tap("Show Credits");
 		Host.Frames(30, Dt);
@@ -98,7 +98,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job17_BackButton_PausesAndResumes_LeavesTheGarage_AndAsksBeforeQuitting()
+	public void BackButton_PausesAndResumes_LeavesTheGarage_AndAsksBeforeQuitting()
 	{
 		Play();
 		Escape();
@@ -126,7 +126,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job21_SideTabAndMissionsSlideIn_WithTheCurrentMissions()
+	public void SideTabAndMissionsSlideIn_WithTheCurrentMissions()
 	{
 		GameObject missions = Game.mainMenu.GetComponent<MainMenu>().missionHud.gameObject;
 		Tap("Tab");

@@ -1,11 +1,11 @@
-// Jobs 18-20: ads, the rating dialog and analytics, each started by what the player does.
+// Ads, the rating dialog and analytics, each started by what the player does.
 using UnityEngine;
 using Xunit;
 
 public class MetaTests : GameTest
 {
 	[Fact]
-	public void Job18_NoBannerWithoutTheRemoteSwitch_FullscreenAtGameOverOnlyWhileAdsAreOn()
+	public void NoBannerWithoutTheRemoteSwitch_FullscreenAtGameOverOnlyWhileAdsAreOn()
 	{
 		PlayerPrefs.SetInt("Owns_Subscription_Cars", 1);   // no subscription offer: the game over may show a full-screen ad
 		PlayerPrefs.Save();
@@ -38,7 +38,7 @@ public class MetaTests : GameTest
 	}
 
 	[Fact]
-	public void Job18_AProfileWithAdsOff_GetsNoBannerWhenTheAppResumes()
+	public void AProfileWithAdsOff_GetsNoBannerWhenTheAppResumes()
 	{
 		PlayerPrefs.SetInt("ShowAds", 0);
 		PlayerPrefs.Save();
@@ -51,7 +51,7 @@ public class MetaTests : GameTest
 	}
 
 	[Fact]
-	public void Job19_AfterBuyingACar_TheFirstGameOverAsksForARating_NoIsKept()
+	public void AfterBuyingACar_TheFirstGameOverAsksForARating_NoIsKept()
 	{
 		PlayerPrefs.SetInt("OwnsCar_Leonardo", 1);
 		PlayerPrefs.Save();
@@ -71,7 +71,7 @@ public class MetaTests : GameTest
 	}
 
 	[Fact]
-	public void Job20_SessionOpensAtStart_RunsAreTracked_AndQuitSendsTheDayAndEndsIt()
+	public void SessionOpensAtStart_RunsAreTracked_AndQuitSendsTheDayAndEndsIt()
 	{
 		StartGame();
 		Assert.True(GoogleAnalyticsFacade.sessionOpen);

@@ -1,4 +1,4 @@
-// Job 10's rules: MissionManager reading "RH Missions", Mission goals and completion, the active list
+// The missions' rules: MissionManager reading "RH Missions", Mission goals and completion, the active list
 // topped up from the inactive queue, and missions.xml kept across launches.
 using System.Collections.Generic;
 using System.IO;
@@ -131,7 +131,7 @@ public class MissionTests : GameTest
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]                  // the optional "MissionCompleteSFX" is not in the scene
-	public void Job10_ARunCompletesMissions_TheGameOverBoardReplacesThem(bool missionSound)
+	public void ARunCompletesMissions_TheGameOverBoardReplacesThem(bool missionSound)
 	{
 		StartGame();
 		if (!missionSound)

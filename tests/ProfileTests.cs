@@ -1,4 +1,4 @@
-// The rules the shop jobs (11-13) and the run (3, 7) rest on: PlayerProfile kept in PlayerPrefs,
+// The rules the shop and the run rest on: PlayerProfile kept in PlayerPrefs,
 // InAppSetup turning bought levels into the run's values.
 using UnityEngine;
 using Xunit;

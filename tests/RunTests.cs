@@ -1,4 +1,4 @@
-// Jobs 3-6: a run, its controls, pick-ups and hazards, and jumps; driven as the host does it.
+// A run, its controls, pick-ups and hazards, and jumps; driven as the host does it.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -14,7 +14,7 @@ public class RunTests : GameTest
 	static float Speed { get { return Game.playerCar.rigidbody.velocity.z; } }
 
 	[Fact]
-	public void Job3_TapTheCentredCar_CarDrivesOnARoadLaidAhead_WithCameraAndScore()
+	public void TapTheCentredCar_CarDrivesOnARoadLaidAhead_WithCameraAndScore()
 	{
 		Play();
 		LevelManager levels = GameObject.Find("LevelSpawner").GetComponent<LevelManager>();
@@ -40,7 +40,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void Job4_TouchBurnsNitroForSpeed_TiltSteers_JumpButtonBrakes()
+	public void TouchBurnsNitroForSpeed_TiltSteers_JumpButtonBrakes()
 	{
 		Play();
 		float cruise = Speed, nitro = Nitro.instance.currentNitro;
@@ -69,7 +69,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void Job4_ACarMissingAnEffect_DrivesBurnsNitroAndTakesCansAndCloseShaves()
+	public void ACarMissingAnEffect_DrivesBurnsNitroAndTakesCansAndCloseShaves()
 	{
 		Object.Destroy(Under(Game.playerCars[0], "GasEffect"));
 		Host.Frame(Dt);
@@ -83,7 +83,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void Job5_PickUpsPay_AndHazardsCostLivesUntilGameOver()
+	public void PickUpsPay_AndHazardsCostLivesUntilGameOver()
 	{
 		Play();
 		float gas = Get<float>(Gasoline.instance, "currentGas");
@@ -111,7 +111,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void Job5_OneCrashIntoAnNpcCarCostsOneLife()
+	public void OneCrashIntoAnNpcCarCostsOneLife()
 	{
 		Play();
 		GameObject npc = RoadObject("Car_npc");
@@ -137,7 +137,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void Job6_HeldNitroAndTheLevelsCansReach3x_AFullRollInTheSlowedJumpPays_OneOutlivingBulletTimeDoesNot()
+	public void HeldNitroAndTheLevelsCansReach3x_AFullRollInTheSlowedJumpPays_OneOutlivingBulletTimeDoesNot()
 	{
 		Play();
 		Game_HUD hud = Game.gameHud.GetComponent<Game_HUD>();
@@ -178,7 +178,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void Job6_PausedInSlowMotion_TheEngineIsHeardAgainAfterARestart()
+	public void PausedInSlowMotion_TheEngineIsHeardAgainAfterARestart()
 	{
 		Play();
 		AudioSource engine = CarSoundFX.instance.engineAudioChooser.audioSource;

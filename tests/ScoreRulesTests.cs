@@ -1,4 +1,4 @@
-// The run's rules under jobs 3, 5 and 7: ScoreCalculator's combo, Scoreboard's mileage and pay,
+// The run's rules: ScoreCalculator's combo, Scoreboard's mileage and pay,
 // Game_HUD's bucks feedback, Life's invincible window, Nitro's limits.
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 11-14: the garage, buying with bucks, buying with money (the store answers unpaid unless a
+// The garage, buying with bucks, buying with money (the store answers unpaid unless a
 // test says otherwise), and the subscription offer; with the shop's branches.
 using UnityEngine;
 using Xunit;
@@ -22,7 +22,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_Garage_ShowsEachCarsStats_OpensPanels_AndGoesBack_ToOnePanelOnTheNextVisit()
+	public void Garage_ShowsEachCarsStats_OpensPanels_AndGoesBack_ToOnePanelOnTheNextVisit()
 	{
 		OpenGarage();
 		Assert.Equal(GameManager.GameState.Garage, Game.gameState);
@@ -54,7 +54,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void Job12_BuyACarAndAnUpgradeWithBucks_TheNextRunHasThem()
+	public void BuyACarAndAnUpgradeWithBucks_TheNextRunHasThem()
 	{
 		Profile.Bucks = 100;
 		OpenGarage();
@@ -90,7 +90,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void Job13_BucksPackAndDoubleCoins_PaidOnlyWhenTheStoreSaysSo()
+	public void BucksPackAndDoubleCoins_PaidOnlyWhenTheStoreSaysSo()
 	{
 		OpenGarage();
 		Tap("Bucks");
@@ -134,7 +134,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void Job14_SubscriptionOffer_AfterGameOver_NoClosesIt_YesAsksTheStore()
+	public void SubscriptionOffer_AfterGameOver_NoClosesIt_YesAsksTheStore()
 	{
 		GameOver();
 		Assert.Equal(GameManager.GameState.Subscription, Game.gameState);

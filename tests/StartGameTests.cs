@@ -1,4 +1,4 @@
-// Job 1: start the game (scene 0 loads).
+// Starting the game (scene 0 loads).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -7,7 +7,7 @@ using Xunit;
 public class StartGameTests : GameTest
 {
 	[Fact]
-	public void Job1_SceneZero_LoadsTheGame_LaysTheFirstLevels_AndShowsTheMainMenu()
+	public void SceneZero_LoadsTheGame_LaysTheFirstLevels_AndShowsTheMainMenu()
 	{
 		StartGame();
 
@@ -27,7 +27,7 @@ public class StartGameTests : GameTest
 	}
 
 	[Fact]
-	public void Job15_AGameSceneWithoutBGMusic_StartsAndPlaysARun()
+	public void AGameSceneWithoutBGMusic_StartsAndPlaysARun()
 	{
 		Scene.Setup(persistent);
 		Action game = (Action)typeof(Scene).GetMethod("Game", BindingFlags.Static | BindingFlags.NonPublic).CreateDelegate(typeof(Action));

@@ -1,4 +1,4 @@
-// The shop's rules under jobs 12-14: InAppHelper's confirmations and pack offers, InAppAlertDialog's
+// The shop's rules: InAppHelper's confirmations and pack offers, InAppAlertDialog's
 // YES and NO answers, and InAppManager's callbacks, sent as the store plug-in sends them.
 using UnityEngine;
 using Xunit;

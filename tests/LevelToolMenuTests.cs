@@ -1,4 +1,4 @@
-// Jobs 24-26: the level tools' menu commands, run the way the example runs them (Road.Tool), in the
+// The level tools' menu commands, run the way the example runs them (Road.Tool), in the
 // test's temp copy of Assets.
 using System;
 using System.Collections.Generic;
@@ -6,18 +6,18 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class LevelToolJobTests : GameTest
+public class LevelToolMenuTests : GameTest
 {
 	const string Levels = "Assets/Resources/SerializedLevels";
 
-	public LevelToolJobTests()
+	public LevelToolMenuTests()
 	{
 		Directory.Delete(Levels, true);
 		Scene.Setup(persistent);
 	}
 
 	[Fact]
-	public void Job24_SaveLevels_ThenSpawnOneAndPlaceObjects()
+	public void SaveLevels_ThenSpawnOneAndPlaceObjects()
 	{
 		Assert.Equal("saved 4 levels under " + Application.dataPath + "/Resources/SerializedLevels/", Road.Tool(new[] { "save-levels" }));
 		Assert.True(File.Exists(Levels + "/Tier 1/Traffic.bytes"));
@@ -46,7 +46,7 @@ public class LevelToolJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job25_UpdateStructure_CountsTheSavedTiers_AndTheGameLoadsThem()
+	public void UpdateStructure_CountsTheSavedTiers_AndTheGameLoadsThem()
 	{
 		Road.Tool(new[] { "save-levels" });
 		File.Delete("Assets/Resources/LevelStructure/levelStructure.bytes");
@@ -61,7 +61,7 @@ public class LevelToolJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job26_UpdatePool_SizesThePoolFromTheLevels_AndLevelIdsDiffer()
+	public void UpdatePool_SizesThePoolFromTheLevels_AndLevelIdsDiffer()
 	{
 		Road.Tool(new[] { "save-levels" });
 
